@@ -136,7 +136,7 @@ public class PlayerPrefsKey : MonoBehaviour
 
 	public static int timeChangeToSecond(int day, int hour, int minute, int second)
     {
-		int SecondTime = second + minute * 60 + hour * 3600 + day * 12 * 3600;
+		int SecondTime = second + minute * 60 + hour * 3600 + day * 24 * 3600;
 		return SecondTime;
     }
 
