@@ -79,10 +79,9 @@ public class DanceCameraControl : MonoBehaviour
     {
         if (!var)
         {
-            // The saved values are local, but they are written here as world position and
-            // rotation; they match only when the camera has no parent offset.
-            _maincamera.transform.GetComponent<CameraSwitcher>().transform.position = _camera_begin_position;
-            _maincamera.transform.GetComponent<CameraSwitcher>().transform.eulerAngles = _camera_begin_angles;
+            // The saved values are local, and they are written back as local position and rotation.
+            _maincamera.transform.GetComponent<CameraSwitcher>().transform.localPosition = _camera_begin_position;
+            _maincamera.transform.GetComponent<CameraSwitcher>().transform.localEulerAngles = _camera_begin_angles;
         }
         // Enabling the switcher never resets the pose; the pose is reset only when switching off.
         _maincamera.transform.GetComponent<CameraSwitcher>().enabled = var;

@@ -38,6 +38,7 @@ public class DanceControl : MonoBehaviour {
 		public DancePanelBeginToReady _dancepanelbegin;
 		public DancePanelShowEffect _dancepanelshoweffect;
 		public CameraSwitcher _cameraSwitcher;
+		public DanceCameraControl _dancecameracontrol;
 		public DanceButtonControl _dancebuttoncontrol;
 		public DanceProgressControl _danceprogresscontrol;
 		public DancePanelBegin _panelbegin;
@@ -112,8 +113,8 @@ public class DanceControl : MonoBehaviour {
 		}
 
 		/// <summary>
-		/// The stage handler runs first and hides every panel, then the character animation and
-		/// music follow the new state.
+		/// The stage handler runs first and hides every panel, then the character animation, music
+		/// and camera follow the new state.
 		/// </summary>
 		private void CheckDanceState () {
 				switch ((DanceState)_current_state)
@@ -136,6 +137,7 @@ public class DanceControl : MonoBehaviour {
 				}
 				_dancegirl.SetGirlDanceAnimation (_current_state);
 				_dancesoundmanager.SetGirlDanceMusic (_current_state);
+				_dancecameracontrol.SetGirlDanceCamera (_current_state);
 		}
 		private void DanceBegin () {
 				SetVisibleHide();

@@ -20,8 +20,8 @@ public class DanceGirl : MonoBehaviour {
 				yield return new WaitForSeconds (0.2f);
 		}
 		/// <summary>
-		/// Once the current clip passes its end during Dance, it is restarted from the time saved
-		/// at the last miss, which keeps the dance looping.
+		/// Once the current clip passes its end during Dance, it is restarted, which keeps the dance
+		/// looping: after a miss once from the time saved then, and from the start after that.
 		/// </summary>
 		void Update () {
 				if (_dancetontrol.GetCurrentState () == DanceControl.DanceState.Dance && IsAnimationPlaying ()) {
@@ -66,6 +66,7 @@ public class DanceGirl : MonoBehaviour {
 
 		private void PlayCurrentAni () {
 				_dancegirl.Play (_current_ani_name, 0, _current_normaltime);
+				_current_normaltime = 0f;
 		}
 
 		private void PlayBegin () {
@@ -90,13 +91,11 @@ public class DanceGirl : MonoBehaviour {
 				_dancegirl.SetTrigger (_current_ani_name);
 		}
 		private void PlayEndReady () {
-				_current_ani_name = "Win";
+				_current_ani_name = "DanceEndReady";
 				_dancegirl.SetTrigger (_current_ani_name);
 		}
 		private void PlayEnd () {
-				// The DanceEnd stage fires the trigger named DanceEndReady, and the DanceEndReady
-				// stage fires Win.
-				_current_ani_name = "DanceEndReady";
+				_current_ani_name = "Win";
 				_dancegirl.SetTrigger (_current_ani_name);
 		}
 		/// <summary>

@@ -6,15 +6,21 @@ public class DanceMusic : MonoBehaviour {
 		
 		}
 		public void SetMusicValue (int tag) {
-				ChangeMusicLabel ();
+				ChangeMusicLabel (tag);
 		}
 
-		private void ChangeMusicLabel () {
+		/// <summary>
+		/// Shows the song's name, BPM and length from its row of DanceData.music_list.
+		/// </summary>
+		private void ChangeMusicLabel (int tag) {
+				_label_name.text = DanceData.music_list [tag, 0];
+				_label_bpm.text = DanceData.music_list [tag, 1];
+				_label_time.text = DanceData.music_list [tag, 2];
 		}
 
 		/// <summary>
 		/// The selected song row pulses via its TweenScale and turns yellow; deselecting restores
-		/// white and scale 1.
+		/// white, stops the pulse and resets the scale to 1.
 		/// </summary>
 		public void SetMusicIsCurrentSelect(bool var) {
 				if (var) {
@@ -28,6 +34,7 @@ public class DanceMusic : MonoBehaviour {
 						_label_name.color = Color.white;
 						_label_bpm.color = Color.white;
 						_label_time.color = Color.white;
+						gameObject.GetComponent<TweenScale> ().enabled = false;
 						transform.localScale = new Vector3 (1f, 1f, 1f);
 				}
 		}

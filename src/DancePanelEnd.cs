@@ -59,8 +59,8 @@ public class DancePanelEnd : MonoBehaviour {
 			_reting.spriteName = "C";
 		}
 		
-		// Coin reward depends on difficulty and grade. Grade C pays 20 at every difficulty. A
-		// difficulty not listed leaves the reward at 0.
+		// Coin reward depends on difficulty and grade, and is credited once per result. Grade C
+		// pays 20 at every difficulty. A difficulty not listed leaves the reward at 0.
 		int itemsAdd = 0;
 		
 		switch(_dancecontrol.GetCurrentDifficulty())
@@ -110,6 +110,7 @@ public class DancePanelEnd : MonoBehaviour {
 		}
 		
 		_coin.text = itemsAdd.ToString();
+		PlayerPrefsKey.AddGameCoins(itemsAdd);
 	}
 	
 }

@@ -151,21 +151,12 @@ public class TopProgress : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Remaining time as minutes and seconds, with seconds not zero-padded. 125 s gives "2:5".
-	/// Exactly 60 s takes the else branch and gives "0:60".
+	/// Remaining time as minutes and two-digit seconds. 125 s gives "2:05" and 60 s gives "1:00".
 	/// </summary>
 	private string GetTime()
 	{
-		string outpout = string.Empty;
-		if(_dancecontrol.GetMusicLength() - _dancecontrol.GetCurrentMusicTime() > 60)
-		{
-			outpout = ((int)((_dancecontrol.GetMusicLength() -  _dancecontrol.GetCurrentMusicTime())/60)).ToString() + ":" +
-			((int)((_dancecontrol.GetMusicLength() -  _dancecontrol.GetCurrentMusicTime())%60)).ToString();
-		}
-		else
-		{
-			outpout = "0:" + ((int)(_dancecontrol.GetMusicLength() -  _dancecontrol.GetCurrentMusicTime())).ToString();
-		}
+		int remain = (int)(_dancecontrol.GetMusicLength() -  _dancecontrol.GetCurrentMusicTime());
+		string outpout = (remain / 60).ToString() + ":" + (remain % 60).ToString("00");
 		return outpout;
 	}
 	
