@@ -76,10 +76,9 @@ public class PlayerAniController : MonoBehaviour
 
 		void Start ()
 		{
-				// The swipe threshold scales inversely with screen width, so the default of 80
-				// applies only until Start. At 480 px wide it stays 80 px; at 1080 px it becomes
-				// about 35.6 px.
-				MoveDistance = 38400f / Screen.width;
+				// The swipe threshold grows with screen width, 80 px per 480 px, so the default of
+				// 80 applies only until Start. At 1080 px wide it becomes 180 px.
+				MoveDistance = 80f * Screen.width / 480f;
 				playerAni.enabled = true;
 				EnterScreen ();
 		}
@@ -244,9 +243,6 @@ public class PlayerAniController : MonoBehaviour
 								return;
 						}
 				}
-				if (!playerAni.GetCurrentAnimatorStateInfo (0).IsTag ("BigAction") && (!playerAni.IsInTransition (0) || !playerAni.GetNextAnimatorStateInfo (0).IsTag ("BigAction"))) {
-						playerAni.SetTrigger ("EnterAction");
-				}
 				if (CurrentPlayerType == PlayerType.Clown || CurrentPlayerType == PlayerType.Mouse || CurrentPlayerType == PlayerType.Cat || CurrentPlayerType == PlayerType.Dog || CurrentPlayerType == PlayerType.ThreeLion || CurrentPlayerType == PlayerType.ThreeGiraffe || CurrentPlayerType == PlayerType.ThreeElephant || CurrentPlayerType == PlayerType.Crocodile || CurrentPlayerType == PlayerType.Fox || CurrentPlayerType == PlayerType.KingKong || CurrentPlayerType == PlayerType.Tyrannosaurus 
 						|| CurrentPlayerType == PlayerType.Giraffe || CurrentPlayerType == PlayerType.Donkey) {
 						// For these types, actions 20 and 21 only notify listeners and never touch
@@ -265,7 +261,9 @@ public class PlayerAniController : MonoBehaviour
 						if (ActionNumber != GetCurrentAniType ()) {
 								playerAni.SetTrigger ("EnterAction");
 						}
-				} 
+				} else if (!playerAni.GetCurrentAnimatorStateInfo (0).IsTag ("BigAction") && (!playerAni.IsInTransition (0) || !playerAni.GetNextAnimatorStateInfo (0).IsTag ("BigAction"))) {
+						playerAni.SetTrigger ("EnterAction");
+				}
 
 				// Repeating the action already playing does not restart its animation or sound.
 				// GetCurrentAniType returns 0 for unlisted states, so any positive action counts
@@ -444,9 +442,10 @@ public class PlayerAniController : MonoBehaviour
 
 		private void ClickHeadDelay ()
 		{
-				// The count is not cleared here, so another head tap within 2 s can trigger the
-				// fall again.
+				// The count is cleared when the fall plays, so the next fall needs a new run of
+				// quick head taps.
 				if (ClickHeadNumber >= 5 && ClickHeadEffect != null) {
+						ClickHeadNumber = 0;
 						ClickHeadEffect.transform.position = HeadPos.position + EffectOffset;
 						ClickHeadEffect.SetActive (true);
 						playerAni.SetTrigger ("HeadFall");
@@ -601,11 +600,11 @@ public class PlayerAniController : MonoBehaviour
 
 		public void StartDrag ()
 		{
-				repeatSet.currentState = RepeatStateMachine.AnimalsStates.Stop;
 				// While dragging, Update ignores all input.
 				isMove = true;
 				isCanClick = false;
 				StartOtherAction (20);
+				repeatSet.currentState = RepeatStateMachine.AnimalsStates.Stop;
 		}
 
 		/// <summary>

@@ -70,7 +70,7 @@ public class RepeatStateMachine : MonoBehaviour {
         set
         {
             // Setting the same state again is ignored, so enter and exit do not run a second time.
-            if (state.currentState == value)
+            if (Equals(state.currentState, value))
                 return;
 
             ChangingState();

@@ -231,6 +231,7 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			time += Time.deltaTime;
 			frame++;
+			Microphone.Tick(dt);
 			foreach (var b in Live<MonoBehaviour>())
 				if (!b.started && b.awoken && b.isActiveAndEnabled) { b.started = true; Message(b, "Start", null); }
 			fixedAccumulator += Time.deltaTime;
@@ -280,6 +281,7 @@ namespace UnityEngine
 				try { if (go.transform._parent == null) DestroyNow(go); } catch (Exception) { }
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); updateHooks.Clear();
 			time = realtime = fixedAccumulator = 0; frame = 0;
+			Microphone.Reset();
 			OnReset?.Invoke();
 		}
 

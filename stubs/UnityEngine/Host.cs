@@ -42,6 +42,9 @@ namespace UnityEngine
 		public static void Press(KeyCode key) { Input.held.Add(key); Input.down.Add(key); }
 		public static void Release(KeyCode key) { Input.held.Remove(key); Input.up.Add(key); }
 
+		/// <summary>Queues samples for the microphone to record, one per sample at its recording rate.</summary>
+		public static void FeedMicrophone(IEnumerable<float> samples) { foreach (var s in samples) Microphone.fed.Enqueue(s); }
+
 		internal static void Write(LogType type, object message)
 		{
 			var line = type + ": " + message;
