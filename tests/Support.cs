@@ -17,4 +17,24 @@ static class Make
 	}
 
 	public static MobileAdsManager Ads() { return Thing<MobileAdsManager>(); }
+
+	/// <summary>Makes (or finds) the chain of children named by path under root.</summary>
+	public static GameObject Path(GameObject root, string path)
+	{
+		var t = root.transform;
+		foreach (var part in path.Split('/'))
+		{
+			var next = t.Find(part);
+			if (next == null) { next = new GameObject(part).transform; next.SetParent(t, false); }
+			t = next;
+		}
+		return t.gameObject;
+	}
+
+	public static GameObject Panel(string name, bool active = false)
+	{
+		var go = new GameObject(name);
+		go.SetActive(active);
+		return go;
+	}
 }

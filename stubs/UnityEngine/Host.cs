@@ -25,7 +25,7 @@ namespace UnityEngine
 			while (Engine.realtime < end) Engine.Step(dt);
 		}
 
-		/// <summary>Destroys every object and clears time, input, PlayerPrefs and the active scene.</summary>
+		/// <summary>Destroys every object and clears time, input, PlayerPrefs, saved files and the active scene.</summary>
 		public static void Reset()
 		{
 			Engine.Reset();
@@ -35,6 +35,8 @@ namespace UnityEngine
 			Log.Clear(); LoadedScenes.Clear(); OpenedUrls.Clear();
 			QuitCalled = false; PointerOverUI = false;
 			Screen.width = 1280; Screen.height = 720;
+			Debug.unityLogger.logEnabled = true;
+			if (System.IO.Directory.Exists(Application.persistentRoot)) System.IO.Directory.Delete(Application.persistentRoot, true);
 		}
 
 		public static void Pointer(Vector3 screenPosition) { Input.mousePosition = screenPosition; }

@@ -101,7 +101,8 @@ namespace UnityEngine
 		public static bool runInBackground;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string dataPath { get { return Path.Combine(Path.GetTempPath(), "unity-standin", "Data"); } }
-		public static string persistentDataPath { get { var p = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent"); Directory.CreateDirectory(p); return p; } }
+		internal static readonly string persistentRoot = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
+		public static string persistentDataPath { get { Directory.CreateDirectory(persistentRoot); return persistentRoot; } }
 		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 		public static void OpenURL(string url) { Host.OpenedUrls.Add(url); }
 		public static void Quit() { Host.QuitCalled = true; }
@@ -126,11 +127,11 @@ namespace UnityEngine
 		public static readonly ILogger unityLogger = new Logger();
 		public static ILogger logger { get { return unityLogger; } }
 		public static bool isDebugBuild { get { return false; } }
-		public static void Log(object message) { Host.Write(LogType.Log, message); }
+		public static void Log(object message) { if (unityLogger.logEnabled) Host.Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Host.Write(LogType.Warning, message); }
+		public static void LogWarning(object message) { if (unityLogger.logEnabled) Host.Write(LogType.Warning, message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { Host.Write(LogType.Error, message); }
+		public static void LogError(object message) { if (unityLogger.logEnabled) Host.Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Host.Write(LogType.Exception, e); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }

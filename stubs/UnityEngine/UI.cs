@@ -63,6 +63,13 @@ namespace UnityEngine.UI
 		public Type type;
 		public float fillAmount = 1f;
 	}
+	public class RawImage : MaskableGraphic { public Texture texture; }
+	public class Selectable : EventSystems.UIBehaviour { public bool interactable = true; }
+	public class Button : Selectable
+	{
+		[Serializable] public class ButtonClickedEvent : Events.UnityEvent { }
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+	}
 	public class Text : MaskableGraphic
 	{
 		public string text = "";

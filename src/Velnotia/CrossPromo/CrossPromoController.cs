@@ -27,6 +27,7 @@ namespace Velnotia.CrossPromo {
 		private const string KEY_TEXT_BTN_COLOR   = "PlayBtnTextColor";
 		
 		public string DescriptorUrl;
+		public string ImageUrl = "http://203.0.113.10/image/";
 		public bool LogOn = true;
 		
 		public GameObject PromoWindow;
@@ -207,7 +208,27 @@ namespace Velnotia.CrossPromo {
 			StartCoroutine(updateUI());
 		}
 		
+		/// <summary>
+		/// Opens the window on the loaded promo, its Play button leading to that game's store page,
+		/// and hides the banner until HidePromoWindow. The show is recorded for CanShowAds, and the
+		/// next game in the list is promoted next time.
+		/// </summary>
 		public void ShowPromoWindow() {
+			if (!AdLoaded) {
+				return;
+			}
+			Texture2D icon = new Texture2D(2, 2);
+			icon.LoadImage(File.ReadAllBytes(Utils.GetImagePath(_curPromoSpriteUrl)));
+			PromoImage.sprite = Sprite.Create(icon, new Rect(0, 0, icon.width, icon.height), new Vector2(0.5f, 0.5f));
+			PlayBtn.onClick.RemoveAllListeners();
+			PlayBtn.onClick.AddListener(getBtnAction(_curPromoPkg));
+			PromoWindow.SetActive(true);
+			if(MobileAdsManager.Instance){
+				MobileAdsManager.Instance.HideBannerAds ();
+			}
+			PlayerPrefs.SetInt("FirstShowCross", 1);
+			PlayerPrefs.SetString("AdsLastShowed", DateTime.Now.Ticks.ToString());
+			PlayerPrefs.SetInt("AdsFullIndex", PlayerPrefs.GetInt("AdsFullIndex", 0) + 1);
 		}
 		
 		public void HidePromoWindow() {
@@ -297,7 +318,7 @@ namespace Velnotia.CrossPromo {
 		
 		private IEnumerator downloadImage(string url) {
 			CrossDebug ("    start         downloadImage   ");
-			WWW www = new WWW("http://203.0.113.10/image/" + url);
+			WWW www = new WWW(ImageUrl + url);
 			// Polls once a second until the transfer completes, then yields the request so error
 			// and bytes can be read.
 			while (www.progress < 1f) {
