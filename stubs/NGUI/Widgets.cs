@@ -84,3 +84,13 @@ public class TweenScale : UITweener
 	public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 	protected override void OnUpdate(float f, bool isFinished) { value = from * (1f - f) + to * f; }
 }
+
+/// <summary>NGUI's per-object event hooks; the host calls them as NGUI's event system would.</summary>
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+	public delegate void BoolDelegate(GameObject go, bool state);
+	public VoidDelegate onClick;
+	public BoolDelegate onPress;
+	public static UIEventListener Get(GameObject go) { return go.GetComponent<UIEventListener>() ?? go.AddComponent<UIEventListener>(); }
+}

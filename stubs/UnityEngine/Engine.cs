@@ -58,8 +58,6 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		internal static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
-		// Per-frame work of stand-in plug-ins (tweens), run after the coroutines.
-		internal static readonly List<Action> updateHooks = new List<Action>();
 		internal static event Action OnReset;
 		internal static double time, realtime, fixedAccumulator;
 		internal static int frame;
@@ -260,7 +258,7 @@ namespace UnityEngine
 				if (inv.repeat > 0) inv.time += inv.repeat; else invokes.Remove(inv);
 				if (!inv.owner.destroyed) Message(inv.owner, inv.method, null);
 			}
-			foreach (var hook in updateHooks.ToArray()) hook();
+			DG.Tweening.DOTween.Step();
 			foreach (var b in Live<MonoBehaviour>())
 				if (b.started && b.isActiveAndEnabled) Message(b, "LateUpdate", null);
 			RunCoroutines(true);
@@ -279,7 +277,7 @@ namespace UnityEngine
 		{
 			foreach (var go in objects.ToArray())
 				try { if (go.transform._parent == null) DestroyNow(go); } catch (Exception) { }
-			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); updateHooks.Clear();
+			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); DG.Tweening.DOTween.Clear();
 			time = realtime = fixedAccumulator = 0; frame = 0;
 			Microphone.Reset();
 			OnReset?.Invoke();

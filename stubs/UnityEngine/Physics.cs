@@ -165,3 +165,14 @@ namespace UnityEngine
 		public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
 	}
 }
+
+namespace UnityEngine
+{
+	public class Joint : Component
+	{
+		public Rigidbody connectedBody;
+		public Vector3 anchor, connectedAnchor;
+	}
+	public class ConfigurableJoint : Joint { }
+	public class SpringJoint : Joint { public float spring, damper; }
+}

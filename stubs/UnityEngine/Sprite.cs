@@ -1,6 +1,8 @@
 // Stand-in for Unity's engine (UnityEngine), not the real library: sprites are blank placeholders.
 namespace UnityEngine
 {
+	public class SpriteRenderer : Renderer { public Sprite sprite; }
+
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
