@@ -49,8 +49,10 @@ public class MoveItemEleBall : MonoBehaviour {
         {
             IsMove = false;
             this.CancelInvoke();
+            playerControl.transform.DOKill();
             if (ChildItem != null)
             {
+                ChildItem.transform.DOKill();
                 ChildItem.SetActive(false);
             }
             playerControl.isMove = false;

@@ -81,6 +81,7 @@ public class MoveItemParrotFour : MonoBehaviour {
 
 	void HideChildItem () {
 		IsMove = false;
+		CancelInvoke ("ShowDiamond");
 		if (ChildItem != null) {
 			ChildItem.SetActive (false);
 		}

@@ -143,7 +143,7 @@ public class MoveItemTyran6 : MonoBehaviour {
 
             // The returned list includes the rock root itself, so this skips it; each piece is
             // removed 5 to 6 seconds later.
-            if (child != this.gameObject)
+            if (child != ChildItem)
             {
                 Destroy(child, 5.0f + UnityEngine.Random.Range(0f, 1f));
             }

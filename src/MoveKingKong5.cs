@@ -232,6 +232,7 @@ public class MoveKingKong5 : MonoBehaviour {
 		CurrentStep = -1;
 		if (HandControl.IsSetIK) HandControl.IsSetIK = false;
 		ShakeSpeed = 0f;
+		SwingTime = 0f;
 		CancelInvoke ();
 		StopAllCoroutines ();
 		AudioMusic.Stop ();

@@ -3,3 +3,5 @@
 namespace MadLevelManager { internal static class Placeholder { } }
 namespace SgLib { internal static class Placeholder { } }
 namespace UnityEngine.Monetization { internal static class Placeholder { } }
+namespace EazyTools { internal static class Placeholder { } }
+namespace UnityStandardAssets.ImageEffects { internal static class Placeholder { } }

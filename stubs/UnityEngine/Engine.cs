@@ -250,6 +250,7 @@ namespace UnityEngine
 				if (c is MonoBehaviour b) { if (b.started && b.isActiveAndEnabled) Message(b, "Update", null); }
 				else if (!(c is Behaviour bh) || bh.isActiveAndEnabled) c.EngineUpdate();
 			}
+			DG.Tweening.DOTween.Step();
 			SceneManagement.SceneManager.StepAsync();
 			RunCoroutines(false);
 			foreach (var inv in invokes.Where(i => i.time <= time + Eps).OrderBy(i => i.time).ToArray())
@@ -258,7 +259,6 @@ namespace UnityEngine
 				if (inv.repeat > 0) inv.time += inv.repeat; else invokes.Remove(inv);
 				if (!inv.owner.destroyed) Message(inv.owner, inv.method, null);
 			}
-			DG.Tweening.DOTween.Step();
 			foreach (var b in Live<MonoBehaviour>())
 				if (b.started && b.isActiveAndEnabled) Message(b, "LateUpdate", null);
 			RunCoroutines(true);
@@ -323,6 +323,14 @@ namespace UnityEngine
 			for (var t = go.transform; t != null; t = t._parent)
 				if (includeInactive || t.go.activeInHierarchy)
 					foreach (var c in t.go.components) if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
+		}
+
+		/// <summary>Put under a prefab, an object becomes part of that asset and leaves the scene.</summary>
+		internal static void MakeAsset(GameObject go)
+		{
+			go.asset = true;
+			objects.Remove(go);
+			foreach (var child in go.transform.children) MakeAsset(child.go);
 		}
 
 		// ---- cloning ----

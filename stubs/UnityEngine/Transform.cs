@@ -48,6 +48,7 @@ namespace UnityEngine
 			if (_parent != null) _parent.children.Remove(this);
 			_parent = p;
 			if (p != null) p.children.Add(this);
+			if (p != null && p.go.asset && !go.asset) Engine.MakeAsset(go);
 			if (worldPositionStays)
 			{
 				position = pos; rotation = rot;
