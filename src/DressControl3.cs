@@ -104,8 +104,7 @@ public class DressControl3 : MonoBehaviour {
     /// <param name="typeSet"></param>
     void SetPlayerRender(int typeSet)
     {
-        // Switching type always resets to outfit 1, and only the type is saved here, not the
-        // outfit index.
+        // Switching type always resets to outfit 1, and both the type and the outfit are saved.
         PlayerType = typeSet;
         // E.g. type 0 loads SaveName_1_1.
         string tsAssetsPath = SaveName + "_" + (PlayerType + 1) + "_1";
@@ -114,10 +113,9 @@ public class DressControl3 : MonoBehaviour {
         {
             OtherRender[i].material = Resources.Load(tsAssetsPath, typeof(Material)) as Material;
         }
-        // The saved DressIndex is left as is, so on the next start GetIndex can pair the new type
-        // with an older outfit.
         CurrentIndex = 1;
         PlayerPrefs.SetInt(PlayerName, PlayerType);
+        PlayerPrefs.SetInt(PlayerName + "DressIndex", CurrentIndex);
         SetPlayerTypeState();
     }
     /// <summary>

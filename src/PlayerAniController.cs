@@ -28,6 +28,7 @@ public class PlayerAniController : MonoBehaviour
 				Elephant,
 				BearPlush,
 				Santa,
+				Default,
 		}
 
 		public PlayerType CurrentPlayerType;
