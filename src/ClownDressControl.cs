@@ -36,14 +36,14 @@ public class ClownDressControl : MonoBehaviour {
 	
 	void InitHair (string HatNameTemp)
 	{
-		// Children are destroyed before the empty check, so an empty saved name clears the hair
-		// and leaves the cache unchanged.
+		// Children are destroyed before the empty check, so an empty saved name clears the hair,
+		// and the cache follows what is worn.
 		if (HatNameTemp.CompareTo (HairName) != 0) 
 		{
 			NGUITools.DestroyChildren(HairPoint);
+			HairName = HatNameTemp;
 			if(!string.IsNullOrEmpty(HatNameTemp))
 			{
-				HairName = HatNameTemp;
 				GameObject handle = Instantiate(Resources.Load(HatNameTemp,typeof(GameObject))) as GameObject;
 				handle.SetActive(true);
 				handle.transform.parent = HairPoint;
@@ -77,9 +77,9 @@ public class ClownDressControl : MonoBehaviour {
 		if (TieNameTemp.CompareTo (TieName) != 0) 
 		{
 			NGUITools.DestroyChildren(TiePoint);
+			TieName = TieNameTemp;
 			if(!string.IsNullOrEmpty(TieNameTemp))
 			{
-				TieName = TieNameTemp;
 				GameObject handle = Instantiate(Resources.Load(TieNameTemp,typeof(GameObject))) as GameObject;
 				handle.SetActive(true);
 				handle.transform.parent = TiePoint;

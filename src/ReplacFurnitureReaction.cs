@@ -102,9 +102,8 @@ public class ReplacFurnitureReaction : Reaction
                     }
                     else if(currentFurnitureType==FurnitureType.Face||currentFurnitureType==FurnitureType.Foot)
                     {
-                        // Face and Foot always use the first parent, once for each parent in the
-                        // array.
-                        SkinnedMeshRenderer _skinnedMeshRenderer = replacefurnitureparent[0].GetComponent<SkinnedMeshRenderer>();
+                        // Face and Foot write into each parent's skinned renderer in turn.
+                        SkinnedMeshRenderer _skinnedMeshRenderer = _parent.GetComponent<SkinnedMeshRenderer>();
                         if (_skinnedMeshRenderer == null)
                         {
                             MeshRenderer _meshRenderer = replacefurnitureparent[0].GetComponent<MeshRenderer>();

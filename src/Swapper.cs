@@ -317,11 +317,6 @@ public class Swapper : MonoBehaviour
                 }
             }
         }
-        else
-        {
-            // With no hideCloth, the slot is stored as 0 again right after the -1 above.
-            PlayerPrefs.SetInt(SavePath + Cloths[CurrentClothesType].name, 0);
-        }
     }
 
     public void ClickConfirm()

@@ -94,3 +94,17 @@ public class UIEventListener : MonoBehaviour
 	public BoolDelegate onPress;
 	public static UIEventListener Get(GameObject go) { return go.GetComponent<UIEventListener>() ?? go.AddComponent<UIEventListener>(); }
 }
+
+public static class NGUITools
+{
+	/// <summary>Takes every child off the transform and destroys it.</summary>
+	public static void DestroyChildren(this Transform t)
+	{
+		while (t.childCount > 0)
+		{
+			var child = t.GetChild(0);
+			child.parent = null;
+			Object.Destroy(child.gameObject);
+		}
+	}
+}
