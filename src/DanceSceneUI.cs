@@ -205,11 +205,12 @@ public class DanceSceneUI : MonoBehaviour
     {
         if (result == ShowResult.Finished)
         {
-            // Shows and credits score * 60. A score of 2 shows and adds 120. Hiding the button
-            // blocks a second use from it.
+            // Shows score * 60 and credits the difference, score * 30, since DanceEnd already
+            // credited score * 30. A score of 2 shows 120 and adds 60. Hiding the button blocks a
+            // second use from it.
             coinsLbl.text = (score * 60).ToString();
             doubleButton.SetActive(false);
-            PlayerPrefsKey.AddGameCoins(score * 60);
+            PlayerPrefsKey.AddGameCoins(score * 30);
         }
     }
 

@@ -45,8 +45,8 @@ public class GameBreakManager: MonoBehaviour {
     public int score;
     public int best_score;
     /// <summary>
-    /// Hit-chain state shared with Block and EmitParticlesOnHit. Being static, it is not reset by a
-    /// scene reload or by InitData.
+    /// Hit-chain state shared with Block and EmitParticlesOnHit. Being static, it outlives a scene
+    /// reload, so InitData clears it for each new round.
     /// </summary>
     public static bool is_touched;
     public static int touch_count;
@@ -71,6 +71,8 @@ public class GameBreakManager: MonoBehaviour {
     void InitData() {
         coin = 0;
         score = 0;
+        is_touched = false;
+        touch_count = 0;
         best_score = PlayerPrefs.GetInt("GameBreakBestScore", 0);
         label_score.text = score.ToString();
         label_best_score.text = best_score.ToString();

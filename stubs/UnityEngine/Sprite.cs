@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine), not the real library: sprites are blank placeholders.
 namespace UnityEngine
 {
-	public class SpriteRenderer : Renderer { public Sprite sprite; }
+	public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
 
 	public class Sprite : Object
 	{

@@ -70,6 +70,7 @@ namespace UnityEngine.UI
 		[Serializable] public class ButtonClickedEvent : Events.UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 	}
+	public class Slider : Selectable { public float value; }
 	public class Text : MaskableGraphic
 	{
 		public string text = "";

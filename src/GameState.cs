@@ -1,0 +1,10 @@
+/// <summary>
+/// The stages of a breakout round.
+/// </summary>
+public enum GameState
+{
+    NotStarted,
+    Playing,
+    Completed,
+    Failed
+}
