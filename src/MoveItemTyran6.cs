@@ -111,7 +111,7 @@ public class MoveItemTyran6 : MonoBehaviour {
         CameraShake.shake();
         // Throws if the prefab has no child named "DestroyEffect".
         ChildItem.transform.Find("DestroyEffect").gameObject.SetActive(true);
-        var children = UnparentChildren(ChildItem, true);
+        var children = ChildItem.UnparentChildren(true);
         foreach (var child in children)
         {
             // Pieces named exactly "Destroy" are only hidden, never given physics.
@@ -138,7 +138,7 @@ public class MoveItemTyran6 : MonoBehaviour {
                 rig.drag = 0.9f;
                 rig.angularDrag = 0.6f;
                 Vector3 dir = (child.transform.position - this.gameObject.transform.position).normalized;
-                ImpactForce(rig, dir, 1.0f);
+                rig.ImpactForce(dir, 1.0f);
             }
 
             // The returned list includes the rock root itself, so this skips it; each piece is
@@ -149,67 +149,6 @@ public class MoveItemTyran6 : MonoBehaviour {
             }
         }
     }
-
-	/// <summary>
-	/// Call this to iterate through the children of this gameObject.
-	/// Remove all of them into a list, that will be returned.
-	/// This will outdo the parent-child relationship between 
-	/// them.
-	/// Set onlyMeshes = true to only return GameObjects with a
-	/// meshFilter component.
-	/// </summary>
-	/// <param name="aGameObject"> is this gameObject, the one 
-	/// you want to forcefully destroy.</param>
-	/// <returns> a list that contains all the children of this 
-	/// gameObject.</returns>
-	List<GameObject> UnparentChildren(GameObject aGameObject)
-	{
-		return UnparentChildren(aGameObject, false);
-	}
-	/// <summary>
-	/// GetComponentsInChildren includes the root's own Transform, so the root is unparented and
-	/// returned too.
-	/// </summary>
-	List<GameObject> UnparentChildren(GameObject aGameObject, bool onlyMeshes)
-	{
-		List<GameObject> goList = new List<GameObject>();
-
-		var transformChildren = aGameObject.GetComponentsInChildren<Transform>();
-		foreach (var child in transformChildren)
-		{
-			if (onlyMeshes)
-			{
-				if (child.GetComponent<MeshFilter>() != null)
-				{
-					goList.Add(child.gameObject);
-					child.parent = null;
-				}
-			}
-			else
-			{
-				goList.Add(child.gameObject);
-				child.parent = null;
-			}
-		}
-		return goList;
-	}
-
-	/// <summary>
-	/// Applies an impact force and a torque to a Rigidbody in the given direction.
-	/// </summary>
-	void ImpactForce(Rigidbody aRigidBody, Vector3 aDirection, float aStrength)
-	{
-		// Upward part is 1 plus mass times a random 0.3 to 1, so heavier pieces get more lift;
-		// e.g. mass 2 at 0.5 gives direction plus 2 up, before strength scales it.
-		Vector3 force = (aDirection + Vector3.up * (1f + aRigidBody.mass * UnityEngine.Random.Range(0.3f, 1f)))
-			* aStrength;
-		aRigidBody.AddForce(force);
-
-		// Spin axis is the outward direction turned 90 degrees, give or take up to 20, about the
-		// vertical; the int Range excludes 21, so the offset is -20 to 20.
-		Vector3 torque = (Quaternion.AngleAxis(90 + UnityEngine.Random.Range(-20, 21), Vector3.up) * aDirection);
-		aRigidBody.AddTorque(torque * 1000f);
-	}
 
 	private void OnDestroy()
 	{

@@ -302,6 +302,7 @@ public class PlayerMoveDestroy : MonoBehaviour
     private void Update()
     {
         DetermineGroundedState();
+        JudgeWall();
         InControl.TwoAxisInputControl p1 = InControl.InputManager.ActiveDevice.LeftStick;
         float h = p1.X;
         float v = p1.Y;

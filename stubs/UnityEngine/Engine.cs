@@ -392,6 +392,31 @@ namespace UnityEngine
 		}
 
 		static readonly Assembly stubs = typeof(Engine).Assembly;
+
+		/// <summary>
+		/// Like Unity's serializer, a new script's serialized fields are never null: arrays and lists
+		/// start empty, strings empty, and serializable classes as new instances.
+		/// </summary>
+		internal static void InitSerialized(object target, int depth = 0)
+		{
+			if (depth > 7) return;
+			for (var t = target.GetType(); t != null && t.Assembly != stubs; t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsNotSerialized || f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || f.GetValue(target) != null) continue;
+					var ft = f.FieldType;
+					object v = null;
+					if (ft == typeof(string)) v = "";
+					else if (ft.IsArray && Serializable(ft)) v = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Serializable(ft)) v = Activator.CreateInstance(ft);
+					else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && Serializable(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						v = Activator.CreateInstance(ft);
+						InitSerialized(v, depth + 1);
+					}
+					if (v != null) f.SetValue(target, v);
+				}
+		}
 		static void CopyFields(object src, object dst, Dictionary<object, object> map)
 		{
 			for (var t = src.GetType(); t != null && t != typeof(Object); t = t.BaseType)

@@ -111,6 +111,7 @@ namespace UnityEngine
 					if (req != null && GetComponent(req) == null) AddComponent(req);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
+			Engine.InitSerialized(c);
 			if (c is RectTransform rt && !(components[0] is RectTransform))
 			{
 				var old = transform;
@@ -265,6 +266,7 @@ namespace UnityEngine
 		{
 			var so = (ScriptableObject)Activator.CreateInstance(type, true);
 			so.name = "";
+			Engine.InitSerialized(so);
 			Engine.Message(so, "Awake", null);
 			Engine.Message(so, "OnEnable", null);
 			return so;

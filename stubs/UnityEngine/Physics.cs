@@ -39,7 +39,9 @@ namespace UnityEngine
 			hit = default;
 			var o = transform.InverseTransformPoint(ray.origin);
 			var d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
-			if (!new Bounds(LocalCenter, LocalSize).IntersectRay(new Ray(o, d), out float localDist)) return false;
+			var box = new Bounds(LocalCenter, LocalSize);
+			// As in Unity, a ray that starts inside a collider does not hit it.
+			if (box.Contains(o) || !box.IntersectRay(new Ray(o, d), out float localDist)) return false;
 			var localPoint = o + d.normalized * localDist;
 			var point = transform.TransformPoint(localPoint);
 			float dist = Vector3.Distance(ray.origin, point);
@@ -75,10 +77,13 @@ namespace UnityEngine
 	}
 	public class MeshCollider : Collider { public bool convex; }
 
+	public struct ContactPoint { public Vector3 point, normal; }
+
 	public class Collision
 	{
 		public Collider collider;
 		public Vector3 relativeVelocity;
+		public ContactPoint[] contacts = new ContactPoint[0];
 		public Collision() { }
 		public Collision(Collider collider) { this.collider = collider; }
 		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
@@ -94,7 +99,7 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1f, drag, angularDrag = 0.05f;
-		public bool isKinematic, useGravity = true, detectCollisions = true;
+		public bool isKinematic, useGravity = true, detectCollisions = true, freezeRotation;
 		public RigidbodyConstraints constraints;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
