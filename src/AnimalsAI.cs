@@ -147,12 +147,12 @@ public class AnimalsAI : MonoBehaviour
 			AniCol.SetFloat("InputMagnitude", 1f);
 		}
 
-		float z = Random.Range(MinRandPos, MaxRandPos);
-		float x = Random.Range(MinRandPos, MaxRandPos);
+		float z = Random.Range(MinRandPos, MaxRandPos) * (Random.Range(0, 2) == 0 ? -1f : 1f);
+		float x = Random.Range(MinRandPos, MaxRandPos) * (Random.Range(0, 2) == 0 ? -1f : 1f);
 
-		// The target starts 10 units above the animal and only ever lies toward +x and +z, e.g.
-		// from (0,0,0) with the 2..6 range it could be (3.5,10,4.2); the ray then drops up to
-		// PartrolRange onto the Default layer.
+		// The target starts 10 units above the animal and lies MinRandPos to MaxRandPos away along
+		// x and z, either way, e.g. from (0,0,0) with the 2..6 range it could be (3.5,10,-4.2);
+		// the ray then drops up to PartrolRange onto the Default layer.
 		TargetPos.Set(Trans.position.x + x, Trans.position.y + 10, Trans.position.z + z);
 
 
@@ -203,8 +203,8 @@ public class AnimalsAI : MonoBehaviour
 
 		AniCol.SetFloat("InputMagnitude", 0.4f);
 
-		float z = Random.Range(MinRandPos, MaxRandPos);
-		float x = Random.Range(MinRandPos, MaxRandPos);
+		float z = Random.Range(MinRandPos, MaxRandPos) * (Random.Range(0, 2) == 0 ? -1f : 1f);
+		float x = Random.Range(MinRandPos, MaxRandPos) * (Random.Range(0, 2) == 0 ? -1f : 1f);
 
 		EscapeTargetPos.Set(Trans.position.x + x, Trans.position.y + 10, Trans.position.z + z);
 
@@ -441,7 +441,9 @@ public class AnimalsAI : MonoBehaviour
 		if (gameObject.activeSelf == false)
 			return;
 
-		// This cancels every pending Invoke on this component.
+		// This cancels every pending Invoke on this component, then takes the animal out of the
+		// scene.
 		CancelInvoke();
+		gameObject.SetActive(false);
 	}
 }

@@ -18,7 +18,8 @@ public class PlayerMove : MonoBehaviour {
 
 	#region 跳躍
 	public float jumpVelocity = 5f;
-	float jumpTime;
+	[HideInInspector]
+	public float jumpTime;
 	public bool IsJump = false;
 	public int JumpCount = 0;
 	[SerializeField]

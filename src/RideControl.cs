@@ -23,7 +23,7 @@ public class RideControl : MonoBehaviour
 
     /// <summary>
     /// Any click on a collider tagged GameController within 50 units seats the player on that
-    /// object.
+    /// object, unless the player is already riding.
     /// </summary>
     void Update()
     {
@@ -31,11 +31,11 @@ public class RideControl : MonoBehaviour
         {
             RaycastHit hit;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            if (Physics.Raycast(ray, out hit, 50))
+            if (Physics.Raycast(ray, out hit, 50) && MoveSet.enabled)
             {
-                HitObj = hit.collider.gameObject;
-                if (HitObj.CompareTag("GameController"))
+                if (hit.collider.CompareTag("GameController"))
                 {
+                    HitObj = hit.collider.gameObject;
                     SetPlayerState(false);
                     // Recorded before parenting, so Exit can put the player back where they stood.
                     OriginalPos = PlayerTrans.position;

@@ -152,7 +152,8 @@ public class SwingControl : MonoBehaviour
                     SetMoveRotate();
                     break;
                 case 2:
-                    if (PlayerTrans.rotation.eulerAngles.y >= -0.5f && PlayerTrans.rotation.eulerAngles.y <= 0.5f)
+                    // Yaw lies in [0, 360), so the window around 0 is taken on both sides.
+                    if (PlayerTrans.rotation.eulerAngles.y <= 0.5f || PlayerTrans.rotation.eulerAngles.y >= 359.5f)
                     {
                         PlayerAni.SetBool("Move", false);
                         PlayerAni.SetTrigger("Jump");

@@ -27,9 +27,10 @@ public class TrampolineControl : MonoBehaviour
     void Jump()
     {
         // Sets PlayerMove's jump state directly on every entry, overriding any jump already in
-        // progress.
+        // progress. The jump time keeps the next ground check from cancelling the bounce.
         PlayerSet.IsJump = true;
         PlayerSet.JumpCount = 1;
+        PlayerSet.jumpTime = Time.time;
         // The integer Range excludes 4, so one bounce in four is the higher one. It has 1.5x
         // velocity and a jumpDecrease of 4.5 instead of 3.
         if (UnityEngine.Random.Range(0, 4) == 0)

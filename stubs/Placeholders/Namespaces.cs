@@ -5,3 +5,5 @@ namespace SgLib { internal static class Placeholder { } }
 namespace UnityEngine.Monetization { internal static class Placeholder { } }
 namespace EazyTools { internal static class Placeholder { } }
 namespace UnityStandardAssets.ImageEffects { internal static class Placeholder { } }
+namespace UnityEngine.PostProcessing { internal static class Placeholder { } }
+namespace SmoothCameraShaker { internal static class Placeholder { } }

@@ -106,7 +106,7 @@ namespace UnityEngine
 		[NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		[NonSerialized] AnimationState playing;
 
-		public AnimationState this[string name] { get { return State(name, null); } }
+		public AnimationState this[string name] { get { return State(name, clip != null && clip.name == name ? clip : null); } }
 		AnimationState State(string name, AnimationClip c)
 		{
 			if (!states.TryGetValue(name, out var s)) states[name] = s = new AnimationState { name = name, clip = c ?? new AnimationClip { name = name } };
