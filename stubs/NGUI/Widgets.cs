@@ -19,6 +19,11 @@ public class UILabel : UIWidget
 	public string text = "";
 }
 
+public class UI2DSprite : UIWidget
+{
+	public Sprite sprite2D;
+}
+
 public class UISprite : UIWidget
 {
 	public string spriteName = "";

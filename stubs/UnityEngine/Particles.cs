@@ -26,4 +26,12 @@ namespace UnityEngine
 	}
 
 	public class GUIText : Behaviour { public string text = ""; }
+
+	/// <summary>Editor drawing; nothing is drawn.</summary>
+	public static class Gizmos
+	{
+		public static Color color;
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+	}
 }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public class CanvasGroup : Behaviour { public float alpha = 1f; }
 }
 
 namespace UnityEngine.Events

@@ -1,0 +1,7 @@
+/// <summary>
+/// The state of a sprite source in its atlas.
+/// </summary>
+public enum SpFlag
+{
+    JustCreated
+}
