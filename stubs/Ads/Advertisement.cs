@@ -10,7 +10,6 @@ namespace UnityEngine.Advertisements
 	public class ShowOptions
 	{
 		public Action<ShowResult> resultCallback { get; set; }
-		public string gamerSid { get; set; }
 	}
 
 	public static class Advertisement
@@ -22,12 +21,7 @@ namespace UnityEngine.Advertisements
 		/// <summary>Not Unity's: a test makes one ad of this placement ready, ending with the given result.</summary>
 		public static void SetReady(string placementId, ShowResult result) { ready[placementId] = result; }
 
-		public static bool isInitialized { get { return true; } }
-		public static void Initialize(string gameId, bool testMode = false) { }
-		public static bool IsReady() { return IsReady("video"); }
 		public static bool IsReady(string placementId) { return placementId != null && ready.ContainsKey(placementId); }
-		public static void Show() { Show("video", null); }
-		public static void Show(string placementId) { Show(placementId, null); }
 		public static void Show(string placementId, ShowOptions options)
 		{
 			var result = ShowResult.Failed;

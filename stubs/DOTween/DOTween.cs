@@ -27,8 +27,6 @@ namespace DG.Tweening
 		internal Action<float> apply;
 		internal Action begin;
 		internal Func<float> length;
-		public bool IsActive() { return !killed; }
-		public bool IsPlaying() { return !killed; }
 		public void Kill(bool complete = false) { if (complete && !killed) { apply(1f); onComplete?.Invoke(); } killed = true; }
 
 		internal void Update(float dt)
@@ -63,7 +61,6 @@ namespace DG.Tweening
 		}
 	}
 	public class Tweener : Tween { }
-	public class Sequence : Tween { }
 
 	public static class DOTween
 	{
@@ -81,7 +78,6 @@ namespace DG.Tweening
 			foreach (var t in hit) t.Kill(complete);
 			return hit.Length;
 		}
-		public static int KillAll(bool complete = false) { int n = tweens.Count; foreach (var t in tweens.ToArray()) t.Kill(complete); return n; }
 	}
 
 	public static class ShortcutExtensions

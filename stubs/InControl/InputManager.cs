@@ -26,17 +26,15 @@ namespace InControl
 
 	public class InputDevice
 	{
-		public string Name = "";
 		public readonly TwoAxisInputControl LeftStick = new TwoAxisInputControl();
-		public readonly InputControl Action1 = new InputControl(), Action2 = new InputControl(), Action3 = new InputControl(), Action4 = new InputControl();
+		public readonly InputControl Action1 = new InputControl(), Action2 = new InputControl(), Action3 = new InputControl();
 	}
 
 	/// <summary>A controller slot; whether a controller is plugged in is the host's to say.</summary>
 	public class OuyaEverywhereDevice : InputDevice
 	{
-		public int DeviceIndex { get; private set; }
 		public bool IsConnected { get; set; }
-		public OuyaEverywhereDevice(int deviceIndex) { DeviceIndex = deviceIndex; Name = "OUYA Controller " + deviceIndex; }
+		public OuyaEverywhereDevice(int deviceIndex) { }
 		public void BeforeAttach() { }
 	}
 

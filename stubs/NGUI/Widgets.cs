@@ -10,7 +10,6 @@ public class UIRect : MonoBehaviour
 public class UIWidget : UIRect
 {
 	public Color color = Color.white;
-	public int width = 100, height = 100, depth;
 	public override float alpha { get { return color.a; } set { color.a = value; } }
 }
 
@@ -32,7 +31,6 @@ public class UISprite : UIWidget
 public class UIButton : MonoBehaviour
 {
 	public string normalSprite = "";
-	public bool isEnabled = true;
 }
 
 public class UIProgressBar : UIWidget
@@ -52,7 +50,6 @@ public abstract class UITweener : MonoBehaviour
 	public bool ignoreTimeScale = true;
 	[System.NonSerialized] float factor, waited, direction = 1f;
 
-	public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); } }
 
 	void Update()
 	{
@@ -72,7 +69,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public void ResetToBeginning() { waited = 0f; factor = direction < 0f ? 1f : 0f; Sample(factor, false); }
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 	public void Play(bool forward) { direction = forward ? 1f : -1f; enabled = true; }
 }
 

@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
-		public bool legacy;
 		public WrapMode wrapMode;
 	}
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -29,15 +28,10 @@ namespace UnityEngine
 	{
 		public string name, tag;
 		public float normalizedTime, length, speed;
-		public bool loop;
 		public bool IsName(string n) { return name == n || name != null && name.EndsWith("." + n); }
 		public bool IsTag(string t) { return tag == t; }
-		public int shortNameHash { get { return Animator.StringToHash(name); } }
-		public int fullPathHash { get { return Animator.StringToHash(name); } }
-		public int tagHash { get { return Animator.StringToHash(tag); } }
 	}
 
-	public class RuntimeAnimatorController : Object { }
 
 	public class Animator : Behaviour
 	{
@@ -49,12 +43,8 @@ namespace UnityEngine
 		[NonSerialized] public AnimatorStateInfo nextState;
 		[NonSerialized] public bool inTransition;
 		public float speed = 1f;
-		public bool applyRootMotion;
-		public RuntimeAnimatorController runtimeAnimatorController;
 		public Vector3 bodyPosition { get; set; }
-		public Vector3 velocity { get { return Vector3.zero; } }
 
-		public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 
 		public void SetTrigger(string name) { parameters[name] = true; firedTriggers.Add(name); }
 		public void ResetTrigger(string name) { parameters[name] = false; }
@@ -71,12 +61,9 @@ namespace UnityEngine
 			currentState.name = stateName;
 			currentState.normalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
 		}
-		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(stateName, layer, normalizedTime); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return currentState; }
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return nextState; }
 		public bool IsInTransition(int layerIndex) { return inTransition; }
-		public void Update(float deltaTime) { }
-		public void Rebind() { }
 
 		public Transform GetBoneTransform(HumanBodyBones bone) { return transform.Find(bone.ToString()); }
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
@@ -98,7 +85,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Legacy animation: Play runs the clip by time until its length (WrapMode.Loop repeats).</summary>
-	public class Animation : Behaviour, System.Collections.IEnumerable
+	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
@@ -112,9 +99,7 @@ namespace UnityEngine
 			if (!states.TryGetValue(name, out var s)) states[name] = s = new AnimationState { name = name, clip = c ?? new AnimationClip { name = name } };
 			return s;
 		}
-		public void AddClip(AnimationClip c, string newName) { State(newName, c); }
 		public bool isPlaying { get { return playing != null; } }
-		public bool IsPlaying(string name) { return playing != null && playing.name == name; }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation)
 		{
@@ -122,13 +107,7 @@ namespace UnityEngine
 			s.time = 0f; s.enabled = true; playing = s;
 			return true;
 		}
-		public bool Play(PlayMode mode) { return Play(); }
-		public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
 		public void Stop() { if (playing != null) { playing.enabled = false; playing.time = 0f; } playing = null; }
-		public void Stop(string name) { if (IsPlaying(name)) Stop(); }
-		public void Rewind() { if (playing != null) playing.time = 0f; }
-		public void Sample() { }
-		public System.Collections.IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
 		void Awake() { if (playAutomatically && clip != null) Play(); }
 
 		internal override void EngineUpdate()
@@ -142,5 +121,4 @@ namespace UnityEngine
 			}
 		}
 	}
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 }

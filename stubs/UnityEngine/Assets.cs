@@ -15,7 +15,6 @@ namespace UnityEngine
 		Texture2D() { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
-		public void Apply() { }
 		public bool LoadImage(byte[] data)
 		{
 			if (data == null || data.Length < 24 || data[1] != (byte)'P' || data[2] != (byte)'N' || data[3] != (byte)'G') return false;
@@ -68,6 +67,5 @@ namespace UnityEngine
 		public int depth;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 		RenderTexture() { }
-		public void Release() { }
 	}
 }

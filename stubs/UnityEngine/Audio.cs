@@ -32,7 +32,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioListener : Behaviour { public static float volume = 1f; public static bool pause; }
 
 	/// <summary>time runs while playing; playback ends at the clip's length unless loop. One-shots are recorded.</summary>
 	public class AudioSource : Behaviour
@@ -51,14 +50,9 @@ namespace UnityEngine
 
 		void Awake() { if (playOnAwake && _clip != null) Play(); }
 		public void Play() { if (_clip != null) playing = true; }
-		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { Play(); }
 		public void Stop() { playing = false; _time = 0f; }
-		public void Pause() { playing = false; }
-		public void UnPause() { if (_clip != null) playing = true; }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) oneShots.Add(clip); }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
 
 		/// <summary>The samples under the play head, from the clip itself.</summary>
 		public void GetOutputData(float[] samples, int channel)

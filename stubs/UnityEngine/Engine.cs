@@ -23,19 +23,12 @@ namespace UnityEngine
 	}
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
-	}
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		double end;
-		public WaitForSecondsRealtime(float time) { end = Engine.realtime + time; }
-		public override bool keepWaiting { get { return Engine.realtime < end - 1e-6; } }
 	}
 	public sealed class WaitUntil : CustomYieldInstruction
 	{

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static bool QuitCalled;
 		/// <summary>Whether the pointer is over a uGUI element (EventSystem.IsPointerOverGameObject).</summary>
 		public static bool PointerOverUI;
-		public static bool Echo;
 
 		/// <summary>Runs one frame of dt seconds.</summary>
 		public static void Step(float dt = 0.02f) { Engine.Step(dt); }
@@ -49,9 +48,7 @@ namespace UnityEngine
 
 		internal static void Write(LogType type, object message)
 		{
-			var line = type + ": " + message;
-			Log.Add(line);
-			if (Echo) Console.WriteLine(line);
+			Log.Add(type + ": " + message);
 		}
 	}
 }

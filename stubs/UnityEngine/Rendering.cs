@@ -6,20 +6,15 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
-	public class Mesh : Object { }
 
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		public Texture mainTexture;
-		public Shader shader;
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
+		public Material(Material source) { name = source.name; color = source.color; }
 		Material() { }
 	}
 
-	public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
+	public class MeshFilter : Component { }
 
 	/// <summary>material(s) get gives this renderer's own copies (made on first use); set replaces them.</summary>
 	public class Renderer : Component
@@ -49,7 +44,6 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh;
 		[NonSerialized] readonly Dictionary<int, float> weights = new Dictionary<int, float>();
 		public float GetBlendShapeWeight(int index) { return weights.TryGetValue(index, out var w) ? w : 0f; }
 		public void SetBlendShapeWeight(int index, float value) { weights[index] = value; }

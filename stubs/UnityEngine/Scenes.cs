@@ -16,39 +16,30 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
 
 	public struct Scene
 	{
 		readonly string _name;
 		internal Scene(string name) { _name = name; }
 		public string name { get { return _name; } }
-		public bool isLoaded { get { return _name == SceneManager.activeName; } }
-		public bool IsValid() { return _name != null; }
-		public GameObject[] GetRootGameObjects() { var n = _name; return Engine.objects.Where(g => !g.destroyed && g.sceneName == n && g.transform.parent == null).ToArray(); }
 	}
 
 	public static class SceneManager
 	{
 		internal static string activeName = "";
-		internal static double loadTime;
 		static readonly List<AsyncOperation> loading = new List<AsyncOperation>();
-		static SceneManager() { Engine.OnReset += () => { activeName = ""; loading.Clear(); loadTime = 0; }; }
+		static SceneManager() { Engine.OnReset += () => { activeName = ""; loading.Clear(); }; }
 
 		public static Scene GetActiveScene() { return new Scene(activeName); }
 
 		/// <summary>Makes the scene active and destroys every object that DontDestroyOnLoad does not keep.</summary>
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode)
+		public static void LoadScene(string sceneName)
 		{
-			if (mode == LoadSceneMode.Single)
-				foreach (var go in Engine.objects.ToArray())
-					if (go.transform.parent == null && !go.keep && !go.destroyed) Engine.DestroyNow(go);
+			foreach (var go in Engine.objects.ToArray())
+				if (go.transform.parent == null && !go.keep && !go.destroyed) Engine.DestroyNow(go);
 			activeName = sceneName;
-			loadTime = Engine.time;
 			Host.LoadedScenes.Add(sceneName);
 		}
-		public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex.ToString()); }
 
 		/// <summary>Progress climbs to 0.9 over frames; the switch waits for allowSceneActivation.</summary>
 		public static AsyncOperation LoadSceneAsync(string sceneName)

@@ -13,11 +13,7 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get { return (float)Engine.time; } }
-		public static float unscaledTime { get { return (float)Engine.realtime; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.realtime; } }
-		public static float fixedTime { get { return (float)Engine.time; } }
 		public static int frameCount { get { return Engine.frame; } }
-		public static float timeSinceLevelLoad { get { return (float)(Engine.time - SceneManagement.SceneManager.loadTime); } }
 	}
 
 	/// <summary>Unity's xorshift128 generator; Range(int, int) leaves out the top.</summary>
@@ -38,10 +34,8 @@ namespace UnityEngine
 		public static float value { get { return (Next() & 0x7FFFFF) / (float)0x7FFFFF; } }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 		public static int Range(int min, int max) { return min >= max ? min : min + (int)(Next() % (uint)(max - min)); }
-		public static Vector2 insideUnitCircle { get { float a = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
 		public static Vector3 onUnitSphere { get { float z = Range(-1f, 1f), a = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(1f - z * z); return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z); } }
 		public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
-		public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
 	}
 
 	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
@@ -60,12 +54,9 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-		public static bool GetKey(string name) { return GetKey(Parse(name)); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 		static KeyCode Parse(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name.Replace(" ", ""), true); }
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
 		internal static void Clear() { held.Clear(); EndFrame(); mousePosition = Vector3.zero; }
@@ -86,37 +77,24 @@ namespace UnityEngine
 		public static void Save() { }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		// Settable here (not in Unity) so the host can say which game is running.
-		public static string productName = "", identifier = "", version = "1.0";
-		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isPlaying { get { return true; } }
-		public static int targetFrameRate = -1;
-		public static bool runInBackground;
-		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static string productName = "", identifier = "";
 		public static string dataPath { get { return Path.Combine(Path.GetTempPath(), "unity-standin", "Data"); } }
 		internal static readonly string persistentRoot = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
 		public static string persistentDataPath { get { Directory.CreateDirectory(persistentRoot); return persistentRoot; } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 		public static void OpenURL(string url) { Host.OpenedUrls.Add(url); }
 		public static void Quit() { Host.QuitCalled = true; }
 	}
 
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
 	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
 	public static class Screen
 	{
 		public static int width = 1280, height = 720;
-		public static float dpi = 160f;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -126,19 +104,13 @@ namespace UnityEngine
 		class Logger : ILogger { public bool logEnabled { get; set; } = true; public void Log(object message) { Debug.Log(message); } }
 		public static readonly ILogger unityLogger = new Logger();
 		public static ILogger logger { get { return unityLogger; } }
-		public static bool isDebugBuild { get { return false; } }
 		public static void Log(object message) { if (unityLogger.logEnabled) Host.Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { if (unityLogger.logEnabled) Host.Write(LogType.Warning, message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { if (unityLogger.logEnabled) Host.Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { Host.Write(LogType.Exception, e); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
-		public static void Break() { }
 	}
 
 	/// <summary>Assets are not here: any path gives a blank placeholder of the asked type, the same one each time.</summary>
@@ -158,9 +130,6 @@ namespace UnityEngine
 			o.name = name;
 			return cache[(path, type)] = o;
 		}
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-		public static void UnloadUnusedAssets() { }
-		public static T GetBuiltinResource<T>(string path) where T : Object { return Load<T>(path); }
 	}
 
 	public struct LayerMask
@@ -189,12 +158,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-	[AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{

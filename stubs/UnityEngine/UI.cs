@@ -12,7 +12,6 @@ namespace UnityEngine
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 	[Serializable]
 	public class UnityEvent
 	{
@@ -21,15 +20,6 @@ namespace UnityEngine.Events
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
-	}
-	[Serializable]
-	public class UnityEvent<T0>
-	{
-		[NonSerialized] readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
 	}
 }
 
@@ -44,7 +34,6 @@ namespace UnityEngine.EventSystems
 		void OnEnable() { current = this; }
 		void OnDisable() { if (current == this) current = null; }
 		public bool IsPointerOverGameObject() { return Host.PointerOverUI; }
-		public bool IsPointerOverGameObject(int pointerId) { return Host.PointerOverUI; }
 	}
 }
 
@@ -53,19 +42,15 @@ namespace UnityEngine.UI
 	public class Graphic : EventSystems.UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
-		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 	}
 	public class MaskableGraphic : Graphic { }
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
-		public Type type;
 		public float fillAmount = 1f;
 	}
 	public class RawImage : MaskableGraphic { public Texture texture; }
-	public class Selectable : EventSystems.UIBehaviour { public bool interactable = true; }
+	public class Selectable : EventSystems.UIBehaviour { }
 	public class Button : Selectable
 	{
 		[Serializable] public class ButtonClickedEvent : Events.UnityEvent { }
@@ -75,6 +60,5 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 }
