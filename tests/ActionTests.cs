@@ -8,9 +8,7 @@ public class ActionTests
 	PetScene s;
 	public ActionTests() { Host.Reset(); PlayerPrefsKey.MoreCloseTime = -10f; PlayerPrefsKey.GameSceneAdsShowNum = 0; PlayerPrefsKey.GameSceneAdsShowNumMax = 2; }
 
-	static AudioClip Clip(string name) { return AudioClip.Create(name, 10, 1, 100, false); }
-	static AudioClip[] Clips(int n) { return Enumerable.Range(0, n).Select(i => Clip("clip" + i)).ToArray(); }
-	static Transform At(float x, float y, float z, float yaw = 0f) { var t = new GameObject("Point").transform; t.position = new Vector3(x, y, z); t.rotation = Quaternion.Euler(0, yaw, 0); return t; }
+	static AudioClip[] Clips(int n) { return Enumerable.Range(0, n).Select(i => Make.Clip("clip" + i)).ToArray(); }
 	static DOTweenPath Path(params Vector3[] wps) { var p = Make.Thing<DOTweenPath>(); p.wps.AddRange(wps); return p; }
 	static GameObject Prop() { var p = Make.Panel("Prop"); p.AddComponent<Animator>(); return p; }
 	static float Yaw(Transform t) { return t.rotation.eulerAngles.y; }
@@ -33,7 +31,7 @@ public class ActionTests
 		var items = Make.Thing<MoveItems2>(m =>
 		{
 			m.ChildItem = prop; m.ChildAni = prop.GetComponent<Animator>(); m.Clips = Clips(2); m.ClipTime = new[] { 0.5f, 1.5f };
-			m.IsCameraMove = true; m.Movetarget = At(0, 3, -4, 20); m.DelayTime = 1f; m.MoveCameraTime = 1f; m.DelayBackTime = 3f; m.MoveTime = 8f;
+			m.IsCameraMove = true; m.Movetarget = Make.At(0, 3, -4, 20); m.DelayTime = 1f; m.MoveCameraTime = 1f; m.DelayBackTime = 3f; m.MoveTime = 8f;
 		});
 		Host.Step();
 		Act(4);
@@ -124,7 +122,7 @@ public class ActionTests
 		var more = Make.Thing<UIShowMore>(m => m.MorePanel = Make.Panel("More"));
 		PlayerPrefsKey.changeMoreNumber = 0; PlayerPrefsKey.changeMoreShowAdsNumber = 0;
 		var item = Make.Panel("Item");
-		var fox = Make.Thing<MoveCatFox>(m => { m.Item = item; m.FoxMovePos = At(4, 0, 4); m.FoxIdlePos = At(0, 0, 1); m.FoxMoveTime = 1f; m.FoxBackTime = 6f; m.MoveTime = 14f; m.Clips = Clips(0); });
+		var fox = Make.Thing<MoveCatFox>(m => { m.Item = item; m.FoxMovePos = Make.At(4, 0, 4); m.FoxIdlePos = Make.At(0, 0, 1); m.FoxMoveTime = 1f; m.FoxBackTime = 6f; m.MoveTime = 14f; m.Clips = Clips(0); });
 		Host.Step();
 		Act(4);
 		Assert.True(item.activeSelf);
@@ -139,7 +137,7 @@ public class ActionTests
 		Assert.False(item.activeSelf);
 		Assert.True(more.MorePanel.activeSelf);
 
-		var ape = Make.Thing<MoveKingKong2>(m => { m.Item = Make.Panel("Banana"); m.FoxMovePos = At(-4, 0, 4); m.FoxIdlePos = At(0, 0, 1); m.FoxMoveTime = 0.5f; m.FoxBackTime = 5f; m.MoveTime = 12f; m.Clips = Clips(0); m.CurrentAniType = 2; });
+		var ape = Make.Thing<MoveKingKong2>(m => { m.Item = Make.Panel("Banana"); m.FoxMovePos = Make.At(-4, 0, 4); m.FoxIdlePos = Make.At(0, 0, 1); m.FoxMoveTime = 0.5f; m.FoxBackTime = 5f; m.MoveTime = 12f; m.Clips = Clips(0); m.CurrentAniType = 2; });
 		Host.Step();
 		Act(2);
 		Host.Run(4.4f);
@@ -187,12 +185,12 @@ public class ActionTests
 	{
 		Pet(PlayerAniController.PlayerType.KingKong);
 		var vine = Make.Panel("Vine", false); vine.AddComponent<Animator>();
-		var hands = Make.Thing<MoveKingKongHand>(h => { h.animator = s.animator; h.LeftHandPos = At(0, 3, 0); h.RightHandPos = At(0, 3, 0); });
+		var hands = Make.Thing<MoveKingKongHand>(h => { h.animator = s.animator; h.LeftHandPos = Make.At(0, 3, 0); h.RightHandPos = Make.At(0, 3, 0); });
 		var swing = Make.Thing<MoveKingKong5>(m =>
 		{
 			m.HandControl = hands; m.CameraShake = s.cam.gameObject.AddComponent<ShakeCamera>(); m.Item = vine; m.ItemAni = vine.GetComponent<Animator>(); m.ItemEffect = Make.Panel("Effect");
-			m.PlayerParent = At(0, 0, 3); m.PlayerIdleParent = null; m.IdlePos = At(0, 0, 1, 180); m.MovePos = At(3, 0, 1); m.SwingPos = At(0, 0, 3);
-			m.AudioMusic = m.gameObject.AddComponent<AudioSource>(); m.AudioMusic.clip = Clip("music"); m.Clips = Clips(4);
+			m.PlayerParent = Make.At(0, 0, 3); m.PlayerIdleParent = null; m.IdlePos = Make.At(0, 0, 1, 180); m.MovePos = Make.At(3, 0, 1); m.SwingPos = Make.At(0, 0, 3);
+			m.AudioMusic = m.gameObject.AddComponent<AudioSource>(); m.AudioMusic.clip = Make.Clip("music"); m.Clips = Clips(4);
 		});
 		Host.Step();
 		float SwingRun()
@@ -228,8 +226,8 @@ public class ActionTests
 		var tree = Make.Thing<MoveKingKongTree>(m =>
 		{
 			m.CameraShake = s.cam.gameObject.AddComponent<ShakeCamera>(); m.Item = Make.Panel("Tree"); m.ItemEffect = Make.Panel("Dust");
-			m.PlayerMovePos = At(2, 0, 1); m.PlayerHandPos = At(2, 3, 1); m.PlayerIdlePos = At(0, 0, 1); m.MoveTime = 20f;
-			m.AudioMusic = m.gameObject.AddComponent<AudioSource>(); m.AudioMusic.clip = Clip("music"); m.Clips = Clips(5);
+			m.PlayerMovePos = Make.At(2, 0, 1); m.PlayerHandPos = Make.At(2, 3, 1); m.PlayerIdlePos = Make.At(0, 0, 1); m.MoveTime = 20f;
+			m.AudioMusic = m.gameObject.AddComponent<AudioSource>(); m.AudioMusic.clip = Make.Clip("music"); m.Clips = Clips(5);
 		});
 		Host.Step();
 		Act(4);
@@ -256,7 +254,7 @@ public class ActionTests
 		var ball = Make.Panel("Ball"); ball.AddComponent<Animator>();
 		var ride = Make.Thing<MoveItemEleBall>(m =>
 		{
-			m.ChildItem = ball; m.ChildItemAni = ball.GetComponent<Animator>(); m.StartPos = At(0, 0, 0); m.Bounce = Clip("bounce"); m.MoveSound = Clip("roll");
+			m.ChildItem = ball; m.ChildItemAni = ball.GetComponent<Animator>(); m.StartPos = Make.At(0, 0, 0); m.Bounce = Make.Clip("bounce"); m.MoveSound = Make.Clip("roll");
 			m.PathStart = Path(Enumerable.Range(1, 7).Select(i => new Vector3(i * 0.2f, i < 4 ? i * 0.5f : 7 - i, 1)).ToArray());
 			m.PathMove = Path(new Vector3(3, 0, 3), new Vector3(0, 0, 5)); m.ItemMove = Path(new Vector3(3, 0, 3), new Vector3(0, 0, 5));
 		});
@@ -296,7 +294,7 @@ public class ActionTests
 		var pad = Make.Panel("Trampoline"); pad.AddComponent<Animator>();
 		var lion = Make.Thing<MoveItemLionJump>(m =>
 		{
-			m.ChildItem = pad; m.ChildItemAni = pad.GetComponent<Animator>(); m.StartPos = At(3, 0, 3); m.Bounce = Clip("bounce"); m.JumpSounds = Clip("jump");
+			m.ChildItem = pad; m.ChildItemAni = pad.GetComponent<Animator>(); m.StartPos = Make.At(3, 0, 3); m.Bounce = Make.Clip("bounce"); m.JumpSounds = Make.Clip("jump");
 			m.PathStart = Path(Enumerable.Range(1, 6).Select(i => new Vector3(0, i % 3, 1 + i * 0.1f)).ToArray());
 			m.PathUp = Path(new Vector3(0, 2, 1.6f)); m.PathDown = Path(new Vector3(0, 1, 1.6f), new Vector3(0, 0.5f, 1.6f), new Vector3(0, 0, 1.6f));
 			m.PathOut = Path(new Vector3(2, 0, 2)); m.PathIn = Path(new Vector3(1, 0, 1.5f), new Vector3(0, 0, 1));
@@ -323,7 +321,7 @@ public class ActionTests
 		Pet(PlayerAniController.PlayerType.Tyrannosaurus);
 		var shaker = s.cam.gameObject.AddComponent<ShakeCamera>();
 		var camRest = s.cam.transform.position;
-		Make.Thing<MoveItemTyran1>(m => { m.CameraShake = shaker; m.Target = At(0, 0, 4); m.IdlePos = At(0, 0, 1); m.Clips = Clips(0); m.MaxRoraingTime = 4f; m.CurrentAniType = 1; });
+		Make.Thing<MoveItemTyran1>(m => { m.CameraShake = shaker; m.Target = Make.At(0, 0, 4); m.IdlePos = Make.At(0, 0, 1); m.Clips = Clips(0); m.MaxRoraingTime = 4f; m.CurrentAniType = 1; });
 		Host.Step();
 		Act(1);
 		Assert.True(s.animator.GetBool("Action1_Back"));
@@ -376,8 +374,8 @@ public class ActionTests
 			p.control.CurrentScene = PlayerAniController.SceneType.KitchenRoom;
 			rex = Make.Thing<MovePrologueTyran>(m =>
 			{
-				m.playerControl = p.control; m.CameraShake = p.cam.gameObject.AddComponent<ShakeCamera>(); m.StartPos = At(-5, 0, 6);
-				m.Path = Path(new Vector3(-2, 0, 4), new Vector3(0, 0, 2)); m.EnterSound = Clip("enter"); m.RoarSound = Clip("roar"); m.MoveTime = 3f; m.RoarDelayTime = 1f;
+				m.playerControl = p.control; m.CameraShake = p.cam.gameObject.AddComponent<ShakeCamera>(); m.StartPos = Make.At(-5, 0, 6);
+				m.Path = Path(new Vector3(-2, 0, 4), new Vector3(0, 0, 2)); m.EnterSound = Make.Clip("enter"); m.RoarSound = Make.Clip("roar"); m.MoveTime = 3f; m.RoarDelayTime = 1f;
 			});
 		});
 		var camRest = s.cam.transform.position;
@@ -394,7 +392,7 @@ public class ActionTests
 		Assert.Same(rex.RoarSound, s.voice.clip);
 
 		Host.Reset();
-		s = new PetScene(PlayerAniController.PlayerType.Dog, p => Make.Thing<MovePrologue>(m => { m.playerControl = p.control; m.StartPos = At(4, 0, 4); m.Path = Path(new Vector3(1, 0, 2)); m.MoveTime = 2f; }));
+		s = new PetScene(PlayerAniController.PlayerType.Dog, p => Make.Thing<MovePrologue>(m => { m.playerControl = p.control; m.StartPos = Make.At(4, 0, 4); m.Path = Path(new Vector3(1, 0, 2)); m.MoveTime = 2f; }));
 		Host.Run(1f);
 		Assert.True(s.animator.GetBool("Prologue"));
 		Host.Run(1.1f);

@@ -32,9 +32,7 @@ class CityScene
 
 	public CityScene(bool screenFirst = true)
 	{
-		var ground = new GameObject("Ground");
-		ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
-		ground.transform.position = new Vector3(0, -0.5f, 0);
+		Make.Ground();
 		new GameObject("Canvas").AddComponent<RectTransform>();
 		var popup = Resources.Load<GameObject>("AddCoin");
 		if (popup.GetComponent<RectTransform>() == null) { popup.AddComponent<RectTransform>(); Make.Path(popup, "Coin/Text").AddComponent<Text>(); }

@@ -10,11 +10,8 @@ public class DressTests
 {
 	public DressTests() { Host.Reset(); }
 
-	static SkinnedMeshRenderer Skin(int slots = 1) { var r = Make.Thing<SkinnedMeshRenderer>(); r.sharedMaterials = new Material[slots]; return r; }
-	static Material Mat(string path) { return Resources.Load<Material>(path); }
 	static List<GameObject> Panels(int n, bool active = false) { return Enumerable.Range(0, n).Select(i => Make.Panel("State" + i, active)).ToList(); }
 	static List<UILabel> Labels(int n) { return Enumerable.Range(0, n).Select(i => Make.Thing<UILabel>()).ToList(); }
-	static Transform At(float x, float y, float z) { var t = new GameObject("Point").transform; t.position = new Vector3(x, y, z); return t; }
 	static bool[] Active(IEnumerable<GameObject> gos) { return gos.Select(g => g.activeSelf).ToArray(); }
 
 	[Fact]
@@ -28,9 +25,9 @@ public class DressTests
 		var room = Make.Thing<DressControl>(d =>
 		{
 			d.DressSet = new[] { (0, "Green", "Skin1"), (30, "Red", "Skin2"), (100, "Gold", "Skin3") }
-				.Select(x => new DressMaterials { Price = x.Item1, MaterialName = x.Item2, SaveName = x.Item3, Body = Mat(x.Item3 + "/Body"), Tail = Mat(x.Item3 + "/Tail"), Wings = Mat(x.Item3 + "/Wings") }).ToList();
-			d.Players = new[] { "ParrotSkinOne", "ParrotSkinTwo" }.Select(n => new PlayerMaterials { PlayerName = n, DefaultSkinName = "Skin1", Body = Skin(), Tail = Skin(), Wings = Skin() }).ToList();
-			d.CurrentCamera = cam.transform; d.CameraDefaultPos = At(0, 1, -10); d.Camerapos1 = At(-2, 1, -4); d.Camerapos2 = At(2, 1, -4);
+				.Select(x => new DressMaterials { Price = x.Item1, MaterialName = x.Item2, SaveName = x.Item3, Body = Make.Mat(x.Item3 + "/Body"), Tail = Make.Mat(x.Item3 + "/Tail"), Wings = Make.Mat(x.Item3 + "/Wings") }).ToList();
+			d.Players = new[] { "ParrotSkinOne", "ParrotSkinTwo" }.Select(n => new PlayerMaterials { PlayerName = n, DefaultSkinName = "Skin1", Body = Make.Skin(), Tail = Make.Skin(), Wings = Make.Skin() }).ToList();
+			d.CurrentCamera = cam.transform; d.CameraDefaultPos = Make.At(0, 1, -10); d.Camerapos1 = Make.At(-2, 1, -4); d.Camerapos2 = Make.At(2, 1, -4);
 			d.Panel_Select = Make.Panel("Select"); d.Panel_NoCoin = Make.Panel("NoCoin"); d.BackButton = Make.Panel("Back");
 			d.GuideLabel = Make.Panel("GuideLabel", true); d.GuideTouch = Make.Panel("GuideTouch");
 			d.SelectState = Panels(3); d.BuyState = Panels(3);
@@ -89,14 +86,14 @@ public class DressTests
 	public void Single_pet_shop_wears_the_whole_material_or_one_slot_and_saves_it_by_name_and_path()
 	{
 		PlayerPrefs.SetString("MouseSkin", "Skin2"); PlayerPrefs.SetInt("HaveBuySkin2", 1);
-		var body = Skin(2);
-		var first = Mat("Mouse/Base");
-		body.sharedMaterials = new[] { first, Mat("Mouse/Skin_1") };
+		var body = Make.Skin(2);
+		var first = Make.Mat("Mouse/Base");
+		body.sharedMaterials = new[] { first, Make.Mat("Mouse/Skin_1") };
 		var eyes = new[] { Make.Thing<MeshRenderer>(), Make.Thing<MeshRenderer>() };
 		var shop = Make.Thing<DressControl2>(d =>
 		{
 			d.DressSet = new[] { (0, "Skin"), (40, "Skin2"), (40, "Skin3") }.Select((x, i) => new MouseDressMaterials { Price = x.Item1, SaveName = x.Item2, MaterialPath = "Mouse/Skin_" + (i + 1) }).ToList();
-			d.PlayerRender = body; d.SkinRenderIndex = 1; d.EyeRender = eyes; d.OtherRender = new[] { Skin() }; d.PlayerName = "MouseSkin";
+			d.PlayerRender = body; d.SkinRenderIndex = 1; d.EyeRender = eyes; d.OtherRender = new[] { Make.Skin() }; d.PlayerName = "MouseSkin";
 			d.Panel_Select = Make.Panel("Select"); d.Panel_NoCoin = Make.Panel("NoCoin");
 			d.SelectState = Panels(3); d.BuyState = Panels(3); d.BuyPrice = Labels(3);
 			d.CoinLabel = Make.Thing<UILabel>(); d.AudioSet = d.gameObject.AddComponent<AudioSource>();
@@ -104,23 +101,23 @@ public class DressTests
 		Host.Step();
 		Assert.Equal(new[] { "0", "40", "40" }, shop.BuyPrice.Select(l => l.text));
 		Assert.True(shop.Panel_Select.activeSelf);
-		Assert.Same(Mat("Mouse/Skin_2"), body.materials[1]);
-		Assert.Same(Mat("Eye/Eye_2"), eyes[1].material);
+		Assert.Same(Make.Mat("Mouse/Skin_2"), body.materials[1]);
+		Assert.Same(Make.Mat("Eye/Eye_2"), eyes[1].material);
 		Assert.Equal(new[] { false, true, false }, Active(shop.SelectState));
 		Assert.Equal(new[] { false, false, true }, Active(shop.BuyState));
 
 		shop.ClickButton("2");
 		Assert.Equal(10, PlayerPrefsKey.GetGameCoins());
-		Assert.Same(Mat("Mouse/Skin_3"), body.materials[1]);
+		Assert.Same(Make.Mat("Mouse/Skin_3"), body.materials[1]);
 		Assert.Equal(first.name + " (Instance)", body.materials[0].name);
-		Assert.Same(Mat("Mouse/Skin_3"), shop.OtherRender[0].material);
+		Assert.Same(Make.Mat("Mouse/Skin_3"), shop.OtherRender[0].material);
 		Assert.Equal("Skin3", PlayerPrefs.GetString("MouseSkin"));
 		Assert.Equal("Mouse/Skin_3", PlayerPrefs.GetString("MouseSkinPath"));
 		Assert.Equal(2, PlayerPrefs.GetInt("MouseSkinType"));
 
 		shop.SkinRenderIndex = -1;
 		shop.ClickButton("0");
-		Assert.Same(Mat("Mouse/Skin_1"), body.material);
+		Assert.Same(Make.Mat("Mouse/Skin_1"), body.material);
 		Assert.Equal("Skin", PlayerPrefs.GetString("MouseSkin"));
 	}
 
@@ -131,7 +128,7 @@ public class DressTests
 		ButtonState Buttons(int n) { return new ButtonState { SelectState = Panels(n), BuyState = Panels(n, true), BuyPrice = Labels(n) }; }
 		var room = Make.Thing<DressControl3>(d =>
 		{
-			d.PlayerRender = Skin(); d.OtherRender = new[] { Skin() }; d.Dresses = Panels(3).ToArray();
+			d.PlayerRender = Make.Skin(); d.OtherRender = new[] { Make.Skin() }; d.Dresses = Panels(3).ToArray();
 			d.PlayerPrice = new[] { 0, 60, 200 }; d.DressPrice = new[] { 0, 30, 30 }; d.PlayerName = "ThreePlayer"; d.SaveName = "Three";
 			d.Panel_Types = Make.Panel("Types", true); d.Panel_Select = Make.Panel("Select"); d.Panel_NoCoin = Make.Panel("NoCoin");
 			d.PlayerButtonState = Enumerable.Range(0, 3).Select(i => Buttons(1)).ToList();
@@ -141,7 +138,7 @@ public class DressTests
 		Host.Step();
 		Assert.Equal("60", room.PlayerButtonState[1].BuyPrice[0].text);
 		Assert.Equal("30", room.DressButtonState[2].BuyPrice[2].text);
-		Assert.Same(Mat("Three_1_1"), room.PlayerRender.material);
+		Assert.Same(Make.Mat("Three_1_1"), room.PlayerRender.material);
 		Assert.False(room.PlayerButtonState[0].BuyState[0].activeSelf);
 		Assert.True(room.PlayerButtonState[0].SelectState[0].activeSelf);
 
@@ -150,7 +147,7 @@ public class DressTests
 		Assert.Equal(new[] { true, false, false }, Active(room.Dresses));
 		room.ClickButton("3");
 		Assert.Equal(120, PlayerPrefsKey.GetGameCoins());
-		Assert.Same(Mat("Three_1_3"), room.OtherRender[0].material);
+		Assert.Same(Make.Mat("Three_1_3"), room.OtherRender[0].material);
 		Assert.Equal(3, PlayerPrefs.GetInt("ThreePlayerDressIndex"));
 		Assert.True(room.DressButtonState[0].SelectState[2].activeSelf);
 		room.HideDress();
@@ -158,16 +155,16 @@ public class DressTests
 		Assert.True(room.Panel_NoCoin.activeSelf);
 		room.SelectPlayerType("1");
 		Assert.Equal(60, PlayerPrefsKey.GetGameCoins());
-		Assert.Same(Mat("Three_2_1"), room.PlayerRender.material);
+		Assert.Same(Make.Mat("Three_2_1"), room.PlayerRender.material);
 		Assert.Equal(1, PlayerPrefs.GetInt("ThreePlayer"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ThreePlayerDressIndex"));
 		Assert.True(room.PlayerButtonState[1].SelectState[0].activeSelf);
 		Assert.False(room.PlayerButtonState[1].BuyState[0].activeSelf);
 
-		var body = Skin();
+		var body = Make.Skin();
 		Make.Thing<DressInitThreeEle>(d => { d.Body = body; d.PlayerSaveName = "ThreePlayer"; d.PlayerName = "Three"; d.PathSet = "Materials"; d.PlayerType = PlayerAniController.PlayerType.ThreeGiraffe; });
 		Host.Step();
-		Assert.Same(Mat("Materials/Three_2_1"), body.material);
+		Assert.Same(Make.Mat("Materials/Three_2_1"), body.material);
 	}
 
 	[Fact]
@@ -218,9 +215,9 @@ public class DressTests
 
 		var mane = Make.Panel("Mane", true);
 		PlayerPrefs.SetInt("LionHairState", 1);
-		Make.Thing<DressInitThreeEle>(d => { d.Body = Skin(); d.LionMane = mane; d.PlayerType = PlayerAniController.PlayerType.ThreeLion; });
+		Make.Thing<DressInitThreeEle>(d => { d.Body = Make.Skin(); d.LionMane = mane; d.PlayerType = PlayerAniController.PlayerType.ThreeLion; });
 		var hair = Panels(3).ToArray();
-		Make.Thing<DressInitThreeEle>(d => { d.Body = Skin(); d.ElephantHair = hair; d.PlayerType = PlayerAniController.PlayerType.ThreeElephant; });
+		Make.Thing<DressInitThreeEle>(d => { d.Body = Make.Skin(); d.ElephantHair = hair; d.PlayerType = PlayerAniController.PlayerType.ThreeElephant; });
 		Host.Step();
 		Assert.False(mane.activeSelf);
 		Assert.Equal(new[] { false, false, true }, Active(hair));
@@ -234,27 +231,27 @@ public class DressTests
 		{
 			d.InStoreScene = store; d.Price = new[] { 0, 40 };
 			d.DressSet = new GirlDressSuit { MaterialPath = parts.Select(p => "Girl/" + p).ToArray(), showScarf = new[] { true, false } };
-			d.EarRing = Skin(); d.Eyes = Skin(); d.Hair1 = Skin(); d.Hair2 = Skin(); d.Pants = Skin(); d.Shoes = Skin(); d.Top = Skin(); d.scarfObj = Skin();
+			d.EarRing = Make.Skin(); d.Eyes = Make.Skin(); d.Hair1 = Make.Skin(); d.Hair2 = Make.Skin(); d.Pants = Make.Skin(); d.Shoes = Make.Skin(); d.Top = Make.Skin(); d.scarfObj = Make.Skin();
 			d.Panel_Select = Make.Panel("Select"); d.Panel_NoCoin = Make.Panel("NoCoin");
 			d.SelectState = Panels(2); d.BuyState = Panels(2); d.BuyPrice = Labels(2); d.CoinLabel = Make.Thing<UILabel>(); d.AudioSet = d.gameObject.AddComponent<AudioSource>();
 		});
 		var store = Girl(true);
 		Host.Step();
 		Assert.Equal("40", store.BuyPrice[1].text);
-		Assert.Same(Mat("Girl/Top1"), store.Top.material);
+		Assert.Same(Make.Mat("Girl/Top1"), store.Top.material);
 		Assert.True(store.scarfObj.gameObject.activeSelf);
 		Assert.Equal(new[] { true, false }, Active(store.SelectState));
 		store.ClickButton("1");
 		Assert.Equal(10, PlayerPrefsKey.GetGameCoins());
 		Assert.Equal(1, PlayerPrefs.GetInt("CurrentGirlIndex"));
-		Assert.Same(Mat("Girl/Shoes2"), store.Shoes.material);
-		Assert.Same(Mat("Girl/EarRing2"), store.EarRing.material);
+		Assert.Same(Make.Mat("Girl/Shoes2"), store.Shoes.material);
+		Assert.Same(Make.Mat("Girl/EarRing2"), store.EarRing.material);
 		Assert.False(store.scarfObj.gameObject.activeSelf);
 		Assert.Equal(new[] { false, false }, Active(store.BuyState));
 
 		var play = Girl(false);
 		Host.Step();
-		Assert.Same(Mat("Girl/Hair2" + "2"), play.Hair2.material);
+		Assert.Same(Make.Mat("Girl/Hair2" + "2"), play.Hair2.material);
 		Assert.False(play.Panel_Select.activeSelf);
 	}
 
@@ -268,7 +265,7 @@ public class DressTests
 		PlayerPrefs.SetInt("ChristmasHat", 1);
 		DressInit Init(PlayerAniController.PlayerType type, string name, int slots = 1, GameObject hat = null) => Make.Thing<DressInit>(d =>
 		{
-			d.PlayerType = type; d.PlayerName = name; d.Body = Skin(slots); d.Tail = Skin(); d.Wings = Skin(); d.christmasHat = hat;
+			d.PlayerType = type; d.PlayerName = name; d.Body = Make.Skin(slots); d.Tail = Make.Skin(); d.Wings = Make.Skin(); d.christmasHat = hat;
 			d.RenderEyes = new[] { Make.Thing<MeshRenderer>(), Make.Thing<MeshRenderer>() };
 		});
 		var hat = Make.Panel("Hat");
@@ -278,13 +275,13 @@ public class DressTests
 		var fox = Init(PlayerAniController.PlayerType.Fox, "FoxSkin");
 		var giraffe = Init(PlayerAniController.PlayerType.Giraffe, "GiraffeSkin", 2);
 		Host.Step();
-		Assert.Same(Mat("Mouse/Skin_3"), mouse.Body.material);
+		Assert.Same(Make.Mat("Mouse/Skin_3"), mouse.Body.material);
 		Assert.True(hat.activeSelf);
-		Assert.Same(Mat("PlayerSkin1"), other.Body.material);
-		Assert.Same(Mat("Skin2/Wings"), parrot.Wings.material);
-		Assert.Same(Mat("Skin2/Tail"), parrot.Tail.material);
-		Assert.Same(Mat("Eye/Eye_4"), fox.RenderEyes[1].material);
-		Assert.Same(Mat("Giraffe/Skin_2"), giraffe.Body.materials[1]);
+		Assert.Same(Make.Mat("PlayerSkin1"), other.Body.material);
+		Assert.Same(Make.Mat("Skin2/Wings"), parrot.Wings.material);
+		Assert.Same(Make.Mat("Skin2/Tail"), parrot.Tail.material);
+		Assert.Same(Make.Mat("Eye/Eye_4"), fox.RenderEyes[1].material);
+		Assert.Same(Make.Mat("Giraffe/Skin_2"), giraffe.Body.materials[1]);
 		Assert.Equal(21, (int)PlayerAniController.PlayerType.Default);
 	}
 

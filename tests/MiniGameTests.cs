@@ -10,7 +10,6 @@ public class MiniGameTests
 {
 	public MiniGameTests() { Host.Reset(); }
 
-	static AudioClip Clip(string name, int seconds = 1) { return AudioClip.Create(name, seconds * 100, 1, 100, false); }
 	static Camera MainCamera() { return Make.Thing<Camera>(c => { c.tag = "MainCamera"; c.transform.position = new Vector3(0, 1, -10); }); }
 	static string Scene() { return SceneManager.GetActiveScene().name; }
 
@@ -23,14 +22,14 @@ public class MiniGameTests
 		GameObject Food(string name) { var f = Resources.Load<GameObject>("Food/" + name); f.tag = "Food"; f.AddComponent<BoxCollider>(); return f; }
 		var aim = Make.Thing<AimBoxing>(a => { a.aimIK = Make.Thing<AimIK>(); a.aimIK.solver.transform = new GameObject("Head").transform; a.pin = new GameObject("Pin").transform; a.DefaultPos = new Vector3(0, 1, -5); a.enabled = false; });
 		aim.transform.position = aim.DefaultPos;
-		var eat = Make.Thing<EatControl>(e => { e.PlayerAnimator = e.gameObject.AddComponent<Animator>(); e.AudioSet = e.gameObject.AddComponent<AudioSource>(); e.EatClip = Clip("eat"); e.AimControl = aim; e.AimIKSet = aim.aimIK; });
-		var item = Make.Thing<EatItem>(i => { i.ChildItem = Make.Panel("Spoon"); i.AudioSet = i.gameObject.AddComponent<AudioSource>(); i.clips = new[] { Clip("yum") }; i.clipTimes = new[] { 0.5f }; i.CurrentAniType = 2; i.MoveTime = 2f; });
+		var eat = Make.Thing<EatControl>(e => { e.PlayerAnimator = e.gameObject.AddComponent<Animator>(); e.AudioSet = e.gameObject.AddComponent<AudioSource>(); e.EatClip = Make.Clip("eat"); e.AimControl = aim; e.AimIKSet = aim.aimIK; });
+		var item = Make.Thing<EatItem>(i => { i.ChildItem = Make.Panel("Spoon"); i.AudioSet = i.gameObject.AddComponent<AudioSource>(); i.clips = new[] { Make.Clip("yum") }; i.clipTimes = new[] { 0.5f }; i.CurrentAniType = 2; i.MoveTime = 2f; });
 		var screen = Make.Thing<UIEatingScene>(u =>
 		{
 			u.FoodButton = new[] { Make.Panel("Apple", true), Make.Panel("Cake", true) }; u.RandomButton = Make.Panel("Random", true);
 			u.Foods = new[] { Food("Apple"), Food("Cake") }; u.RandomFoods = new[] { Food("Apple") }; u.EatSet = eat;
 			u.GuideHand = Make.Panel("Hand").transform; u.StartPos = new GameObject("From").transform; u.EndPos = new GameObject("To").transform;
-			u.DragEatPanel = Make.Panel("Drag"); u.ClickEatPanel = Make.Panel("Click", true); u.AudioSet = u.gameObject.AddComponent<AudioSource>(); u.ClickSound = Clip("click");
+			u.DragEatPanel = Make.Panel("Drag"); u.ClickEatPanel = Make.Panel("Click", true); u.AudioSet = u.gameObject.AddComponent<AudioSource>(); u.ClickSound = Make.Clip("click");
 		});
 		Host.Step();
 		screen.ShowDragPanel();
@@ -95,7 +94,7 @@ public class MiniGameTests
 			manager = Make.Thing<GameBreakManager>(m =>
 			{
 				m.FeedbackText = m.gameObject.AddComponent<GUIText>(); m.GameNotStartedText = "Tap"; m.GameCompletedText = "Won"; m.GameFailedText = "Lost";
-				m.StartSound = Clip("start"); m.FailedSound = Clip("fail");
+				m.StartSound = Make.Clip("start"); m.FailedSound = Make.Clip("fail");
 				m._objresult = Make.Panel("Result"); m._objmain = Make.Panel("Main"); m._objissure = Make.Panel("Sure");
 				m.label_score = Make.Thing<UILabel>(); m.label_best_score = Make.Thing<UILabel>(); m.label_coin = Make.Thing<UILabel>();
 				m.win_you_score = Make.Thing<UILabel>(); m.win_you_coin = Make.Thing<UILabel>(); m.win_best_score = Make.Thing<UILabel>();
@@ -210,7 +209,7 @@ public class MiniGameTests
 		var menu = Make.Thing<UIDragMenu>(m =>
 		{
 			m.GuidePanel = Make.Panel("Guide"); m.MusicSlider = Make.Thing<Slider>(); m.SoundSlider = Make.Thing<Slider>();
-			m.MusicAudio = Make.Thing<AudioSource>(); m.SoundAudio = Make.Thing<AudioSource>(); m.FlipClip = Clip("flip");
+			m.MusicAudio = Make.Thing<AudioSource>(); m.SoundAudio = Make.Thing<AudioSource>(); m.FlipClip = Make.Clip("flip");
 			m.MusicButton = Make.Thing<Image>(); m.SoundButton = Make.Thing<Image>(); m.MusicSprites = sprites; m.SoundSprites = sprites;
 		});
 		Host.Step();
@@ -271,12 +270,12 @@ public class MiniGameTests
 		Make.Ads();
 		var player = Make.Panel("Music", true);
 		var music = player.AddComponent<AudioSource>();
-		music.clip = Clip("ready", 4);
+		music.clip = Make.Clip("ready", 4);
 		music.Play();
 		var dancer = Make.Thing<DanceAction>(d => d.gameObject.AddComponent<Animator>());
 		var ui = Make.Thing<DanceSceneUI>(d =>
 		{
-			d.playAction = dancer; d.soundMain = music; d.musicPlayer = player; d.danceChip = Clip("song", 20);
+			d.playAction = dancer; d.soundMain = music; d.musicPlayer = player; d.danceChip = Make.Clip("song", 20);
 			d.playPanel = Make.Panel("Play", true); d.progressBar = Make.Thing<UIProgressBar>(); d.topAdditions = new[] { Make.Panel("T0"), Make.Panel("T1"), Make.Panel("T2") };
 			d.guideHand = Make.Panel("Hand"); d.guideAnim = Make.Thing<Animator>(); d.endAdditions = new[] { Make.Panel("E0"), Make.Panel("E1"), Make.Panel("E2") };
 			d.endPanel = Make.Panel("End"); d.coinsLbl = Make.Thing<UILabel>(); d.doubleButton = Make.Panel("Double", true);

@@ -12,28 +12,20 @@ public class ParkTests
 {
 	public ParkTests() { Host.Reset(); }
 
-	static AudioClip Clip(string name, int seconds = 1) { return AudioClip.Create(name, seconds * 100, 1, 100, false); }
 	static InputDevice Pad() { return InputManager.ActiveDevice; }
-	static Transform At(float x, float y, float z) { var t = new GameObject("Point").transform; t.position = new Vector3(x, y, z); return t; }
 
-	static void Ground()
-	{
-		var ground = new GameObject("Ground");
-		ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
-		ground.transform.position = new Vector3(0, -0.5f, 0);
-	}
 
 	/// <summary>The walking player, tagged Player, standing on the ground.</summary>
 	static PlayerMove Walker()
 	{
-		Ground();
+		Make.Ground();
 		var go = new GameObject("Player") { tag = "Player" };
 		go.SetActive(false);
 		go.transform.position = new Vector3(0, 0.05f, 0);
 		go.AddComponent<Animator>(); go.AddComponent<Rigidbody>(); go.AddComponent<CapsuleCollider>();
 		Make.Path(go, "Body").AddComponent<SkinnedMeshRenderer>();
 		var move = go.AddComponent<PlayerMove>();
-		move.AudioSet = go.AddComponent<AudioSource>(); move.JumpClip = Clip("jump");
+		move.AudioSet = go.AddComponent<AudioSource>(); move.JumpClip = Make.Clip("jump");
 		move.DustJump = Make.Panel("Dust"); move.DustDoubleJump = Make.Panel("Dust2");
 		go.SetActive(true);
 		Host.Step();
@@ -93,7 +85,7 @@ public class ParkTests
 		var park = Make.Thing<UIThemePark>(u =>
 		{
 			u.MainPanel = Make.Panel("Main"); u.PausePanel = Make.Panel("Pause"); u.AdsPanel = Make.Panel("Ads"); u.EnterButton = Make.Panel("Enter");
-			u.CoinText = Make.Thing<Text>(); u.MusicSet = Make.Thing<AudioSource>(); u.AudioSet = Make.Thing<AudioSource>(); u.ClickClip = Clip("click");
+			u.CoinText = Make.Thing<Text>(); u.MusicSet = Make.Thing<AudioSource>(); u.AudioSet = Make.Thing<AudioSource>(); u.ClickClip = Make.Clip("click");
 		});
 		park.MusicSet.mute = true;
 		var ride = Make.Thing<ThemeEnterControl>(t =>
@@ -150,7 +142,7 @@ public class ParkTests
 		var horse = Make.Thing<BoxCollider>(b => { b.tag = "GameController"; b.transform.position = new Vector3(0, 1, 0); }, "Horse");
 		var arrow = Make.Path(horse.gameObject, "Arrow");
 		var sign = Make.Thing<BoxCollider>(b => b.transform.position = new Vector3(3, 1, 0), "Sign");
-		var rides = Make.Thing<RideControl>(r => { r.AudioSet = r.gameObject.AddComponent<AudioSource>(); r.AudioSet.clip = Clip("tune", 20); r.Ani = r.gameObject.AddComponent<Animation>(); r.Ani.clip = new AnimationClip { name = "Turn", length = 20 }; r.ExitButton = Make.Panel("Exit"); });
+		var rides = Make.Thing<RideControl>(r => { r.AudioSet = r.gameObject.AddComponent<AudioSource>(); r.AudioSet.clip = Make.Clip("tune", 20); r.Ani = r.gameObject.AddComponent<Animation>(); r.Ani.clip = new AnimationClip { name = "Turn", length = 20 }; r.ExitButton = Make.Panel("Exit"); });
 		Host.Step();
 		void Click(Vector3 world) { Host.Pointer(cam.WorldToScreenPoint(world)); Host.Press(KeyCode.Mouse0); Host.Step(); Host.Release(KeyCode.Mouse0); Host.Step(); }
 		var stood = p.transform.position;
@@ -175,12 +167,12 @@ public class ParkTests
 		p.transform.position = new Vector3(6, 0.05f, 0);
 		var cam = Make.Thing<Camera>(c => { c.tag = "MainCamera"; c.transform.position = new Vector3(0, 1, -10); });
 		var cams = new[] { Make.Panel("WalkCam", true), Make.Panel("SwingCam") };
-		var seat = At(0, 1, 0);
+		var seat = Make.At(0, 1, 0);
 		var swing = Make.Thing<SwingControl>(s =>
 		{
 			s.HandControl = Make.Thing<MoveKingKongHand>(); s.CameraBlend = Make.Thing<MixingCameraBlend>(m => m.Cameras = cams); s.ItemAni = Make.Thing<Animator>();
-			s.PlayerParent = seat; s.MovePos = At(1, 0.05f, 0); s.SwingPos = At(1, 1, 0); s.Offset = new Vector3(0, 2, 0);
-			s.AudioMusic = Make.Thing<AudioSource>(); s.AudioMusic.clip = Clip("swing", 20); s.AudioBGMusic = Make.Thing<AudioSource>(); s.AudioBGMusic.clip = Clip("bg", 20);
+			s.PlayerParent = seat; s.MovePos = Make.At(1, 0.05f, 0); s.SwingPos = Make.At(1, 1, 0); s.Offset = new Vector3(0, 2, 0);
+			s.AudioMusic = Make.Thing<AudioSource>(); s.AudioMusic.clip = Make.Clip("swing", 20); s.AudioBGMusic = Make.Thing<AudioSource>(); s.AudioBGMusic.clip = Make.Clip("bg", 20);
 			s.GuideHand = Make.Panel("Hand").transform; s.GuideSwing = Make.Panel("SwingGuide").transform; s.SwingButton = Make.Panel("Jump");
 		});
 		swing.AudioBGMusic.Play();
@@ -221,7 +213,7 @@ public class ParkTests
 	public void The_trampoline_bounces_each_landing_one_in_four_higher_and_not_cut_short()
 	{
 		var p = Walker();
-		var pad = Make.Thing<TrampolineControl>(t => { t.ItemAni = Make.Thing<Animator>(); t.AudioSet = t.gameObject.AddComponent<AudioSource>(); t.JumpAudio = Clip("boing"); });
+		var pad = Make.Thing<TrampolineControl>(t => { t.ItemAni = Make.Thing<Animator>(); t.AudioSet = t.gameObject.AddComponent<AudioSource>(); t.JumpAudio = Make.Clip("boing"); });
 		Host.Run(1f);
 		p.transform.position = new Vector3(0, 0.05f, 0);
 		ToyScreenTests.Next(4, 1);

@@ -31,6 +31,20 @@ static class Make
 		return t.gameObject;
 	}
 
+	/// <summary>A silent clip of that length (100 samples a second).</summary>
+	public static AudioClip Clip(string name, float seconds = 1f) { return AudioClip.Create(name, (int)(seconds * 100), 1, 100, false); }
+	public static Transform At(float x, float y, float z, float yaw = 0f) { var t = new GameObject("Point").transform; t.position = new Vector3(x, y, z); t.rotation = Quaternion.Euler(0, yaw, 0); return t; }
+	public static Material Mat(string path) { return Resources.Load<Material>(path); }
+	public static SkinnedMeshRenderer Skin(int slots = 1) { var r = Thing<SkinnedMeshRenderer>(); r.sharedMaterials = new Material[slots]; return r; }
+
+	/// <summary>A wide floor whose top is at y = 0.</summary>
+	public static void Ground()
+	{
+		var ground = new GameObject("Ground");
+		ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+		ground.transform.position = new Vector3(0, -0.5f, 0);
+	}
+
 	public static GameObject Panel(string name, bool active = false)
 	{
 		var go = new GameObject(name);

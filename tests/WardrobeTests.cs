@@ -8,12 +8,10 @@ public class WardrobeTests
 {
 	public WardrobeTests() { Host.Reset(); }
 
-	static Material Mat(string path) { return Resources.Load<Material>(path); }
-	static SkinnedMeshRenderer Skin(int slots) { var r = Make.Thing<SkinnedMeshRenderer>(); r.sharedMaterials = new Material[slots]; return r; }
 	static ClothItem Item(params (string name, int price)[] infos)
 	{
-		var r = Skin(1);
-		return new ClothItem { obj = r.gameObject, objs = new GameObject[0], renderer = r, clothInfos = infos.Select(i => new ClothInfo { clothName = i.name, price = i.price, material = Mat("Girl/" + i.name) }).ToArray() };
+		var r = Make.Skin(1);
+		return new ClothItem { obj = r.gameObject, objs = new GameObject[0], renderer = r, clothInfos = infos.Select(i => new ClothInfo { clothName = i.name, price = i.price, material = Make.Mat("Girl/" + i.name) }).ToArray() };
 	}
 	static ClothSystem Slot(string name, bool shown, int[] hide, params ClothItem[] items) { return new ClothSystem { name = name, defaultShow = shown, clothItems = items, allNum = items.Sum(i => i.clothInfos.Length), hideCloth = hide, showCloth = new int[0] }; }
 
@@ -41,7 +39,7 @@ public class WardrobeTests
 		Assert.Equal(-1, PlayerPrefs.GetInt("GirlHat"));
 		Assert.Equal(0, PlayerPrefs.GetInt("GirlHair"));
 		Assert.False(cloths[0].clothItems[0].obj.activeSelf || cloths[0].clothItems[1].obj.activeSelf);
-		Assert.Same(Mat("Girl/HairA"), cloths[1].clothItems[0].renderer.material);
+		Assert.Same(Make.Mat("Girl/HairA"), cloths[1].clothItems[0].renderer.material);
 		Assert.False(ui.ClothesPanel.activeSelf);
 
 		ui.ClickClothes("0");
@@ -52,7 +50,7 @@ public class WardrobeTests
 		ui.ChangeNext();
 		Assert.Equal("30", swapper.CoinLabel.text);
 		Assert.True(swapper.BuyButton.activeSelf);
-		Assert.Same(Mat("Girl/Hat2"), cloths[0].clothItems[0].renderer.material);
+		Assert.Same(Make.Mat("Girl/Hat2"), cloths[0].clothItems[0].renderer.material);
 		ui.ChangeNext();
 		Assert.Equal("Cap", swapper.ShowLabel.text);
 		Assert.True(cloths[0].clothItems[1].obj.activeSelf);
@@ -125,7 +123,7 @@ public class WardrobeTests
 		ClownDressItems Outfit(int n, int price) => new ClownDressItems { Price = price, ItemName = "Clown" + n, ItemSaveName = "ClownSave_" + n,
 			HairSaveName = "Hair_" + n, HairPath = "Hair/Hair_" + n, FaceSaveName = "Face_" + n, FacePath = "Face/Face_" + n, TieSaveName = "Tie_" + n, TiePath = "Neck/Tie_" + n,
 			BodySaveName = "Body_" + n, BodyPath = "Skin/Body_" + n, FeetSaveName = "Feet_" + n, FeetPath = "Feet/Feet_" + n };
-		var render = Skin(4);
+		var render = Make.Skin(4);
 		ReactionCollection Part(ReplacFurnitureReaction.FurnitureType t, string name) => Picker(t, new[] { render.gameObject }, Data<FurnitureMetialData>(name + "_1", 0), Data<FurnitureMetialData>(name + "_2", 40));
 		var shop = Make.Thing<ClownSelectControl>(c =>
 		{
@@ -145,15 +143,15 @@ public class WardrobeTests
 		Assert.True(shop.Panel_Select.activeSelf && !shop.Panel_Dress.activeSelf);
 		Assert.True(shop.SelectState[0].activeSelf);
 		Assert.Equal(new[] { false, true }, shop.BuyState.Select(b => b.activeSelf));
-		Assert.Same(Mat("Face/Face_1"), render.materials[0]);
-		Assert.Same(Mat("Feet/Feet_1"), render.materials[3]);
+		Assert.Same(Make.Mat("Face/Face_1"), render.materials[0]);
+		Assert.Same(Make.Mat("Feet/Feet_1"), render.materials[3]);
 		Assert.Equal("Hair_1(Clone)", shop.HairParent.GetChild(0).name);
 
 		shop.ClickButton("1");
 		Assert.Equal(10, PlayerPrefsKey.GetGameCoins());
 		Assert.Equal("ClownSave_2", PlayerPrefs.GetString("ClownFullDress"));
 		Assert.Equal(1, PlayerPrefs.GetInt("HaveBuyClownSave_2"));
-		Assert.Same(Mat("Skin/Body_2"), render.materials[1]);
+		Assert.Same(Make.Mat("Skin/Body_2"), render.materials[1]);
 		Assert.Equal("Neck/Tie_2", PlayerPrefs.GetString("PlayerTie"));
 		Assert.Equal("Hair/Hair_2", PlayerPrefs.GetString("PlayerHair"));
 		Assert.Equal(new[] { 0, 1 }, new[] { "Feet_1IsSelect", "Feet_2IsSelect" }.Select(k => PlayerPrefs.GetInt(k)));
@@ -244,18 +242,18 @@ public class WardrobeTests
 	[Fact]
 	public void Face_and_feet_parts_change_every_skinned_parent()
 	{
-		var first = Skin(2); var second = Skin(2);
+		var first = Make.Skin(2); var second = Make.Skin(2);
 		var face = Picker(ReplacFurnitureReaction.FurnitureType.Face, new[] { first.gameObject, second.gameObject }, Data<FurnitureMetialData>("Face_1", 0), Data<FurnitureMetialData>("Face_2", 0));
 		Host.Step();
 		Of(face).ShowCurrentTagObj(1);
-		Assert.Same(Mat("Mat/Face_2"), first.materials[0]);
-		Assert.Same(Mat("Mat/Face_2"), second.materials[0]);
+		Assert.Same(Make.Mat("Mat/Face_2"), first.materials[0]);
+		Assert.Same(Make.Mat("Mat/Face_2"), second.materials[0]);
 	}
 
 	[Fact]
 	public void The_dressed_clown_wears_the_saved_parts_and_rebuilds_what_changed()
 	{
-		var body = Skin(4);
+		var body = Make.Skin(4);
 		var clown = Make.Thing<ClownDressControl>(c => { c.HairPoint = new GameObject("HairPoint").transform; c.TiePoint = new GameObject("TiePoint").transform; c.BodyRender = body; });
 		Assert.Equal("Hair_1(Clone)", clown.HairPoint.GetChild(0).name);
 		Assert.Equal("Tie_1(Clone)", clown.TiePoint.GetChild(0).name);
@@ -263,7 +261,7 @@ public class WardrobeTests
 		PlayerPrefs.SetString("PlayerFeet", "Feet/Feet_3");
 		PlayerPrefs.SetString("PlayerHair", "");
 		clown.enabled = false; clown.enabled = true;
-		Assert.Same(Mat("Feet/Feet_3"), body.materials[3]);
+		Assert.Same(Make.Mat("Feet/Feet_3"), body.materials[3]);
 		Assert.Equal(0, clown.HairPoint.childCount);
 		PlayerPrefs.SetString("PlayerHair", "Hair/Hair_1");
 		clown.enabled = false; clown.enabled = true;
