@@ -61,11 +61,7 @@ public static class GameObjectExtensions
 		Vector3 force = (aDirection + Vector3.up * (1f + aRigidBody.mass * UnityEngine.Random.Range(0.3f, 1f)))
 			* aStrength;
 		aRigidBody.AddForce(force);
-
-		// Spin axis is the outward direction turned 90 degrees, give or take up to 20, about the
-		// vertical; the int Range excludes 21, so the offset is -20 to 20.
-		Vector3 torque = (Quaternion.AngleAxis(90 + UnityEngine.Random.Range(-20, 21), Vector3.up) * aDirection);
-		aRigidBody.AddTorque(torque * 1000f);
+		AddSpin(aRigidBody, aDirection);
 	}
 
 	/// <summary>
@@ -75,7 +71,13 @@ public static class GameObjectExtensions
 	public static void ImpactForceNormal(this Rigidbody aRigidBody, Vector3 aDirection, float aStrength)
 	{
 		aRigidBody.AddForce(aDirection * aStrength);
+		AddSpin(aRigidBody, aDirection);
+	}
 
+	static void AddSpin(Rigidbody aRigidBody, Vector3 aDirection)
+	{
+		// Spin axis is the outward direction turned 90 degrees, give or take up to 20, about the
+		// vertical; the int Range excludes 21, so the offset is -20 to 20.
 		Vector3 torque = (Quaternion.AngleAxis(90 + UnityEngine.Random.Range(-20, 21), Vector3.up) * aDirection);
 		aRigidBody.AddTorque(torque * 1000f);
 	}
