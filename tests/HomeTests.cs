@@ -267,19 +267,32 @@ public class CrossPromoTests : IDisposable
 		Assert.Equal(Time.time, PlayerPrefsKey.MoreCloseTime);
 
 		// A later launch, a day on, half a day after the promo showed: the statics start afresh.
-		UnityEngine.Object.Destroy(promo.gameObject);
-		Host.Step();
-		typeof(CrossPromoController).GetField("_updatesChecked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-		PlayerPrefs.SetString("AdsLastShowed", DateTime.Now.AddHours(-13).Ticks.ToString());
+		CrossPromoController Relaunch()
+		{
+			UnityEngine.Object.Destroy(promo.gameObject);
+			Host.Step();
+			typeof(CrossPromoController).GetField("_updatesChecked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+			PlayerPrefs.SetString("AdsLastShowed", DateTime.Now.AddHours(-13).Ticks.ToString());
+			return Promo();
+		}
 		PlayerPrefs.SetInt("UpdateAdsFullTime", DateTime.Now.DayOfYear - 1);
 		descriptor = Descriptor(2, "panda", "bear");
-		promo = Promo();
+		promo = Relaunch();
 		Until(() => File.ReadAllText(Utils.GetSettingsFilePath()).Contains("\"Version\":2") && promo.PromoButton.activeSelf && File.Exists(Utils.GetImagePath("bear.png")));
 		Assert.False(File.Exists(Utils.GetImagePath("fox.png")));
 		Assert.False(File.Exists(Utils.GetImagePath("lion.png")));
 		promo.ShowPromoWindow();
 		promo.PlayBtn.onClick.Invoke();
 		Assert.Equal("market://details?id=talking.toy.bear", Host.OpenedUrls.Last());
+		// The list goes round on the cached descriptor: panda, then bear again.
+		foreach (var next in new[] { "panda", "bear" })
+		{
+			promo = Relaunch();
+			Until(() => promo.PromoButton.activeSelf);
+			promo.ShowPromoWindow();
+			promo.PlayBtn.onClick.Invoke();
+			Assert.Equal("market://details?id=talking.toy." + next, Host.OpenedUrls.Last());
+		}
 	}
 
 	[Fact]

@@ -52,6 +52,7 @@ namespace Velnotia.CrossPromo {
 		public event EventHandler ClosePanelCall;
 		private static string _curPromoSpriteUrl = string.Empty;
 		private static string _curPromoPkg = string.Empty;
+		private int _curPromoIndex;
 		private CrossPromoDescriptor _currentDesc;
 		/// <summary>
 		/// Static, so it outlives a destroyed duplicate instance. It is set before the download
@@ -158,6 +159,7 @@ namespace Velnotia.CrossPromo {
 			int curTime = PlayerPrefs.GetInt ("AdsFullIndex", 0);
 			// A stored index at or past the game count falls back to the first game.
 			curTime = curTime < _currentDesc.AppsCount ? curTime : 0;
+			_curPromoIndex = curTime;
 			_curPromoSpriteUrl = _currentDesc.Items[curTime].IconUrl;
 			_curPromoPkg = _currentDesc.Items [curTime].Id;
 			forceReplace = _forceReplace;
@@ -228,7 +230,7 @@ namespace Velnotia.CrossPromo {
 			}
 			PlayerPrefs.SetInt("FirstShowCross", 1);
 			PlayerPrefs.SetString("AdsLastShowed", DateTime.Now.Ticks.ToString());
-			PlayerPrefs.SetInt("AdsFullIndex", PlayerPrefs.GetInt("AdsFullIndex", 0) + 1);
+			PlayerPrefs.SetInt("AdsFullIndex", _curPromoIndex + 1);
 		}
 		
 		public void HidePromoWindow() {
