@@ -14,15 +14,16 @@ public class FurnitureData : ScriptableObject
     /// 0 means no level is needed. An entry that needs a level is locked until it has been bought.
     /// </summary>
     public int furniture_unlocklevel;
-    [HideInInspector]
-    public bool furniture_is_slelect;
+    public bool furniture_is_slelect
+    {
+        get { return GetFurnitreIsSelect(); }
+    }
 
     private ReplacFurnitureReaction.FurnitureType furniture_type;
 
     public void Init(ReplacFurnitureReaction.FurnitureType type)
     {
         furniture_type = type;
-        furniture_is_slelect = GetFurnitreIsSelect();
     }
 
     public string GetFurnitureName()
@@ -55,7 +56,6 @@ public class FurnitureData : ScriptableObject
 
     public void SetFurnitreIsSelect(bool isSelect)
     {
-        furniture_is_slelect = isSelect;
         PlayerPrefs.SetInt(furniture_save_name + "IsSelect", isSelect ? 1 : 0);
     }
 

@@ -116,6 +116,16 @@ public class WardrobeTests
 		return Make.Thing<ReactionCollection>(c => c.reactions = new Reaction[] { r });
 	}
 	static ReplacFurnitureReaction Of(ReactionCollection c) { return (ReplacFurnitureReaction)c.reactions[0]; }
+	static UIFurnitureInfo Info()
+	{
+		return Make.Thing<UIFurnitureInfo>(i =>
+		{
+			i.panelfurniture = Make.Panel("Panel"); i.label_name = Make.Thing<UILabel>(); i.label_current = Make.Panel("Current");
+			i.buttonbuy = Make.Panel("Buy"); Make.Path(i.buttonbuy, "Label").AddComponent<UILabel>(); Make.Path(i.buttonbuy, "SpriteBg");
+			i.buttonselect = Make.Panel("Select"); i.buttonlock = Make.Panel("Lock"); Make.Path(i.buttonlock, "LabelNum").AddComponent<UILabel>();
+			i.panelgoldnotenough = Make.Panel("NotEnough"); i.panelgoldnotunlock = Make.Panel("NotUnlock"); i.AudioSet = i.gameObject.AddComponent<AudioSource>();
+		});
+	}
 
 	[Fact]
 	public void Clown_shop_buys_and_wears_whole_outfits_and_saves_each_part()
@@ -124,6 +134,7 @@ public class WardrobeTests
 			HairSaveName = "Hair_" + n, HairPath = "Hair/Hair_" + n, FaceSaveName = "Face_" + n, FacePath = "Face/Face_" + n, TieSaveName = "Tie_" + n, TiePath = "Neck/Tie_" + n,
 			BodySaveName = "Body_" + n, BodyPath = "Skin/Body_" + n, FeetSaveName = "Feet_" + n, FeetPath = "Feet/Feet_" + n };
 		var render = Make.Skin(4);
+		var info = Info();
 		ReactionCollection Part(ReplacFurnitureReaction.FurnitureType t, string name) => Picker(t, new[] { render.gameObject }, Data<FurnitureMetialData>(name + "_1", 0), Data<FurnitureMetialData>(name + "_2", 40));
 		var shop = Make.Thing<ClownSelectControl>(c =>
 		{
@@ -161,20 +172,21 @@ public class WardrobeTests
 		shop.ClickButton("0");
 		Assert.Equal("Skin/Body_1", PlayerPrefs.GetString("PlayerSkin"));
 		Assert.Equal(10, PlayerPrefsKey.GetGameCoins());
+		shop.ClickButton("1");
 		shop.ClickHideSelect();
 		Assert.True(shop.Panel_Dress.activeSelf && !shop.Panel_Select.activeSelf);
+
+		// Back in the dress panel, a part picker opens on the part the shop saved, and closing it keeps that part on.
+		shop.FaceReaction.React();
+		Assert.Equal("Face_2", info.label_name.text);
+		UIFurnitureInfo.Hide();
+		Assert.Same(Make.Mat("Mat/Face_2"), render.materials[0]);
 	}
 
 	[Fact]
 	public void A_part_picker_browses_buys_selects_and_restores_the_saved_choice()
 	{
-		var info = Make.Thing<UIFurnitureInfo>(i =>
-		{
-			i.panelfurniture = Make.Panel("Panel"); i.label_name = Make.Thing<UILabel>(); i.label_current = Make.Panel("Current");
-			i.buttonbuy = Make.Panel("Buy"); Make.Path(i.buttonbuy, "Label").AddComponent<UILabel>(); Make.Path(i.buttonbuy, "SpriteBg");
-			i.buttonselect = Make.Panel("Select"); i.buttonlock = Make.Panel("Lock"); Make.Path(i.buttonlock, "LabelNum").AddComponent<UILabel>();
-			i.panelgoldnotenough = Make.Panel("NotEnough"); i.panelgoldnotunlock = Make.Panel("NotUnlock"); i.AudioSet = i.gameObject.AddComponent<AudioSource>();
-		});
+		var info = Info();
 		var hairPoint = new GameObject("HairPoint");
 		var picker = Picker(ReplacFurnitureReaction.FurnitureType.Hair, new[] { hairPoint }, Data<FurnitureGameObjectData>("Hair_1", 0), Data<FurnitureGameObjectData>("Hair_2", 30), Data<FurnitureGameObjectData>("Hair_3", 100, 5));
 		var row = new GameObject("Buttons");
