@@ -22,6 +22,8 @@ public class MoveItemEleBall : MonoBehaviour {
     Vector3 BallPos;
     [SerializeField]
     bool IsMove;
+    // The pet's current trick path, the only tween on the pet that -1 stops.
+    Tween trickTween;
     //运动动画类型
     public int CurrentAniType = 4;
     void Awake()
@@ -44,12 +46,13 @@ public class MoveItemEleBall : MonoBehaviour {
 
     private void HandleMoveComplete(object sender, int e)
     {
-        // -1 stops a running trick at once, without resetting the player position.
+        // -1 stops a running trick at once, without resetting the player position; the pet's other
+        // tweens, such as the entrance path, go on.
         if (e == -1 && IsMove)
         {
             IsMove = false;
             this.CancelInvoke();
-            playerControl.transform.DOKill();
+            trickTween.Kill();
             if (ChildItem != null)
             {
                 ChildItem.transform.DOKill();
@@ -71,7 +74,7 @@ public class MoveItemEleBall : MonoBehaviour {
                 ChildItem.transform.localPosition = BallPos;
             }
             playerControl.isMove = true;
-            playerControl.transform.DOPath(PathStart.wps.ToArray(), 1.0f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().OnWaypointChange(OnWayPointChange).OnComplete(DownMoveEnd);
+            trickTween = playerControl.transform.DOPath(PathStart.wps.ToArray(), 1.0f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().OnWaypointChange(OnWayPointChange).OnComplete(DownMoveEnd);
         }
         else if (e == CurrentAniType && IsMove)
         {
@@ -121,7 +124,7 @@ public class MoveItemEleBall : MonoBehaviour {
         playerControl.PlayAudio(MoveSound, true, false);
         // Speed-based, so 1.5 is units per second, not seconds; Y is left out of the look-at
         // rotation so the body stays upright.
-        playerControl.transform.DOPath(PathMove.wps.ToArray(), 1.5f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().SetSpeedBased().SetLookAt(0.1f).OnComplete(MoveEnd).SetEase(Ease.Linear).SetOptions(AxisConstraint.None, AxisConstraint.X | AxisConstraint.Z);
+        trickTween = playerControl.transform.DOPath(PathMove.wps.ToArray(), 1.5f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().SetSpeedBased().SetLookAt(0.1f).OnComplete(MoveEnd).SetEase(Ease.Linear).SetOptions(AxisConstraint.None, AxisConstraint.X | AxisConstraint.Z);
         // Both tweens call MoveEnd, so it runs twice; the second call only resets the same state
         // again.
         ChildItem.transform.DOPath(ItemMove.wps.ToArray(), 1.5f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().SetSpeedBased().OnComplete(MoveEnd).SetEase(Ease.Linear);

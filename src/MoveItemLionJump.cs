@@ -23,6 +23,8 @@ public class MoveItemLionJump : MonoBehaviour {
     public int CurrentAniType = 4;
     [SerializeField]
     bool IsMove;
+    // The pet's current trick path, the only tween on the pet that -1 stops.
+    Tween trickTween;
     //第几次跳跃
     int JumpNumber;
     void Awake()
@@ -43,6 +45,7 @@ public class MoveItemLionJump : MonoBehaviour {
         {
             IsMove = false;
             this.CancelInvoke();
+            trickTween.Kill();
             if (ChildItem != null)
             {
                 ChildItem.SetActive(false);
@@ -62,7 +65,7 @@ public class MoveItemLionJump : MonoBehaviour {
             }
             playerControl.isMove = true;
             playerControl.PlayAudio(JumpSounds, false, true);
-            playerControl.transform.DOPath(PathStart.wps.ToArray(), 1.0f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().OnWaypointChange(OnWayPointChange).OnComplete(DownMoveEnd);
+            trickTween = playerControl.transform.DOPath(PathStart.wps.ToArray(), 1.0f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().OnWaypointChange(OnWayPointChange).OnComplete(DownMoveEnd);
         }
         else if (e == CurrentAniType && IsMove)
         {
@@ -110,11 +113,11 @@ public class MoveItemLionJump : MonoBehaviour {
         // again.
         if (JumpNumber >= 3)
         {
-            playerControl.transform.DOPath(PathOut.wps.ToArray(), 0.5f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().OnComplete(MoveOutEnd).SetEase(Ease.InOutQuad);
+            trickTween = playerControl.transform.DOPath(PathOut.wps.ToArray(), 0.5f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().OnComplete(MoveOutEnd).SetEase(Ease.InOutQuad);
         }
         else
         {
-            playerControl.transform.DOPath(PathUp.wps.ToArray(), 0.5f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().OnComplete(UpMoveEnd).SetEase(Ease.InOutQuad).OnWaypointChange(OnWayPointUP);
+            trickTween = playerControl.transform.DOPath(PathUp.wps.ToArray(), 0.5f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().OnComplete(UpMoveEnd).SetEase(Ease.InOutQuad).OnWaypointChange(OnWayPointUP);
         }
     }
     void OnWayPointUP(int point)
@@ -127,7 +130,7 @@ public class MoveItemLionJump : MonoBehaviour {
     }
     void UpMoveEnd()
     {
-        playerControl.transform.DOPath(PathDown.wps.ToArray(), 0.5f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().SetEase(Ease.InOutQuad).OnWaypointChange(OnWayPointDown).OnComplete(DownMoveEnd);
+        trickTween = playerControl.transform.DOPath(PathDown.wps.ToArray(), 0.5f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().SetEase(Ease.InOutQuad).OnWaypointChange(OnWayPointDown).OnComplete(DownMoveEnd);
     }
     void OnWayPointDown(int point)
     {
@@ -144,7 +147,7 @@ public class MoveItemLionJump : MonoBehaviour {
         playerControl.transform.localRotation = StartPos.localRotation;
         playerControl.playerAni.SetBool("Move", true);
         //跳跃结束 开始开行
-        playerControl.transform.DOPath(PathIn.wps.ToArray(), 5.0f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().SetLookAt(0.01f).SetOptions(AxisConstraint.None, AxisConstraint.X | AxisConstraint.Z).SetAutoKill();
+        trickTween = playerControl.transform.DOPath(PathIn.wps.ToArray(), 5.0f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().SetLookAt(0.01f).SetOptions(AxisConstraint.None, AxisConstraint.X | AxisConstraint.Z).SetAutoKill();
         // Ended by Invoke to match the 5-second tween; CancelInvoke in HandleMoveComplete stops it
         // if the trick is cut short.
         this.Invoke("MoveEnd",5.0f);

@@ -258,6 +258,8 @@ public class ActionTests
 			m.PathStart = Path(Enumerable.Range(1, 7).Select(i => new Vector3(i * 0.2f, i < 4 ? i * 0.5f : 7 - i, 1)).ToArray());
 			m.PathMove = Path(new Vector3(3, 0, 3), new Vector3(0, 0, 5)); m.ItemMove = Path(new Vector3(3, 0, 3), new Vector3(0, 0, 5));
 		});
+		// The scene's entrance, subscribed on its Awake before the trick starts.
+		Make.Thing<MovePrologue>(m => { m.playerControl = s.control; m.StartPos = Make.At(4, 0, 4); m.Path = Path(new Vector3(2, 0, 2.5f), new Vector3(0, 0, 1)); m.MoveTime = 2f; });
 		Host.Step();
 		Act(4);
 		Assert.True(ball.activeSelf && s.control.isMove);
@@ -276,13 +278,13 @@ public class ActionTests
 		Assert.Equal(s.idlePos.position, s.pet.transform.position);
 		Assert.False(ball.activeSelf || s.control.isMove);
 
-		// The entrance stops a running trick at once: no tween moves the pet on, no roll follows.
+		// The entrance stops a running trick at once and walks the pet in: no roll follows.
 		Act(3); Act(4);
-		Host.Run(0.3f);
+		Host.Run(0.5f);
 		s.control.EnterScreen();
-		var start = s.pet.transform.position;
-		Host.Run(2f);
-		Assert.Equal(start, s.pet.transform.position);
+		Host.Run(1f);
+		var at = s.pet.transform.position;
+		Assert.True(at.x < 3f && at.x > 0.5f && Mathf.Abs(at.y) < 0.05f, "not on the entrance path: " + at);
 		Assert.False(s.animator.GetBool("Move"));
 		Assert.False(ball.activeSelf);
 	}
@@ -313,6 +315,16 @@ public class ActionTests
 		Host.Run(5.1f);
 		Assert.Equal(s.idlePos.position, s.pet.transform.position);
 		Assert.False(s.control.isMove);
+
+		// The entrance during the bounces stops them: the lion stays where it was put and bounces no more.
+		Act(4);
+		Host.Run(1.6f);
+		s.control.EnterScreen();
+		int bounces = pad.GetComponent<Animator>().firedTriggers.Count;
+		var start = s.pet.transform.position;
+		Host.Run(1f);
+		Assert.Equal(start, s.pet.transform.position);
+		Assert.Equal(bounces, pad.GetComponent<Animator>().firedTriggers.Count);
 	}
 
 	[Fact]
