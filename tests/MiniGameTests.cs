@@ -28,7 +28,7 @@ public class MiniGameTests
 		{
 			u.FoodButton = new[] { Make.Panel("Apple", true), Make.Panel("Cake", true) }; u.RandomButton = Make.Panel("Random", true);
 			u.Foods = new[] { Food("Apple"), Food("Cake") }; u.RandomFoods = new[] { Food("Apple") }; u.EatSet = eat;
-			u.GuideHand = Make.Panel("Hand").transform; u.StartPos = new GameObject("From").transform; u.EndPos = new GameObject("To").transform;
+			u.GuideHand = Make.Panel("Hand").transform; u.StartPos = Make.At(-3, 0, 0); u.EndPos = new GameObject("To").transform;
 			u.DragEatPanel = Make.Panel("Drag"); u.ClickEatPanel = Make.Panel("Click", true); u.AudioSet = u.gameObject.AddComponent<AudioSource>(); u.ClickSound = Make.Clip("click");
 		});
 		Host.Step();
@@ -36,6 +36,12 @@ public class MiniGameTests
 		Assert.True(screen.DragEatPanel.activeSelf && !screen.ClickEatPanel.activeSelf);
 		Assert.True(screen.GuideHand.gameObject.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("FirstGuideEat"));
+		// The hand goes again from the start on each loop.
+		var from = screen.GuideHand.position;
+		Host.Run(1.5f);
+		var to = screen.GuideHand.position;
+		Host.Run(0.3f);
+		Assert.True(Vector3.Distance(screen.GuideHand.position, from) < Vector3.Distance(screen.GuideHand.position, to));
 
 		var start = new Vector3(640, 200);
 		Host.Pointer(start);

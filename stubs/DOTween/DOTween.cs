@@ -38,7 +38,7 @@ namespace DG.Tweening
 			float t = duration <= 0f ? 1f : Mathf.Clamp01(elapsed / duration);
 			apply(Eased(t));
 			if (t < 1f) return;
-			if (loops < 0 || ++loopsDone < loops) { elapsed = 0f; started = false; return; }
+			if (loops < 0 || ++loopsDone < loops) { elapsed = 0f; return; }
 			if (autoKill) killed = true;
 			onComplete?.Invoke();
 			if (!autoKill) killed = true;
