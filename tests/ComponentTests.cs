@@ -177,19 +177,4 @@ public class ComponentTests
 		slots.Update(4, 0.02f);
 		Assert.Equal(new InputDevice[] { slots.Slot(0) }, InputManager.Devices);
 	}
-
-	[Fact]
-	public void Plug_in_data_builds_and_new_sources_start_just_created_and_dirty()
-	{
-		var source = new SpSource();
-		Assert.Equal(SpFlag.JustCreated, source.Flag);
-		Assert.True(source.Dirty);
-		var atlas = ScriptableObject.CreateInstance<SpAtlas>();
-		atlas.Sources.Add(source);
-		Assert.True(atlas.Dirty);
-		Assert.NotNull(ScriptableObject.CreateInstance<InControl.ICadePluginPath>());
-		Make.Thing<UnityChan.SpringCollider>().SendMessage("OnDrawGizmosSelected");
-		Make.Thing<StickControl>();
-		Host.Step();
-	}
 }

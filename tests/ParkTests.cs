@@ -142,6 +142,7 @@ public class ParkTests
 		var horse = Make.Thing<BoxCollider>(b => { b.tag = "GameController"; b.transform.position = new Vector3(0, 1, 0); }, "Horse");
 		var arrow = Make.Path(horse.gameObject, "Arrow");
 		var sign = Make.Thing<BoxCollider>(b => b.transform.position = new Vector3(3, 1, 0), "Sign");
+		var pony = Make.Thing<BoxCollider>(b => { b.tag = "GameController"; b.transform.position = new Vector3(-3, 1, 0); }, "Pony");
 		var rides = Make.Thing<RideControl>(r => { r.AudioSet = r.gameObject.AddComponent<AudioSource>(); r.AudioSet.clip = Make.Clip("tune", 20); r.Ani = r.gameObject.AddComponent<Animation>(); r.Ani.clip = new AnimationClip { name = "Turn", length = 20 }; r.ExitButton = Make.Panel("Exit"); });
 		Host.Step();
 		void Click(Vector3 world) { Host.Pointer(cam.WorldToScreenPoint(world)); Host.Press(KeyCode.Mouse0); Host.Step(); Host.Release(KeyCode.Mouse0); Host.Step(); }
@@ -151,7 +152,8 @@ public class ParkTests
 		Assert.Equal(new Vector3(0, 0, -0.12f), p.transform.localPosition);
 		Assert.False(arrow.activeSelf || p.enabled || TouchManager.ControlsEnabled);
 		Assert.True(p.GetComponent<Rigidbody>().isKinematic && rides.ExitButton.activeSelf && rides.Ani.isPlaying && rides.AudioSet.isPlaying);
-		Click(horse.transform.position);
+		Click(pony.transform.position);
+		Assert.Same(horse.transform, p.transform.parent);
 		Click(sign.transform.position);
 		rides.Exit();
 		Assert.Null(p.transform.parent);
