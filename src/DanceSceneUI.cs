@@ -223,7 +223,11 @@ public class DanceSceneUI : MonoBehaviour
     {
         // The int Random.Range excludes its max, so k is 0 or 1 with even odds.
         int k = Random.Range(0, 2);
-        if (k == 0)
+        if (!MobileAdsManager.Instance)
+        {
+            SceneManager.LoadScene("GameScene");
+        }
+        else if (k == 0)
         {
             MobileAdsManager.Instance.ShowInterstitialAds("GameScene");
          }

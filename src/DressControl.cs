@@ -271,7 +271,7 @@ public class DressControl : MonoBehaviour {
 				MobileAdsManager.Instance.InterstitialClosed += AdsHomeCall;
 				MobileAdsManager.Instance.ShowInterstitial ();
 			}
-			else if (MobileAdsManager.Instance.IsVideoAdReady) {
+			else if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady) {
 				Advertisement.Show ("video", new ShowOptions { resultCallback = vp });
 			} else {
 				BackToHome ();
@@ -279,7 +279,7 @@ public class DressControl : MonoBehaviour {
 		}
 		else
 		{
-			if (MobileAdsManager.Instance.IsVideoAdReady) {
+			if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady) {
 				Advertisement.Show ("video", new ShowOptions { resultCallback = vq });
 			}
 			else if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsInterstitialReady)

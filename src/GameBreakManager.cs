@@ -240,20 +240,29 @@ public class GameBreakManager: MonoBehaviour {
         SwitchTo(GameState.Completed);
     }
     /// <summary>
-    /// Declining returns to NotStarted. timeScale stays 0 until the next tap in that state sets it
-    /// back to 1.
+    /// Declining goes back to the round as it was: a round in play resumes at once; before the
+    /// first tap it returns to NotStarted, and timeScale stays 0 until that tap sets it back to 1.
     /// </summary>
     public void ButtonNo() {
         _objissure.SetActive(false);
-        SwitchTo(GameState.NotStarted);
+        if (currentState == GameState.Playing) {
+            Time.timeScale = 1;
+        } else {
+            SwitchTo(GameState.NotStarted);
+        }
     }
 	public void BackTOSelectGameScene(){
         ExitLittleGame();
     }
     void ExitLittleGame() {
         AddHappyValue();
-        // The "Games" scene name is passed to the interstitial call instead of being loaded here.
-        MobileAdsManager.Instance.ShowInterstitialAds("Games");
+        // The "Games" scene name is passed to the interstitial call, or loaded here when there is no
+        // ads manager.
+        if (MobileAdsManager.Instance) {
+            MobileAdsManager.Instance.ShowInterstitialAds("Games");
+        } else {
+            SceneManager.LoadScene("Games");
+        }
     }
     void AddHappyValue() {
     }

@@ -107,7 +107,7 @@ public class ReplacFurnitureReaction : Reaction
                         if (_skinnedMeshRenderer == null)
                         {
                             MeshRenderer _meshRenderer = replacefurnitureparent[0].GetComponent<MeshRenderer>();
-                            Material _material = _meshRenderer.material;
+                            Material _material = _meshRenderer.sharedMaterial;
                             // A plain MeshRenderer gets the whole material replaced, and a second
                             // parent, if present, gets the same one.
                             _material = Resources.Load(temp.furniture_material, typeof(Material)) as Material;

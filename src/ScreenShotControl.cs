@@ -72,6 +72,8 @@ public class ScreenShotControl : MonoBehaviour
 
         IsTakeShot = true;
         Time.timeScale = 0f;
+        // This capture is by render texture, so the file name's resolution uses renderSizeMultiplier.
+        captureMethod = CaptureMethod.RenderTexture;
 
         string FileName = checkSaveDirectory() + getFileName(0);
 
@@ -113,6 +115,12 @@ public class ScreenShotControl : MonoBehaviour
         // These bytes are held for SaveScreenShot, and the path was fixed at capture time.
         tempBytes = screenShot.EncodeToPNG();
 
+        // The previous capture's preview and screenshot are released before they are replaced.
+        if (tempTexture != null)
+        {
+            Destroy(tempTexture);
+            Destroy(IsNGUI ? TextureShot.mainTexture : TextureShot2.texture);
+        }
         // The preview gets its own texture decoded from the PNG bytes, and LoadImage resizes it to
         // the image. screenShot is kept separately for sharing.
         Texture2D tempText = new Texture2D(Width, Height);

@@ -73,7 +73,10 @@ public class Swapper : MonoBehaviour
             {
                 foreach (var item in Cloths[i].clothItems)
                 {
-                    item.obj.SetActive(false);
+                    if (item.obj != null)
+                    {
+                        item.obj.SetActive(false);
+                    }
                 }
                 // A slot that is off restores the slots it would hide, using their saved choice or
                 // 0 if they are off.

@@ -148,7 +148,7 @@ public class UIDressGirl : MonoBehaviour
         int k = Random.Range(0, 2);
         if (k == 0)
         {
-            if (MobileAdsManager.Instance.IsInterstitialReady)
+            if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsInterstitialReady)
             {
                 // Subscribe before showing. AdsHomeCall removes itself, so later interstitial
                 // closes do not reload the scene.
@@ -157,7 +157,7 @@ public class UIDressGirl : MonoBehaviour
             }
             else
             {
-                if (MobileAdsManager.Instance.IsVideoAdReady)
+                if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady)
                 {
                     // Any result, including skipped or failed, still goes home.
                     var options = new ShowOptions { resultCallback = result => BackToHome() };
@@ -171,14 +171,14 @@ public class UIDressGirl : MonoBehaviour
         }
         else
         {
-            if (MobileAdsManager.Instance.IsVideoAdReady)
+            if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady)
             {
                 var options = new ShowOptions { resultCallback = result => BackToHome() };
                 Advertisement.Show("video", options);
             }
             else
             {
-                if (MobileAdsManager.Instance.IsInterstitialReady)
+                if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsInterstitialReady)
                 {
                     MobileAdsManager.Instance.InterstitialClosed += AdsHomeCall;
                     MobileAdsManager.Instance.ShowInterstitial();

@@ -51,8 +51,12 @@ public class UIMouse : MonoBehaviour {
                 {
                     resultCallback = result =>
                     {
-                        AdsAction.SetActive(false);
-                        PlayerPrefs.SetInt("MouseAction" + PlayerType.ToString(), 1);
+                        // Only a finished video unlocks; a skipped or failed one plays the action once.
+                        if (result == ShowResult.Finished)
+                        {
+                            AdsAction.SetActive(false);
+                            PlayerPrefs.SetInt("MouseAction" + PlayerType.ToString(), 1);
+                        }
                         StartAction();
                     }
                 };

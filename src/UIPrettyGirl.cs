@@ -30,12 +30,23 @@ public class UIPrettyGirl : MonoBehaviour {
         if (MobileAdsManager.Instance)
         {
             MobileAdsManager.Instance.HideBannerAds();
+            MobileAdsManager.Instance.ShowInterstitialAds("DanceAction");
         }
-        MobileAdsManager.Instance.ShowInterstitialAds("DanceAction");
+        else
+        {
+            SceneManager.LoadScene("DanceAction");
+        }
     }
 
     public void GotoDanceScene()
     {
-        MobileAdsManager.Instance.ShowInterstitialAds("DanceScene");
+        if (MobileAdsManager.Instance)
+        {
+            MobileAdsManager.Instance.ShowInterstitialAds("DanceScene");
+        }
+        else
+        {
+            SceneManager.LoadScene("DanceScene");
+        }
     }
 }

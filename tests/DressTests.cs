@@ -80,6 +80,11 @@ public class DressTests
 		room.ClickBackToHome();
 		Assert.Equal(1, ads.InterstitialsShown);
 		Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+		// With no ad manager, back still goes home.
+		Object.Destroy(ads.gameObject); MobileAdsManager.Instance = null; Host.Step(); Host.LoadedScenes.Clear();
+		ToyScreenTests.Next(2, 0);
+		room.ClickBackToHome();
+		Assert.Equal(new[] { "GameScene" }, Host.LoadedScenes);
 	}
 
 	[Fact]

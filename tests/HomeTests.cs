@@ -119,9 +119,12 @@ public class HomeTests
 		var saved = Directory.GetFiles(ScreenShotPath.persistentDataPath).Single();
 		Assert.Matches(@"Toy_Camera_\d{4}-\d\d-\d\d-\d\d-\d\d-\d\d_1280x720\.png$", saved.Replace('\\', '/'));
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(saved).Take(4));
+		var preview = shot.TextureShot.mainTexture;
 		shot.CaptureRenderTexture();
 		shot.ShareTexture();
 		Assert.Equal(1280, AGShare.shared.Last().Image.width);
+		Host.Step();
+		Assert.True(preview == null);
 		shot.CloseScreenShot();
 		Assert.Equal(2, entrances);
 		Assert.Single(Directory.GetFiles(ScreenShotPath.persistentDataPath));
@@ -293,6 +296,21 @@ public class CrossPromoTests : IDisposable
 			promo.PlayBtn.onClick.Invoke();
 			Assert.Equal("market://details?id=talking.toy." + next, Host.OpenedUrls.Last());
 		}
+		// A check stored late last year is on another day than today, so the descriptor is checked.
+		PlayerPrefs.SetInt("UpdateAdsFullTime", DateTime.Now.DayOfYear + 1);
+		descriptor = Descriptor(3, "owl");
+		promo = Relaunch();
+		Until(() => File.ReadAllText(Utils.GetSettingsFilePath()).Contains("\"Version\":3"));
+	}
+
+	[Fact]
+	public void A_descriptor_with_no_games_shows_no_promo()
+	{
+		descriptor = Descriptor(1);
+		var promo = Promo();
+		Until(() => Utils.ConfigFileExists());
+		Host.Run(0.5f);
+		Assert.False(promo.PromoButton.activeSelf);
 	}
 
 	[Fact]

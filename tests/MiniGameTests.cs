@@ -190,6 +190,11 @@ public class MiniGameTests
 		Assert.False(b.manager._objissure.activeSelf);
 		Host.Press(KeyCode.Mouse0); Host.Step();
 		Assert.Equal(1f, Time.timeScale);
+		// Declining mid-round goes back to the round in play, not to a new launch.
+		Host.Press(KeyCode.Escape); Host.Step();
+		b.manager.ButtonNo();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal("", b.manager.FeedbackText.text);
 		Breakout.Hit(b.still); Breakout.Hit(b.falling);
 		b.manager.ButtonIsExitGame();
 		b.manager.ButtonYes();

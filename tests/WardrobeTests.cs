@@ -87,6 +87,8 @@ public class WardrobeTests
 
 		// The next visit wears what was saved: no hat, the dress, no pants.
 		var again = Cloths();
+		// The hat slot, saved off, also holds an item with no single object of its own.
+		again[0].clothItems = again[0].clothItems.Append(new ClothItem { objs = new GameObject[0], clothInfos = new ClothInfo[0] }).ToArray();
 		Wardrobe(ui, again);
 		Assert.False(again[0].clothItems[0].obj.activeSelf || again[0].clothItems[1].obj.activeSelf);
 		Assert.True(again[2].clothItems[0].obj.activeSelf);
@@ -99,6 +101,11 @@ public class WardrobeTests
 		ToyScreenTests.Next(2, 1);
 		ui.ClickBackToHome();
 		Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+		// With no ad manager, back still goes home.
+		Object.Destroy(ads.gameObject); MobileAdsManager.Instance = null; Host.Step(); Host.LoadedScenes.Clear();
+		ToyScreenTests.Next(2, 1);
+		ui.ClickBackToHome();
+		Assert.Equal(new[] { "GameScene" }, Host.LoadedScenes);
 	}
 
 	static T Data<T>(string save, int price, int level = 0) where T : FurnitureData

@@ -151,8 +151,8 @@ namespace Velnotia.CrossPromo {
 		private IEnumerator updateUI(bool _forceReplace = false) {
 			startImageTag ++;
 			CrossDebug ("**************updateUI*****************");
-			if (_currentDesc == null) {
-				Debug.LogWarning("CrossPromo: desciptor is NULL");
+			if (_currentDesc == null || _currentDesc.AppsCount == 0) {
+				Debug.LogWarning("CrossPromo: desciptor is NULL or lists no game");
 				yield break;
 			}
 			
@@ -187,9 +187,10 @@ namespace Velnotia.CrossPromo {
 			// A forced refresh or a check already made this session skips the daily check and just
 			// reveals the button.
 			if(!forceReplace && !_updatesChecked) {
-				// UpdateAdsFullTime holds a day of the year. A missing key defaults to today, so
-				// it never triggers a new check on its own.
-				if (PlayerPrefs.GetInt ("UpdateAdsFullTime", DateTime.Now.DayOfYear) < DateTime.Now.DayOfYear) {
+				// UpdateAdsFullTime holds a day of the year; any other day than today, late last
+				// year included, triggers a check. A missing key defaults to today, so it never
+				// triggers a new check on its own.
+				if (PlayerPrefs.GetInt ("UpdateAdsFullTime", DateTime.Now.DayOfYear) != DateTime.Now.DayOfYear) {
 					checkForUpdates();
 				} else {
 					if (PromoButton != null) {
@@ -323,7 +324,7 @@ namespace Velnotia.CrossPromo {
 			WWW www = new WWW(ImageUrl + url);
 			// Polls once a second until the transfer completes, then yields the request so error
 			// and bytes can be read.
-			while (www.progress < 1f) {
+			while (!www.isDone) {
 				yield return new WaitForSeconds(1f);
 				CrossDebug ("    www.progress " + www.progress);
 			}
