@@ -203,6 +203,8 @@ public class DragPlayer : MonoBehaviour {
                     // Full mapping weight and 20 solver iterations are kept for the whole time the
                     // puppet is held.
                     MJoin.puppetMaster.solverIterationCount = 20;
+                    // A GetUp still pending from the last release would end this new hold.
+                    CancelInvoke("GetUp");
                     grabbed = true;
 
                     screenSpace = Camera.main.WorldToScreenPoint(MoveTarget.position);

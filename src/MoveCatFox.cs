@@ -51,9 +51,9 @@ public class MoveCatFox : MonoBehaviour
     {
         if (e == -1 && IsMove)
         {
-            IsMove = false;
-            CancelInvoke();
-            StopAllCoroutines();
+            // The entrance cancels the walk as another action does, without counting toward the
+            // "more" panel.
+            HideChildItem(false);
         }
         else if (e == CurrentAniType && IsMove == false)
         {

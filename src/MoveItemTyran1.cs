@@ -66,13 +66,14 @@ public class MoveItemTyran1 : MonoBehaviour
     void HandleMoveComplete(object sender, int e)
     {
         
-        // -1 cancels the action: it stops pending sounds and timers, and restores the camera if it
-        // was moved.
+        // -1 cancels the action: it stops the shake, pending sounds and timers, and restores the
+        // camera if it was moved.
         if (e == -1)
         {
             if (IsMove)
             {
                 IsMove = false;
+                CameraShake.StopShake();
                 CancelInvoke();
                 StopAllCoroutines();
                 if (IsCameraMove)

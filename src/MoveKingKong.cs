@@ -33,9 +33,7 @@ public class MoveKingKong : MonoBehaviour {
 		// An event value of -1 stops a running jump, CurrentAniType starts one only when none is
 		// running, and other values end it.
 		if (e == -1 && IsMove) {
-			IsMove = false;
-			CancelInvoke ();
-			StopAllCoroutines ();
+			HideChildItem ();
 		} else if (e == CurrentAniType && !IsMove) {
 			if (Clips.Length > 0) {
 				for (int i = 0; i < Clips.Length; i++) {

@@ -39,9 +39,7 @@ public class MoveKingKong2 : MonoBehaviour {
 
 	void HandleMoveComplete (object sender, int e) {
 		if (e == -1 && IsMove) {
-			IsMove = false;
-			CancelInvoke ();
-			StopAllCoroutines ();
+			HideChildItem ();
 		} else if (e == CurrentAniType && !IsMove) {
 			if (Clips.Length > 0) {
 				for (int i = 0; i < Clips.Length; i++) {

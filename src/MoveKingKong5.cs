@@ -44,9 +44,7 @@ public class MoveKingKong5 : MonoBehaviour {
 
 	void HandleMoveComplete (object sender, int e) {
 		if (e == -1 && IsMove) {
-			IsMove = false;
-			CancelInvoke ();
-			StopAllCoroutines ();
+			HideChildItem ();
 		} else if (e == CurrentAniType && !IsMove) {
 			IsMove = true;
 			Item.SetActive (true);

@@ -61,11 +61,10 @@ public class MoveKingKongTree : MonoBehaviour {
     {
         if (e == -1 && IsMove)
         {
-            IsMove = false;
             // Pending Invokes (DelayLedge, MovePlayerFall, MovePlayerBack) would otherwise fire
-            // after the cancel and restart the motion.
-            CancelInvoke();
-            StopAllCoroutines();
+            // after the cancel and restart the motion; the phase flags, item, music and animator
+            // bools are reset with them.
+            HideChildItem();
             return;
         }
 

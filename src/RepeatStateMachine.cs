@@ -288,7 +288,7 @@ public class RepeatStateMachine : MonoBehaviour {
     {
         // When the pet may not speak, listening is dropped. PlayAction returns to Idle once it
         // can.
-        if (!PlayerAni.IsCanSpeak())
+        if (PlayerAni && !PlayerAni.IsCanSpeak())
         {
             currentState = AnimalsStates.PlayAction;
             return;

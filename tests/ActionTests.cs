@@ -147,6 +147,16 @@ public class ActionTests
 		Assert.Equal(180f, Yaw(s.pet.transform), 0);
 		Act(3);
 		Assert.False(ape.Item.activeSelf);
+
+		// The entrance cancels a walk: the prop goes and the walk stops.
+		foreach (var (n, prop) in new[] { (4, item), (2, ape.Item) })
+		{
+			Act(n);
+			Host.Run(1.5f);
+			Assert.True(prop.activeSelf && s.animator.GetBool("Action2_Move"));
+			s.control.EnterScreen();
+			Assert.False(prop.activeSelf || s.animator.GetBool("Action2_Move"));
+		}
 	}
 
 	[Fact]
@@ -178,6 +188,12 @@ public class ActionTests
 		Host.Run(1.1f);
 		Assert.Equal(camRest, s.cam.transform.position);
 		Assert.False(item.activeSelf);
+
+		// The entrance in the second after landing still hides the dust and clears the landing.
+		Act(4);
+		Until(() => s.animator.GetBool("Land"));
+		s.control.EnterScreen();
+		Assert.False(item.activeSelf || s.animator.GetBool("Land") || s.animator.GetBool("Fall"));
 	}
 
 	[Fact]
@@ -217,6 +233,15 @@ public class ActionTests
 		float first = SwingRun();
 		Assert.InRange(first, 7.9f, 8.3f);
 		Assert.Equal(first, SwingRun(), 1);
+
+		// The entrance mid-swing takes the vine, the music and the hands away and lets the ape go;
+		// the next swing swings as long.
+		Act(4);
+		Until(() => hands.IsSetIK);
+		s.control.EnterScreen();
+		Assert.False(vine.activeSelf || swing.AudioMusic.isPlaying || hands.IsSetIK);
+		Assert.NotSame(swing.PlayerParent, s.pet.transform.parent);
+		Assert.Equal(first, SwingRun(), 1);
 	}
 
 	[Fact]
@@ -245,6 +270,16 @@ public class ActionTests
 		Until(() => !s.animator.GetBool("action4_move"));
 		Assert.True(Vector3.Distance(s.pet.transform.position, new Vector3(0, 0, 1)) <= 0.2f);
 		Assert.Equal(180f, Yaw(s.pet.transform), 0);
+
+		// The entrance during the fall resets every phase, so the next climb does not land at once.
+		Act(3); Act(4);
+		Until(() => s.animator.GetBool("action4_down"));
+		s.control.EnterScreen();
+		Assert.False(s.animator.GetBool("action4_down") || s.animator.GetBool("action4_Ledge") || tree.AudioMusic.isPlaying);
+		Act(4);
+		Until(() => s.animator.GetBool("action4_Ledge"));
+		Host.Run(0.2f);
+		Assert.False(tree.ItemEffect.activeSelf);
 	}
 
 	[Fact]

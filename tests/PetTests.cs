@@ -228,6 +228,19 @@ public class PetTests
 		Assert.False(s.animator.GetBool("Speak"));
 		Assert.Equal(new[] { 1, 3, 0, 1, 2, 3, 1, 3 }, calls.Skip(calls.IndexOf(0) - 2));
 	}
+
+	[Fact]
+	public void With_no_pet_in_the_scene_the_voice_is_still_heard_and_repeated()
+	{
+		var repeat = Make.Thing<RepeatStateMachine>(r => r.gameObject.AddComponent<AudioSource>());
+		Host.Step();
+		repeat.currentState = RepeatStateMachine.AnimalsStates.Idle;
+		Host.FeedMicrophone(Samples(0.5f, 0f).Concat(Samples(1f, 0.5f)));
+		Host.Run(0.7f);
+		Assert.Equal(RepeatStateMachine.AnimalsStates.Listen, repeat.currentState);
+		Host.Run(1.7f);
+		Assert.Equal(RepeatStateMachine.AnimalsStates.Speak, repeat.currentState);
+	}
 }
 
 public class PetCompanionTests

@@ -350,5 +350,15 @@ public class PandaTests
 		UIEventListener.Get(fight).onClick(fight);
 		Assert.Equal("OtherAction3", s.animator.firedTriggers.Last());
 		Assert.Same(panda.FightClip, s.voice.clip);
+
+		// Grabbing again within a second of letting go holds on past that second.
+		Host.Pointer(at); Host.Press(KeyCode.Mouse0); Host.Step();
+		Host.Pointer(at + new Vector3(0, 20)); Host.Run(0.1f);
+		Host.Release(KeyCode.Mouse0); Host.Step();
+		Host.Run(0.5f);
+		Host.Pointer(at); Host.Press(KeyCode.Mouse0); Host.Step();
+		Host.Pointer(at + new Vector3(0, 20)); Host.Run(1f);
+		Assert.Same(handBody, target.connectedBody);
+		Assert.Equal(1f, puppet.mappingWeight);
 	}
 }
