@@ -128,7 +128,12 @@ public class AnimalsAI : MonoBehaviour
 
 	private void IdleState()
 	{
-		if (Time.time - BeforeTime >= PartrolInterval)
+		// An aggressive animal goes after a player who comes within TrackRange.
+		if (IsAggressive && CanTrackOrAttack && GetDistance() <= TrackRange)
+		{
+			EnterTrack();
+		}
+		else if (Time.time - BeforeTime >= PartrolInterval)
 		{
 			EnterPartrol();
 		}
@@ -190,7 +195,12 @@ public class AnimalsAI : MonoBehaviour
 
 	private void PartrolState()
 	{
-		if (Agent.remainingDistance <= 0.2f)
+		if (IsAggressive && CanTrackOrAttack && GetDistance() <= TrackRange)
+		{
+			EnterTrack();
+		}
+		// Until the path is computed, the remaining distance can read 0.
+		else if (!Agent.pathPending && Agent.remainingDistance <= 0.2f)
 		{
 			EnterIdle();
 		}
@@ -241,7 +251,7 @@ public class AnimalsAI : MonoBehaviour
 			EnterIdle();
 		}
 
-		if (Agent.remainingDistance <= 0.2f)
+		if (!Agent.pathPending && Agent.remainingDistance <= 0.2f)
 		{
 			EnterIdle();
 		}
@@ -292,8 +302,8 @@ public class AnimalsAI : MonoBehaviour
 		}
 
 		// The factor is LookAtSpeed * deltaTime, e.g. 2 * 0.016 = 0.032 per frame, so turning
-		// eases in and depends on frame time.
-		lastRotation = Quaternion.Slerp(lastRotation, desiredRotation, LookAtSpeed * Time.deltaTime);
+		// eases in from the current facing and depends on frame time.
+		lastRotation = Quaternion.Slerp(Trans.rotation, desiredRotation, LookAtSpeed * Time.deltaTime);
 
 		Trans.rotation = lastRotation;
 	}
@@ -405,6 +415,10 @@ public class AnimalsAI : MonoBehaviour
 		if (!IsAggressive)
 		{
 			EnterEscape();
+		}
+		else if (CanTrackOrAttack)
+		{
+			EnterTrack();
 		}
 	}
 

@@ -162,8 +162,8 @@ public class PlayerMove : MonoBehaviour {
     {
         // help the character turn faster (this is in addition to root rotation in the animation)
 		float turnSpeed = Mathf.Lerp(50, 100, 5);
-		// Called from Update but scaled by fixedDeltaTime, so turn rate depends on frame rate.
-		transform.Rotate(0, m_TurnAmount * turnSpeed * Time.fixedDeltaTime, 0);
+		// Called from Update, so it is scaled by the frame's deltaTime.
+		transform.Rotate(0, m_TurnAmount * turnSpeed * Time.deltaTime, 0);
     }
 
 	#region 移動

@@ -165,7 +165,8 @@ public class SwingControl : MonoBehaviour
                     }
                     break;
                 case 3:
-                    if (Vector3.Distance(PlayerTrans.position, TargetPos) <= 0.1f)
+                    // Judged on TargetPos2, the seat's real height; TargetPos is flattened for the facing.
+                    if (Vector3.Distance(PlayerTrans.position, TargetPos2) <= 0.1f)
                     {
                         HandControl.IsSetIK = true;
                         // Parenting makes the player follow the swing's animation.

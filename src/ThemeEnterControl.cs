@@ -85,6 +85,10 @@ public class ThemeEnterControl : MonoBehaviour {
 
 	public void Exit() {
 
+		// An exit pressed before the auto exit's time drops that pending call, so it cannot end a
+		// later ride.
+		CancelInvoke("Exit");
+
 		if(ButtonAni) {
 
 			ButtonAni.SetTrigger("Press");

@@ -88,6 +88,9 @@ public class CityTests
 		Pad().LeftStick.Set(1, 0);
 		Host.Run(0.5f);
 		Assert.InRange(c.monster.transform.eulerAngles.y, 40f, 60f);
+		// Turning takes as long at any frame rate.
+		Host.Run(0.25f, 0.01f);
+		Assert.InRange(c.monster.transform.eulerAngles.y, 65f, 85f);
 		Pad().LeftStick.Set(0, 0);
 		Host.Step();
 		Assert.False(c.animator.GetBool("Move"));

@@ -45,6 +45,10 @@ public class ParkTests
 		Host.Run(0.5f);
 		Assert.InRange(p.transform.eulerAngles.y, 300f, 320f);
 		Assert.Equal(1f, Ani(p).GetFloat("MoveSpeed"));
+		// Turning takes as long at any frame rate.
+		Pad().LeftStick.Set(1, 0);
+		Host.Run(0.25f, 0.01f);
+		Assert.InRange(p.transform.eulerAngles.y, 330f, 340f);
 		Pad().LeftStick.Set(0, 0);
 
 		p.transform.position = new Vector3(0, 0.05f, 0);
@@ -112,6 +116,17 @@ public class ParkTests
 		Assert.False(ride.IsPlay || ride.PlayCamera.activeSelf);
 		Assert.True(cam.gameObject.activeSelf && p.enabled && park.EnterButton.activeSelf);
 		Assert.False(riding);
+		// An early exit drops the pending auto exit, so a ride entered again runs its full time.
+		park.ClickEnter();
+		Host.Run(1f);
+		ride.Exit();
+		Host.Run(1.1f);
+		Assert.False(ride.IsPlay);
+		park.ClickEnter();
+		Host.Run(2.4f);
+		Assert.True(ride.IsPlay);
+		Host.Run(2f);
+		Assert.False(ride.IsPlay);
 		ride.SendMessage("OnTriggerExit", p.GetComponent<Collider>());
 		Assert.False(park.EnterButton.activeSelf);
 
@@ -194,6 +209,7 @@ public class ParkTests
 		Assert.True(swing.IsOnSwing);
 		Assert.Equal("Jump", Ani(p).firedTriggers.Last());
 		Assert.Same(seat, p.transform.parent);
+		Assert.True(Vector3.Distance(swing.SwingPos.position, p.transform.position) <= 0.1f);
 		Assert.True(swing.HandControl.IsSetIK && swing.SwingButton.activeSelf && swing.GuideSwing.gameObject.activeSelf);
 		Assert.True(swing.AudioMusic.isPlaying && !swing.AudioBGMusic.isPlaying);
 
@@ -291,6 +307,23 @@ public class ParkTests
 		animal.ExitEatingState();
 		Host.Run(10.1f);
 		Assert.False(animal.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void An_aggressive_animal_chases_a_player_who_comes_near_and_attacks()
+	{
+		var p = new GameObject("Player") { tag = "Player" };
+		p.transform.position = new Vector3(50, 0, 50);
+		var animal = Make.Thing<AnimalsAI>(a => { a.gameObject.AddComponent<NavMeshAgent>(); a.gameObject.AddComponent<Animator>(); });
+		Host.Step();
+		Assert.Equal(AnimalsAI.EnemyState.Idle, animal.CurrentState);
+		p.transform.position = new Vector3(6, 0, 0);
+		Host.Step();
+		Assert.Equal(AnimalsAI.EnemyState.Track, animal.CurrentState);
+		for (int i = 0; i < 500 && animal.CurrentState == AnimalsAI.EnemyState.Track; i++) Host.Step();
+		Assert.Equal(AnimalsAI.EnemyState.Attack, animal.CurrentState);
+		Host.Step();
+		Assert.Equal("StartAttack", animal.GetComponent<Animator>().firedTriggers.Last());
 	}
 
 	[Fact]

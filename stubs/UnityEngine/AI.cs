@@ -23,6 +23,8 @@ namespace UnityEngine.AI
 		[System.NonSerialized] Vector3 target;
 		[System.NonSerialized] bool hasTarget;
 		public Vector3 destination { get { return hasTarget ? target : transform.position; } set { SetDestination(value); } }
+		/// <summary>Paths are found at once here, so none is ever pending.</summary>
+		public bool pathPending { get { return false; } }
 		public float remainingDistance { get { return hasTarget ? Vector3.Distance(transform.position, target) : 0f; } }
 		public bool SetDestination(Vector3 target) { this.target = target; hasTarget = true; return true; }
 
