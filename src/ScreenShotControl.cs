@@ -5,8 +5,8 @@ using System;
 using DeadMosquito.AndroidGoodies;
 
 /// <summary>
-/// Captures the camera into a texture, shows a preview panel, and then saves the PNG bytes or
-/// shares the texture.
+/// Captures the camera into a texture, shows a preview panel, and then saves the PNG or JPG bytes
+/// or shares the texture.
 /// </summary>
 public class ScreenShotControl : MonoBehaviour
 {
@@ -112,8 +112,9 @@ public class ScreenShotControl : MonoBehaviour
         GameObject.DestroyImmediate(rt);
 
         tempPath = FileName;
-        // These bytes are held for SaveScreenShot, and the path was fixed at capture time.
-        tempBytes = screenShot.EncodeToPNG();
+        // These bytes are held for SaveScreenShot, and the path was fixed at capture time; they are
+        // encoded in the format that the file name's extension says.
+        tempBytes = fileType == FileType.JPG ? screenShot.EncodeToJPG() : screenShot.EncodeToPNG();
 
         // The previous capture's preview and screenshot are released before they are replaced.
         if (tempTexture != null)
@@ -121,7 +122,7 @@ public class ScreenShotControl : MonoBehaviour
             Destroy(tempTexture);
             Destroy(IsNGUI ? TextureShot.mainTexture : TextureShot2.texture);
         }
-        // The preview gets its own texture decoded from the PNG bytes, and LoadImage resizes it to
+        // The preview gets its own texture decoded from the saved bytes, and LoadImage resizes it to
         // the image. screenShot is kept separately for sharing.
         Texture2D tempText = new Texture2D(Width, Height);
 

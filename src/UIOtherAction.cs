@@ -148,6 +148,7 @@ public class UIOtherAction : MonoBehaviour
 		if (!isShowChristmas) {
 			PlayerPrefs.SetInt("ChristmasHat",1);
 			isShowChristmas = true;
+			CancelInvoke ("HideHat");
 			christmasHat.SetActive (true);
 
 			// Restart from the beginning so the tween plays in full on every show.
@@ -159,7 +160,13 @@ public class UIOtherAction : MonoBehaviour
 			isShowChristmas = false;
 
 			christmasTween.DOPlayBackwards();
-			christmasHat.SetActive (false);
+			// The hat is hidden once the backwards tween has played out.
+			Invoke ("HideHat", christmasTween.duration);
 		}
+	}
+
+	void HideHat()
+	{
+		christmasHat.SetActive(false);
 	}
 }

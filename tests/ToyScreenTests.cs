@@ -126,8 +126,9 @@ public class ToyScreenTests
 		Assert.Equal(1, PlayerPrefs.GetInt("ChristmasHat"));
 		Assert.Equal(7, action);
 		other.ChristmasButtonClick();
+		Assert.True(hat.activeSelf && tween.isBackwards);
+		Host.Run(1.1f);
 		Assert.False(hat.activeSelf);
-		Assert.True(tween.isBackwards);
 		Assert.Equal(0, PlayerPrefs.GetInt("ChristmasHat"));
 
 		s.control.CurrentPlayerType = PlayerAniController.PlayerType.SweetGirl;

@@ -194,6 +194,7 @@ namespace DG.Tweening
 	/// <summary>DOTween Pro's inspector-made animation; plain: it keeps which way it plays.</summary>
 	public class DOTweenAnimation : MonoBehaviour
 	{
+		public float duration = 1f;
 		public bool isPlaying { get; private set; }
 		public bool isBackwards { get; private set; }
 		public void DORestart(bool fromHere = false) { isPlaying = true; isBackwards = false; }

@@ -1,14 +1,16 @@
 // Stand-in for Unity's engine (UnityEngine), not the real library: asset types. The art is not here,
 // so these are blank placeholders.
 using System;
+using System.Buffers;
 using System.IO;
 using System.IO.Compression;
+using JpegLibrary;
 
 namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
-	/// <summary>Its pixels are blank; EncodeToPNG writes a real PNG of them, LoadImage takes the size of a PNG.</summary>
+	/// <summary>Its pixels are blank; EncodeToPNG and EncodeToJPG (through JpegLibrary) write a real PNG or JPEG of them, LoadImage takes the size of a PNG.</summary>
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
@@ -33,6 +35,28 @@ namespace UnityEngine
 			Big(ihdr, 0, width); Big(ihdr, 4, height); ihdr[8] = 8; ihdr[9] = 2;
 			Chunk(png, "IHDR", ihdr); Chunk(png, "IDAT", raw.ToArray()); Chunk(png, "IEND", new byte[0]);
 			return png.ToArray();
+		}
+		public byte[] EncodeToJPG(int quality = 75)
+		{
+			var jpeg = new JpegEncoder();
+			jpeg.SetQuantizationTable(JpegStandardQuantizationTable.ScaleByQuality(JpegStandardQuantizationTable.GetLuminanceTable(JpegElementPrecision.Precision8Bit, 0), quality));
+			jpeg.SetHuffmanTable(true, 0, JpegStandardHuffmanEncodingTable.GetLuminanceDCTable());
+			jpeg.SetHuffmanTable(false, 0, JpegStandardHuffmanEncodingTable.GetLuminanceACTable());
+			jpeg.AddComponent(1, 0, 0, 0, 1, 1);
+			jpeg.SetInputReader(new BlankBlocks(width, height));
+			var output = new ArrayBufferWriter<byte>();
+			jpeg.SetOutput(output);
+			jpeg.Encode();
+			return output.WrittenSpan.ToArray();
+		}
+		/// <summary>The blank pixels, handed to the JPEG encoder block by block.</summary>
+		class BlankBlocks : JpegBlockInputReader
+		{
+			readonly int w, h;
+			public BlankBlocks(int w, int h) { this.w = w; this.h = h; }
+			public override int Width { get { return w; } }
+			public override int Height { get { return h; } }
+			public override void ReadBlock(ref short blockRef, int componentIndex, int x, int y) { }
 		}
 		static void Big(byte[] b, int at, int v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
 		static void Chunk(Stream s, string type, byte[] data)
