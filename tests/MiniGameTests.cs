@@ -175,6 +175,10 @@ public class MiniGameTests
 		Host.Run(0.1f);
 		Assert.Equal("Lost", b.manager.FeedbackText.text);
 		Assert.True(b.manager._objresult.activeSelf);
+		// With no ad manager, leaving still goes to the games menu.
+		MobileAdsManager.Instance = null;
+		b.manager.ButtonIsExitGame();
+		Assert.Equal("Games", Scene());
 	}
 
 	[Fact]
@@ -329,5 +333,9 @@ public class MiniGameTests
 		Assert.False(ui.doubleButton.activeSelf);
 		ui.ClickBackToHome();
 		Assert.Equal("GameScene", Scene());
+		// With no ad manager, back still goes home.
+		MobileAdsManager.Instance = null; Host.LoadedScenes.Clear();
+		ui.ClickBackToHome();
+		Assert.Equal(new[] { "GameScene" }, Host.LoadedScenes);
 	}
 }
