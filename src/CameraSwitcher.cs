@@ -29,7 +29,7 @@ public class CameraSwitcher : MonoBehaviour {
 				_time_add = 0;
 		}
 
-		public void StopAutoChange1 () {
+		public void StopAutoChange () {
 				_auto_change = false;
 		}
 }

@@ -34,17 +34,17 @@ public class ClownDressControl : MonoBehaviour {
 		InitFeet (feetname);
 	}
 	
-	void InitHair (string HatNameTemp)
+	void InitHair (string HairNameTemp)
 	{
 		// Children are destroyed before the empty check, so an empty saved name clears the hair,
 		// and the cache follows what is worn.
-		if (HatNameTemp.CompareTo (HairName) != 0) 
+		if (HairNameTemp.CompareTo (HairName) != 0) 
 		{
 			NGUITools.DestroyChildren(HairPoint);
-			HairName = HatNameTemp;
-			if(!string.IsNullOrEmpty(HatNameTemp))
+			HairName = HairNameTemp;
+			if(!string.IsNullOrEmpty(HairNameTemp))
 			{
-				GameObject handle = Instantiate(Resources.Load(HatNameTemp,typeof(GameObject))) as GameObject;
+				GameObject handle = Instantiate(Resources.Load(HairNameTemp,typeof(GameObject))) as GameObject;
 				handle.SetActive(true);
 				handle.transform.parent = HairPoint;
 				handle.transform.localPosition = Vector3.zero;

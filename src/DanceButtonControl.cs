@@ -94,10 +94,10 @@ public class DanceButtonControl : MonoBehaviour
             is_camera = true;
         }
         // The flag flips before the sprite and camera update, so both show the new state.
-        ChangeCamerState();
+        ChangeCameraState();
     }
 
-    private void ChangeCamerState()
+    private void ChangeCameraState()
     {
         if (is_camera)
         {

@@ -30,7 +30,7 @@ public class DanceControl : MonoBehaviour {
 		/// Index into the rows of DanceData.music_list; must stay below its row count or the begin
 		/// panel's lookup throws.
 		/// </summary>
-		private int _current_muisc;
+		private int _current_music;
 		private int _current_fraction;
 		public DanceGirl _dancegirl;
 		public DanceSoundManager _dancesoundmanager;
@@ -88,10 +88,10 @@ public class DanceControl : MonoBehaviour {
 		}
 
 		public int GetCurrentMusicTag () {
-				return _current_muisc;
+				return _current_music;
 		}
 		public void SetCurrentMusicTag (int tag) {
-				_current_muisc = tag;
+				_current_music = tag;
 		}
 		public int GetCurrentFraction () {
 				return _current_fraction;
@@ -108,7 +108,7 @@ public class DanceControl : MonoBehaviour {
 				if (var) {
 						_cameraSwitcher.StartAutoChange ();
 				} else {
-						_cameraSwitcher.StopAutoChange1 ();
+						_cameraSwitcher.StopAutoChange ();
 				}
 		}
 
@@ -117,7 +117,7 @@ public class DanceControl : MonoBehaviour {
 		/// and camera follow the new state.
 		/// </summary>
 		private void CheckDanceState () {
-				switch ((DanceState)_current_state)
+				switch (_current_state)
 				{
 				case DanceState.DanceBegin:
 						DanceBegin ();
@@ -204,7 +204,7 @@ public class DanceControl : MonoBehaviour {
 		}
 		private void DanceEnd () {
 				SetVisibleHide();
-				_cameraSwitcher.StopAutoChange1 ();
+				_cameraSwitcher.StopAutoChange ();
 				if (_panelend != null && !_panelend.gameObject.activeSelf) {
 						_panelend.Show ();
 				}
@@ -326,7 +326,7 @@ public class DanceControl : MonoBehaviour {
 				return _max_good;
 		}
 
-		public void SetGreate () {
+		public void SetGreat () {
 				SetCurrentFraction (10);
 				_current_good = 0;
 				_current_great ++;

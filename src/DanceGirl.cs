@@ -6,11 +6,11 @@ using System.Collections;
 /// </summary>
 public class DanceGirl : MonoBehaviour { 
 		public Animator _dancegirl;
-		private DanceControl _dancetontrol;
+		private DanceControl _dancecontrol;
 		private string _current_ani_name = "DanceBegin";
 		private float _current_normaltime;
 		void Awake () {
-				_dancetontrol = GameObject.FindObjectOfType<DanceControl> ();
+				_dancecontrol = GameObject.FindObjectOfType<DanceControl> ();
 		}
 		void Start () {
 				StartCoroutine (WaitMinoLife ());
@@ -24,7 +24,7 @@ public class DanceGirl : MonoBehaviour {
 		/// looping: after a miss once from the time saved then, and from the start after that.
 		/// </summary>
 		void Update () {
-				if (_dancetontrol.GetCurrentState () == DanceControl.DanceState.Dance && IsAnimationPlaying ()) {
+				if (_dancecontrol.GetCurrentState () == DanceControl.DanceState.Dance && IsAnimationPlaying ()) {
 						PlayCurrentAni ();
 				}
 		}
@@ -45,7 +45,7 @@ public class DanceGirl : MonoBehaviour {
 		//======================DanceGirlAnimationFunction==========================
 
 		public void SetGirlDanceAnimation (DanceControl.DanceState _currentstate) {
-				switch ((DanceControl.DanceState)_currentstate) {
+				switch (_currentstate) {
 				case DanceControl.DanceState.DanceBegin:
 						PlayBegin ();
 						break;

@@ -41,7 +41,7 @@ public class DancePanelEnd : MonoBehaviour {
 		int rt = 1;
 		// Miss ratio over all arrow rounds produced. For example, 3 misses in 10 rounds gives 0.3,
 		// which is grade B.
-		float referValue = (float)(_dancecontrol.GetCurrentAllMiss()) / (float)(_dancecontrol.GetCurrentAllProduct());
+		float referValue = (float)_dancecontrol.GetCurrentAllMiss() / _dancecontrol.GetCurrentAllProduct();
 		if(referValue <= 0.2f) rt =	1;
 		else if(referValue <= 0.4f) rt = 2;
 		else rt = 3;

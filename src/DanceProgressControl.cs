@@ -197,7 +197,7 @@ public class DanceProgressControl : MonoBehaviour {
 					_analyzingmatch = true;
 					break;
 				case TopProgress.TopProgressState.Great:
-					_dancecontrol.SetGreate();
+					_dancecontrol.SetGreat();
 					_analyzingmatch = true;
 					break;
 				case TopProgress.TopProgressState.Perfect:

@@ -69,7 +69,7 @@ public class DanceSceneUI : MonoBehaviour
         {
             // guideIndex is cast to DanceAction.DanceType and its name is used as the animator
             // trigger. It cycles 0 to 5.
-            StartGuide(((DanceAction.DanceType)System.Enum.ToObject(typeof(DanceAction.DanceType), guideIndex)).ToString());
+            StartGuide(((DanceAction.DanceType)guideIndex).ToString());
             guideIndex++;
             if(guideIndex > 5)
             {

@@ -12,7 +12,7 @@ public class DanceSoundManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Returns 0 when there is no source or no clip. Line 736 follows the same rule.
+	/// Returns 0 when there is no source or no clip. GetCurrentMusicTime follows the same rule.
 	/// </summary>
 	public float GetMusicLength()
 	{

@@ -214,12 +214,12 @@ public class DressControl : MonoBehaviour {
 		{
 			// Spending is checked against the saved coin total, so a price equal to the balance is
 			// allowed and leaves zero.
-			int SaveCoin = DressSet [saveIndex].Price;
+			int price = DressSet [saveIndex].Price;
 
-			if (SaveCoin <= PlayerPrefsKey.GetGameCoins ()) {
+			if (price <= PlayerPrefsKey.GetGameCoins ()) {
 				PlaySound (BuyClip);
 				//扣除金币
-				PlayerPrefsKey.AddGameCoins (-SaveCoin);
+				PlayerPrefsKey.AddGameCoins (-price);
 				//进行保存
 				PlayerPrefs.SetInt ("HaveBuy" + DressSet [saveIndex].SaveName, 1);
 				//刷新金币
@@ -272,7 +272,7 @@ public class DressControl : MonoBehaviour {
 				MobileAdsManager.Instance.ShowInterstitial ();
 			}
 			else if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady) {
-				Advertisement.Show ("video", new ShowOptions { resultCallback = vp });
+				Advertisement.Show ("video", new ShowOptions { resultCallback = FallbackVideoHomeCall });
 			} else {
 				BackToHome ();
 			}
@@ -280,7 +280,7 @@ public class DressControl : MonoBehaviour {
 		else
 		{
 			if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady) {
-				Advertisement.Show ("video", new ShowOptions { resultCallback = vq });
+				Advertisement.Show ("video", new ShowOptions { resultCallback = VideoHomeCall });
 			}
 			else if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsInterstitialReady)
 			{
@@ -341,11 +341,11 @@ public class DressControl : MonoBehaviour {
 		//更新金币
 		CoinLabel.text=PlayerPrefsKey.GetGameCoins().ToString();
 	}
-	void vp(ShowResult result)
+	void FallbackVideoHomeCall(ShowResult result)
 	{
 		BackToHome ();
 	}
-	void vq(ShowResult result)
+	void VideoHomeCall(ShowResult result)
 	{
 		BackToHome ();
 	}

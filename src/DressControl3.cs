@@ -73,19 +73,19 @@ public class DressControl3 : MonoBehaviour {
     public void SelectPlayerType(string type)
     {
         // The UI passes the type as a string; a non-numeric value makes int.Parse throw.
-        int tsType = int.Parse(type);
+        int typeIndex = int.Parse(type);
         // Free characters skip the purchase branch even without a "HaveBuy" flag.
-        if (PlayerPrefs.GetInt("HaveBuy" + PlayerName + tsType, 0) == 0 && PlayerPrice[tsType] != 0)
+        if (PlayerPrefs.GetInt("HaveBuy" + PlayerName + typeIndex, 0) == 0 && PlayerPrice[typeIndex] != 0)
         {
-            if (PlayerPrice[tsType] <= PlayerPrefsKey.GetGameCoins())
+            if (PlayerPrice[typeIndex] <= PlayerPrefsKey.GetGameCoins())
             {
                 PlaySound(BuyClip);
                 // Coins are taken before the unlock flag is written, so a purchase is charged once
                 // per type.
-                PlayerPrefsKey.AddGameCoins(-PlayerPrice[tsType]);
-                PlayerPrefs.SetInt("HaveBuy" + PlayerName + tsType, 1);
+                PlayerPrefsKey.AddGameCoins(-PlayerPrice[typeIndex]);
+                PlayerPrefs.SetInt("HaveBuy" + PlayerName + typeIndex, 1);
                 CoinLabel.text = PlayerPrefsKey.GetGameCoins().ToString();
-                SetPlayerRender(tsType);
+                SetPlayerRender(typeIndex);
             }
             else
             {
@@ -95,7 +95,7 @@ public class DressControl3 : MonoBehaviour {
         }
         else
         {
-            SetPlayerRender(tsType);
+            SetPlayerRender(typeIndex);
         }
     }
     /// <summary>
@@ -107,11 +107,11 @@ public class DressControl3 : MonoBehaviour {
         // Switching type always resets to outfit 1, and both the type and the outfit are saved.
         PlayerType = typeSet;
         // E.g. type 0 loads SaveName_1_1.
-        string tsAssetsPath = SaveName + "_" + (PlayerType + 1) + "_1";
-        PlayerRender.material = Resources.Load(tsAssetsPath, typeof(Material)) as Material;
+        string assetsPath = SaveName + "_" + (PlayerType + 1) + "_1";
+        PlayerRender.material = Resources.Load(assetsPath, typeof(Material)) as Material;
         for (int i = 0; i < OtherRender.Length; i++)
         {
-            OtherRender[i].material = Resources.Load(tsAssetsPath, typeof(Material)) as Material;
+            OtherRender[i].material = Resources.Load(assetsPath, typeof(Material)) as Material;
         }
         CurrentIndex = 1;
         PlayerPrefs.SetInt(PlayerName, PlayerType);
@@ -215,11 +215,11 @@ public class DressControl3 : MonoBehaviour {
     /// </summary>
     void SetPlayerDress(bool SetData=false)
     {
-        string tsAssetsPath = SaveName + "_" + (PlayerType + 1) + "_" + CurrentIndex;
-        PlayerRender.material = Resources.Load(tsAssetsPath, typeof(Material)) as Material;
+        string assetsPath = SaveName + "_" + (PlayerType + 1) + "_" + CurrentIndex;
+        PlayerRender.material = Resources.Load(assetsPath, typeof(Material)) as Material;
         for (int i = 0; i < OtherRender.Length; i++)
         {
-            OtherRender[i].material = Resources.Load(tsAssetsPath, typeof(Material)) as Material;
+            OtherRender[i].material = Resources.Load(assetsPath, typeof(Material)) as Material;
         }
         if (SetData)
         {
@@ -235,25 +235,25 @@ public class DressControl3 : MonoBehaviour {
     public void ClickButton(string index)
     {
         // Buttons pass a one-based index; the save key and price use index - 1.
-        int sellectIndex = int.Parse(index);
-        if (HaveBuy(sellectIndex - 1))
+        int selectIndex = int.Parse(index);
+        if (HaveBuy(selectIndex - 1))
         {
-            CurrentIndex = sellectIndex;
+            CurrentIndex = selectIndex;
             SetPlayerDress(true);
             SelectDressType();
             PlaySound(ClickClip);
         }
         else
         {
-            int priceC = DressPrice[sellectIndex - 1];
-            if (priceC <= PlayerPrefsKey.GetGameCoins())
+            int price = DressPrice[selectIndex - 1];
+            if (price <= PlayerPrefsKey.GetGameCoins())
             {
                 PlaySound(BuyClip);
-                PlayerPrefsKey.AddGameCoins(-priceC);
+                PlayerPrefsKey.AddGameCoins(-price);
                 // Same key that HaveBuy reads, e.g. button "2" stores under Dress_1.
-                PlayerPrefs.SetInt("HaveBuy" + PlayerName + "Dress_" + (sellectIndex - 1), 1);
+                PlayerPrefs.SetInt("HaveBuy" + PlayerName + "Dress_" + (selectIndex - 1), 1);
                 CoinLabel.text = PlayerPrefsKey.GetGameCoins().ToString();
-                CurrentIndex = sellectIndex;
+                CurrentIndex = selectIndex;
                 SetPlayerDress(true);
                 SelectDressType();
             }

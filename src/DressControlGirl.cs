@@ -111,14 +111,14 @@ public class DressControlGirl : MonoBehaviour
         }
         else
         {
-            int Price1 = Price[IntIndex];
+            int price = Price[IntIndex];
             // Coins are checked before they are spent, so the balance never goes below zero
             // through this path.
-            if (Price1 <= PlayerPrefsKey.GetGameCoins())
+            if (price <= PlayerPrefsKey.GetGameCoins())
             {
                 PlaySound(BuyClip);
                 //金币够用
-                PlayerPrefsKey.AddGameCoins(-Price1);
+                PlayerPrefsKey.AddGameCoins(-price);
                 // Ownership is saved per suit index under "HaveBuyGirlSuit" + index, with 1
                 // meaning owned.
                 PlayerPrefs.SetInt("HaveBuyGirlSuit" + IntIndex, 1);

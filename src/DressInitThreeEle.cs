@@ -25,12 +25,12 @@ public class DressInitThreeEle : MonoBehaviour {
         {
             // The default 8 is used when nothing is saved; if it is outside the array, every hair
             // piece is hidden.
-            int tsType = PlayerPrefs.GetInt("ElephantHairState", 8);
+            int hairIndex = PlayerPrefs.GetInt("ElephantHairState", 8);
             for(int i=0;i< ElephantHair.Length; i++)
             {
-                if (i == tsType)
+                if (i == hairIndex)
                 {
-                    ElephantHair[tsType].SetActive(true);
+                    ElephantHair[hairIndex].SetActive(true);
                 }
                 else if (ElephantHair[i].activeSelf)
                 {

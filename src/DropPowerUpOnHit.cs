@@ -9,6 +9,6 @@ public class DropPowerUpOnHit : MonoBehaviour {
 	/// </summary>
 	void  OnCollisionEnter (Collision c){
         GameBreakManager.instance.SetCoin(1);
-        GameObject obj = (GameObject) Instantiate(effect_obj, transform.position, Quaternion.identity);
+        Instantiate(effect_obj, transform.position, Quaternion.identity);
     }	
 }

@@ -14,9 +14,9 @@ public class FurnitureData : ScriptableObject
     /// 0 means no level is needed. An entry that needs a level is locked until it has been bought.
     /// </summary>
     public int furniture_unlocklevel;
-    public bool furniture_is_slelect
+    public bool furniture_is_select
     {
-        get { return GetFurnitreIsSelect(); }
+        get { return GetFurnitureIsSelect(); }
     }
 
     private ReplacFurnitureReaction.FurnitureType furniture_type;
@@ -31,30 +31,30 @@ public class FurnitureData : ScriptableObject
         return furniture_name;
     }
 
-    public bool GetFurnitreIsUnlock()
+    public bool GetFurnitureIsUnlock()
     {
-        return furniture_unlocklevel <= 0 || GetFurnitreIsBuy();
+        return furniture_unlocklevel <= 0 || GetFurnitureIsBuy();
     }
 
     /// <summary>
     /// A free entry is owned from the start.
     /// </summary>
-    public bool GetFurnitreIsBuy()
+    public bool GetFurnitureIsBuy()
     {
         return furniture_price == 0 || PlayerPrefs.GetInt(furniture_save_name + "IsBuy", 0) == 1;
     }
 
-    public bool GetFurnitreIsSelect()
+    public bool GetFurnitureIsSelect()
     {
         return PlayerPrefs.GetInt(furniture_save_name + "IsSelect", 0) == 1;
     }
 
-    public void SetFurntureIsBuy()
+    public void SetFurnitureIsBuy()
     {
         PlayerPrefs.SetInt(furniture_save_name + "IsBuy", 1);
     }
 
-    public void SetFurnitreIsSelect(bool isSelect)
+    public void SetFurnitureIsSelect(bool isSelect)
     {
         PlayerPrefs.SetInt(furniture_save_name + "IsSelect", isSelect ? 1 : 0);
     }
@@ -62,7 +62,7 @@ public class FurnitureData : ScriptableObject
     /// <summary>
     /// Saves the path of the part now worn, under the key of this entry's part type.
     /// </summary>
-    public void SetFurnitreState(string path)
+    public void SetFurnitureState(string path)
     {
         string key = "PlayerHair";
         switch (furniture_type)

@@ -109,10 +109,9 @@ public class GameBreakManager: MonoBehaviour {
     }
 	
 	void Update() {
-        GameObject tempa = gameObject;
         gmTerminator.gm.gmst_keydown(() => {
             gmTerminator.gm.gmst_showNowSencen();
-            gmTerminator.gm.gmst_getGameObjectScript(tempa);
+            gmTerminator.gm.gmst_getGameObjectScript(gameObject);
         });
         if (Input.GetKeyDown("escape")) {
             ButtonIsExitGame();

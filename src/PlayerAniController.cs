@@ -103,7 +103,7 @@ public class PlayerAniController : MonoBehaviour
 								return;
 						}
 				}
-				if (PlayerPrefsKey.IsMouseOveUGUI) {
+				if (PlayerPrefsKey.IsMouseOverUGUI) {
 						isCanClick = false;
 						return;
 				}

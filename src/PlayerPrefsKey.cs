@@ -30,7 +30,7 @@ public class PlayerPrefsKey : MonoBehaviour
 		}
 	}
 
-	public static bool IsMouseOveUGUI
+	public static bool IsMouseOverUGUI
 	{
 		get
         {
@@ -117,7 +117,7 @@ public class PlayerPrefsKey : MonoBehaviour
 		}
 	}
 
-	public static bool CanshowDestroyAds
+	public static bool CanShowDestroyAds
     {
 		get
         {
@@ -136,14 +136,12 @@ public class PlayerPrefsKey : MonoBehaviour
 
 	public static int timeChangeToSecond(int day, int hour, int minute, int second)
     {
-		int SecondTime = second + minute * 60 + hour * 3600 + day * 24 * 3600;
-		return SecondTime;
+		return second + minute * 60 + hour * 3600 + day * 24 * 3600;
     }
 
 	public static string getStrengthTime()
     {
-		var Time = PlayerPrefs.GetString("StrengthTime", "0"); 
-		return Time; 
+		return PlayerPrefs.GetString("StrengthTime", "0");
     }
 
     public static void SetStrengthTime()
@@ -159,8 +157,7 @@ public class PlayerPrefsKey : MonoBehaviour
 	// 体力的问题：
     public static int GetStrength()
     {
-		int value = GetStrengthValue();
-		return value;
+		return GetStrengthValue();
     }
 
     public static void SetStrengthValue(int value)

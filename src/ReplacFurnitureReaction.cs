@@ -70,7 +70,7 @@ public class ReplacFurnitureReaction : Reaction
     {
         for (int i = 0; i < furnituredatas.Length; i++)
         {
-            if (furnituredatas[i].furniture_is_slelect)
+            if (furnituredatas[i].furniture_is_select)
             {
                 ShowCurrentTagObj(i);
             }
@@ -107,10 +107,9 @@ public class ReplacFurnitureReaction : Reaction
                         if (_skinnedMeshRenderer == null)
                         {
                             MeshRenderer _meshRenderer = replacefurnitureparent[0].GetComponent<MeshRenderer>();
-                            Material _material = _meshRenderer.sharedMaterial;
                             // A plain MeshRenderer gets the whole material replaced, and a second
                             // parent, if present, gets the same one.
-                            _material = Resources.Load(temp.furniture_material, typeof(Material)) as Material;
+                            Material _material = Resources.Load(temp.furniture_material, typeof(Material)) as Material;
                             _meshRenderer.material = _material;
                             if (replacefurnitureparent.Length > 1)
                             {
@@ -146,8 +145,7 @@ public class ReplacFurnitureReaction : Reaction
                     index++;
                 }
 
-                GameObject goInstance = null;
-                goInstance = Instantiate(Resources.Load(dataObj.furniture_gameobj,typeof(GameObject))) as GameObject;
+                GameObject goInstance = Instantiate(Resources.Load(dataObj.furniture_gameobj,typeof(GameObject))) as GameObject;
                 goInstance.SetActive(true);
                 // The new instance is reset to the parent's local origin, scale and rotation so
                 // each item sits where the parent is placed.
@@ -172,21 +170,21 @@ public class ReplacFurnitureReaction : Reaction
                 FurnitureGameObjectData dataObj = furnituredatas[i] as FurnitureGameObjectData;
                 if (dataObj != null)
                 {
-                    furnituredatas[i].SetFurnitreState(dataObj.furniture_gameobj);
+                    furnituredatas[i].SetFurnitureState(dataObj.furniture_gameobj);
                 }
                 else
                 {
                 FurnitureMetialData datamaterial = furnituredatas[i] as FurnitureMetialData;
                 if (datamaterial != null)
                     {
-                        furnituredatas[i].SetFurnitreState(datamaterial.furniture_material);
+                        furnituredatas[i].SetFurnitureState(datamaterial.furniture_material);
                     }
                 }
-                furnituredatas[i].SetFurnitreIsSelect(true);
+                furnituredatas[i].SetFurnitureIsSelect(true);
             }
             else
             {
-                furnituredatas[i].SetFurnitreIsSelect(false);
+                furnituredatas[i].SetFurnitureIsSelect(false);
             }
         }
 
@@ -194,9 +192,9 @@ public class ReplacFurnitureReaction : Reaction
     /// <summary>
     /// Only Skin has a name; every other type returns an empty string.
     /// </summary>
-    public string GetFurntureTypeName()
+    public string GetFurnitureTypeName()
     {
-        string _furntiure_name = string.Empty;
+        string _furniture_name = string.Empty;
         switch (currentFurnitureType)
         {
             case FurnitureType.Hair:
@@ -210,19 +208,17 @@ public class ReplacFurnitureReaction : Reaction
 
                 break;
             case FurnitureType.Skin:
-                _furntiure_name = "Dress_Skin";
+                _furniture_name = "Dress_Skin";
                 break;
             case FurnitureType.Foot:
              
                 break;
         }
-        return _furntiure_name;
+        return _furniture_name;
     }
 
-    public string GetFurntureSceneName()
+    public string GetFurnitureSceneName()
     {
-        string _scene_name = string.Empty;
-        
-        return _scene_name;
+        return string.Empty;
     }
 }

@@ -60,7 +60,7 @@ public class ScreenShotControl : MonoBehaviour
         gmTerminator.gm.gmst_sendMsgToAndroid("u3dToJava_msg", "100");
 
         // In NGUI mode, a press over UI returns before the game is paused or anything is captured.
-        if (PlayerPrefsKey.IsMouseOveUGUI && IsNGUI)
+        if (PlayerPrefsKey.IsMouseOverUGUI && IsNGUI)
         {
             return;
         }
@@ -221,9 +221,7 @@ public class ScreenShotControl : MonoBehaviour
         }
 
         // For example, persistentDataPath + "/Screenshots/" when customDirectory is empty.
-        string path = sb.ToString()+"/"+ directory +"/";
-      
-        return path;
+        return sb.ToString()+"/"+ directory +"/";
     }
 
     public string getFileName(int camID){
@@ -232,9 +230,8 @@ public class ScreenShotControl : MonoBehaviour
         if(customName != string.Empty){
             sb.Append(customName);
         }else{
-            // "/"[0] is the char '/'. The default name is the second-to-last segment of
-            // Application.dataPath.
-            string[] temp = Application.dataPath.Split("/"[0]);
+            // The default name is the second-to-last segment of Application.dataPath.
+            string[] temp = Application.dataPath.Split('/');
             sb.Append(temp[temp.Length-2]);
 
         }

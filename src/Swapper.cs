@@ -168,11 +168,11 @@ public class Swapper : MonoBehaviour
             SelectSet.ChangeSliderStatus(true);
         }
         SetClothesVisible(CurrentClothesType, CurrentIndex);
-        UpdateRelateCloth(CurrentClothesType);
+        UpdateRelatedCloth(CurrentClothesType);
         SetUIState();
     }
 
-    void UpdateRelateCloth(int _clothType)
+    void UpdateRelatedCloth(int _clothType)
     {
         if (Cloths[_clothType].hideCloth.Length > 0)
         {
@@ -202,34 +202,34 @@ public class Swapper : MonoBehaviour
         CoinLabel.text = temp.price.ToString();
 
         // A missing key reads as 0, so it needs buying.
-        int temState = PlayerPrefs.GetInt(SavePath + Cloths[CurrentClothesType].name + CurrentIndex.ToString(), 0);
+        int state = PlayerPrefs.GetInt(SavePath + Cloths[CurrentClothesType].name + CurrentIndex.ToString(), 0);
 
         // A free variant becomes owned the first time it is viewed.
-        if(temp.price == 0 && temState == 0)
+        if(temp.price == 0 && state == 0)
         {
             PlayerPrefs.SetInt(SavePath + Cloths[CurrentClothesType].name + CurrentIndex.ToString(), 1);
-            temState = 1;
+            state = 1;
         }
-        UpdateUIState(temState);
+        UpdateUIState(state);
     }
 
     /// <summary>
-    /// Uses the same flat index as ChangeItem. An index past the total leaves temp1 and temp2 at 0,
+    /// Uses the same flat index as ChangeItem. An index past the total leaves itemIndex and infoIndex at 0,
     /// so the first variant is returned.
     /// </summary>
     private ClothInfo GetClothInfo(ClothItem[] items, int index)
     {
         int counter = 0;
-        int temp1 = 0;
-        int temp2 = 0;
+        int itemIndex = 0;
+        int infoIndex = 0;
         for (int i = 0; i < items.Length; i++)
         {
             for (int j = 0; j < items[i].clothInfos.Length; j++)
             {
                 if (counter == index)
                 {
-                    temp1 = i;
-                    temp2 = j;
+                    itemIndex = i;
+                    infoIndex = j;
 
                     counter++;
                     break;
@@ -237,7 +237,7 @@ public class Swapper : MonoBehaviour
                 counter++;
             }
         }
-        return items[temp1].clothInfos[temp2];
+        return items[itemIndex].clothInfos[infoIndex];
     }
 
     /// <summary>

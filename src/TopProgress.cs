@@ -156,8 +156,7 @@ public class TopProgress : MonoBehaviour {
 	private string GetTime()
 	{
 		int remain = (int)(_dancecontrol.GetMusicLength() -  _dancecontrol.GetCurrentMusicTime());
-		string outpout = (remain / 60).ToString() + ":" + (remain % 60).ToString("00");
-		return outpout;
+		return (remain / 60).ToString() + ":" + (remain % 60).ToString("00");
 	}
 	
 	private void Begin()

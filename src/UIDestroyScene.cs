@@ -64,7 +64,7 @@ public class UIDestroyScene : MonoBehaviour
     {
         PlayerPrefsKey.DestroyAdsNumber++;
 
-        if (PlayerPrefsKey.CanshowDestroyAds)
+        if (PlayerPrefsKey.CanShowDestroyAds)
         {
             if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsInterstitialReady)
             {

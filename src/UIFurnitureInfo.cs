@@ -86,7 +86,7 @@ public class UIFurnitureInfo : MonoBehaviour
         // selected.
         for (int i = 0; i < temp_length; i++)
         {
-            if (replacefurniture.furnituredatas[i].furniture_is_slelect)
+            if (replacefurniture.furnituredatas[i].furniture_is_select)
             {
                 current_tag = i;
             }
@@ -176,14 +176,14 @@ public class UIFurnitureInfo : MonoBehaviour
             return;
         }
 
-        if (replacefurniture.furnituredatas[current_tag].GetFurnitreIsUnlock())
+        if (replacefurniture.furnituredatas[current_tag].GetFurnitureIsUnlock())
         {
             if(buttonlock)
             {
                 buttonlock.SetActive(false);       
             }
          
-            if (replacefurniture.furnituredatas[current_tag].GetFurnitreIsBuy())
+            if (replacefurniture.furnituredatas[current_tag].GetFurnitureIsBuy())
             {        
                 if (buttonbuy && buttonbuy.activeSelf)
                 {
@@ -194,7 +194,7 @@ public class UIFurnitureInfo : MonoBehaviour
                     buttonselect.SetActive(true);
                 }
 
-                if (replacefurniture.furnituredatas[current_tag].GetFurnitreIsSelect())
+                if (replacefurniture.furnituredatas[current_tag].GetFurnitureIsSelect())
                 {
                     label_current.SetActive(true);
                 }
@@ -268,7 +268,7 @@ public class UIFurnitureInfo : MonoBehaviour
     public void ButtonOk()
     {
 		PlayAudio (ClickSound);
-        if (replacefurniture != null && replacefurniture.furnituredatas[current_tag].GetFurnitreIsUnlock())
+        if (replacefurniture != null && replacefurniture.furnituredatas[current_tag].GetFurnitureIsUnlock())
         {
 			replacefurniture.SelectCurrentTag (current_tag);			
 		    HideFurnitureInfo();
@@ -282,11 +282,11 @@ public class UIFurnitureInfo : MonoBehaviour
     public void ButtonBuy()
     {
 		PlayAudio (ClickSound);
-        if (replacefurniture != null && replacefurniture.furnituredatas[current_tag].GetFurnitreIsUnlock())
+        if (replacefurniture != null && replacefurniture.furnituredatas[current_tag].GetFurnitureIsUnlock())
         {
             if (replacefurniture.furnituredatas[current_tag].furniture_price <= PlayerPrefsKey.GetGameCoins())
             {
-                replacefurniture.furnituredatas[current_tag].SetFurntureIsBuy();
+                replacefurniture.furnituredatas[current_tag].SetFurnitureIsBuy();
                 PlayerPrefsKey.AddGameCoins(-replacefurniture.furnituredatas[current_tag].furniture_price);
 				replacefurniture.SelectCurrentTag (current_tag);
 			    HideFurnitureInfo();

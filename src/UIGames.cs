@@ -20,7 +20,7 @@ public class UIGames : MonoBehaviour
 	public void ExitGames()
 	{
         // Ignored while the pointer is flagged as over UGUI.
-        if (PlayerPrefsKey.IsMouseOveUGUI)
+        if (PlayerPrefsKey.IsMouseOverUGUI)
             return;
         
 		// num is 0 or 1. The video is tried first on 0, the interstitial first on 1.
@@ -68,7 +68,7 @@ public class UIGames : MonoBehaviour
 
     public void SelectGames(string number)
     {
-        if(PlayerPrefsKey.IsMouseOveUGUI)
+        if(PlayerPrefsKey.IsMouseOverUGUI)
             return;
         
         LoadingPanel.SetActive(true);

@@ -121,7 +121,7 @@ public class UIOutDoor : MonoBehaviour
     public void ClickPlayerAni(string name)
     {
         // In NGUI mode, a tap over a uGUI element must not also play a toy animation.
-        if(PlayerPrefsKey.IsMouseOveUGUI && IsNGUI)
+        if(PlayerPrefsKey.IsMouseOverUGUI && IsNGUI)
         {
             return ;
         }

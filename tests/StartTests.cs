@@ -105,9 +105,9 @@ public class CoinTests
 		PlayerPrefsKey.changeMoreNumber = 6;
 		Assert.True(PlayerPrefsKey.CanShowMore);
 		PlayerPrefsKey.DestroyShowAdsNumber = 1; PlayerPrefsKey.DestroyAdsNumber = 1;
-		Assert.False(PlayerPrefsKey.CanshowDestroyAds);
+		Assert.False(PlayerPrefsKey.CanShowDestroyAds);
 		PlayerPrefsKey.DestroyAdsNumber = 2;
-		Assert.True(PlayerPrefsKey.CanshowDestroyAds);
+		Assert.True(PlayerPrefsKey.CanShowDestroyAds);
 	}
 
 	[Fact]
@@ -123,14 +123,14 @@ public class CoinTests
 
 		Make.Thing<EventSystem>();
 		PlayerPrefsKey.MoreCloseTime = -10f;
-		Assert.False(PlayerPrefsKey.IsMouseOveUGUI);
+		Assert.False(PlayerPrefsKey.IsMouseOverUGUI);
 		Host.PointerOverUI = true;
-		Assert.True(PlayerPrefsKey.IsMouseOveUGUI);
+		Assert.True(PlayerPrefsKey.IsMouseOverUGUI);
 		Host.PointerOverUI = false;
 		PlayerPrefsKey.MoreCloseTime = Time.time;
-		Assert.True(PlayerPrefsKey.IsMouseOveUGUI);
+		Assert.True(PlayerPrefsKey.IsMouseOverUGUI);
 		Host.Run(0.6f);
-		Assert.False(PlayerPrefsKey.IsMouseOveUGUI);
+		Assert.False(PlayerPrefsKey.IsMouseOverUGUI);
 	}
 }
 
