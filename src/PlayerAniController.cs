@@ -67,7 +67,7 @@ public class PlayerAniController : MonoBehaviour
 		#endregion
 		void Awake ()
 		{
-				Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+				Screen.sleepTimeout = SleepTimeout.NeverSleep;
 				playerAni = gameObject.GetComponent<Animator> ();
 				repeatSet = gameObject.GetComponent<RepeatStateMachine> ();
 				repeatSet.currentState = RepeatStateMachine.AnimalsStates.PlayAction;

@@ -49,8 +49,7 @@ public class UIDress : MonoBehaviour
 			}
 			else if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady)
 			{
-				string zoneId = "video";
-				Advertisement.Show(zoneId, new ShowOptions
+				Advertisement.Show("video", new ShowOptions
 				{
 					resultCallback = delegate(ShowResult result)
 					{
@@ -66,8 +65,7 @@ public class UIDress : MonoBehaviour
 		}
 		else if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady)
 		{
-			string zoneId2 = "video";
-			Advertisement.Show(zoneId2, new ShowOptions
+			Advertisement.Show("video", new ShowOptions
 			{
 				resultCallback = delegate(ShowResult result)
 				{
@@ -98,8 +96,7 @@ public class UIDress : MonoBehaviour
 		// When no rewarded video is ready the tap does nothing.
 		if (Advertisement.IsReady("rewardedVideo"))
 		{
-			string zoneId = "rewardedVideo";
-			Advertisement.Show(zoneId, new ShowOptions
+			Advertisement.Show("rewardedVideo", new ShowOptions
 			{
 				resultCallback = HandleRewardedResult
 			});

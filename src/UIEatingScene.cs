@@ -52,9 +52,9 @@ public class UIEatingScene : MonoBehaviour {
 			MovePos.Set (Input.mousePosition.x, Input.mousePosition.y, ScreenPlanePos.z);
 			Vector3 ObjectPos = Camera.main.ScreenToWorldPoint (MovePos);
 
-			GameObject RandomObject = Instantiate (Foods[index], ObjectPos , Quaternion.identity) as GameObject;
+			GameObject FoodObject = Instantiate (Foods[index], ObjectPos , Quaternion.identity);
 
-			EatSet.CurrentFood = RandomObject.transform;
+			EatSet.CurrentFood = FoodObject.transform;
 		}
 	}
 
@@ -73,7 +73,7 @@ public class UIEatingScene : MonoBehaviour {
 			MovePos.Set (Input.mousePosition.x, Input.mousePosition.y, ScreenPlanePos.z);
 			Vector3 ObjectPos = Camera.main.ScreenToWorldPoint (MovePos);
 
-			GameObject RandomObject = Instantiate (RandomFoods[RandomIndex], ObjectPos , Quaternion.identity) as GameObject;
+			GameObject RandomObject = Instantiate (RandomFoods[RandomIndex], ObjectPos , Quaternion.identity);
 
 			EatSet.CurrentFood = RandomObject.transform;
 		}
@@ -128,10 +128,10 @@ public class UIEatingScene : MonoBehaviour {
 		// moves across the UI layer toward where EndPos appears.
 		Vector3 StartScreenPoint=Camera.main.WorldToScreenPoint(EndPos.position);
 		StartScreenPoint.z=0;
-		Vector3 wordPostion = UICamera.mainCamera.ScreenToWorldPoint(StartScreenPoint);
+		Vector3 worldPosition = UICamera.mainCamera.ScreenToWorldPoint(StartScreenPoint);
 		GuideHand.position=StartPos.position;
 		// Infinite loop; HideGuide must kill it, as it never completes on its own.
-		GuideHand.DOMove(wordPostion, 1.5f).SetLoops(-1).SetAutoKill(true);
+		GuideHand.DOMove(worldPosition, 1.5f).SetLoops(-1).SetAutoKill(true);
 		GuideHand.gameObject.SetActive(true);
 	}
 

@@ -29,8 +29,7 @@ public class UIGames : MonoBehaviour
 		{
 			if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady)
 			{
-				string zoneId = "video";
-				Advertisement.Show(zoneId, new ShowOptions
+				Advertisement.Show("video", new ShowOptions
 				{
 					resultCallback = delegate (ShowResult result) {
 						SceneManager.LoadScene("GameScene");
@@ -52,8 +51,7 @@ public class UIGames : MonoBehaviour
 		}
 		else if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady)
 		{
-			string zoneId2 = "video";
-			Advertisement.Show(zoneId2, new ShowOptions
+			Advertisement.Show("video", new ShowOptions
 			{
 				resultCallback = delegate(ShowResult result) {
 					SceneManager.LoadScene("GameScene");

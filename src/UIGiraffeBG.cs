@@ -75,12 +75,11 @@ public class UIGiraffeBG : MonoBehaviour {
 				MobileAdsManager.Instance.InterstitialClosed += AdsCall;
 				MobileAdsManager.Instance.ShowInterstitial ();
 			} else if (MobileAdsManager.Instance.IsVideoAdReady) {
-				string zoneId = "video";
 				var options = new ShowOptions();
 				// Hide runs whatever the video result is, so the panel closes even if the ad is
 				// skipped or fails.
 				options.resultCallback = result => { Hide(); };
-				Advertisement.Show(zoneId, options);
+				Advertisement.Show("video", options);
 			} else {
 				Hide ();
 			}

@@ -106,8 +106,7 @@ public class UIOtherAction : MonoBehaviour
 		{
 			if (Advertisement.IsReady("rewardedVideo"))
 			{
-				string zoneId = "rewardedVideo";
-				Advertisement.Show (zoneId, new ShowOptions
+				Advertisement.Show ("rewardedVideo", new ShowOptions
 				                    {
 					resultCallback = delegate(ShowResult result) {
 						// The unlock is saved only when the video finished. Other results leave it

@@ -73,8 +73,8 @@ public class UIOutDoor : MonoBehaviour
 
     void Start()
     {
-        // -1 is SleepTimeout.NeverSleep, which keeps the screen on while the toy is shown.
-        Screen.sleepTimeout = -1;
+        // NeverSleep keeps the screen on while the toy is shown.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         
         if (playerSet == null)
         {

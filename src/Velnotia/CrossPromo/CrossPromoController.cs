@@ -156,12 +156,12 @@ namespace Velnotia.CrossPromo {
 				yield break;
 			}
 			
-			int curTime = PlayerPrefs.GetInt ("AdsFullIndex", 0);
+			int index = PlayerPrefs.GetInt ("AdsFullIndex", 0);
 			// A stored index at or past the game count falls back to the first game.
-			curTime = curTime < _currentDesc.AppsCount ? curTime : 0;
-			_curPromoIndex = curTime;
-			_curPromoSpriteUrl = _currentDesc.Items[curTime].IconUrl;
-			_curPromoPkg = _currentDesc.Items [curTime].Id;
+			index = index < _currentDesc.AppsCount ? index : 0;
+			_curPromoIndex = index;
+			_curPromoSpriteUrl = _currentDesc.Items[index].IconUrl;
+			_curPromoPkg = _currentDesc.Items [index].Id;
 			forceReplace = _forceReplace;
 			StartCoroutine (CheckAndLoadImage ());
 		}
@@ -264,9 +264,9 @@ namespace Velnotia.CrossPromo {
 		
 		private static AppItem parseItem(JSONNode node) {
 			AppItem item = new AppItem();
-			item.AppTitle = (string) node[KEY_APP_TITLE];
-			item.IconUrl  = (string) node[KEY_IMAGE_URL];
-			item.Id       = (string) node[KEY_ID];
+			item.AppTitle = node[KEY_APP_TITLE];
+			item.IconUrl  = node[KEY_IMAGE_URL];
+			item.Id       = node[KEY_ID];
 			return item;
 		}
 		
@@ -348,10 +348,8 @@ namespace Velnotia.CrossPromo {
 		
 		private UnityEngine.Events.UnityAction getBtnAction(string id) {
 			return delegate {
-				string url = "https://play.google.com";
 				// The market scheme opens the store app's page for this package id.
-				url = "market://details?id=" + id;
-				Application.OpenURL(url);
+				Application.OpenURL("market://details?id=" + id);
 			};
 		}
 		
@@ -359,10 +357,9 @@ namespace Velnotia.CrossPromo {
 		/// A tick is 100 ns, so 10,000,000 ticks make one second. A zero or negative difference,
 		/// such as a clock set back, yields 0.
 		/// </summary>
-		private float TimeTicksToScened(long ticks){
+		private float TimeTicksToSeconds(long ticks){
 			CrossDebug ("tickeScend = " + ticks / (1000 * 1000 * 10.0f));
-			float seconds = ticks > 0 ? (ticks) / (1000 * 1000 * 10.0f) : 0 ; 
-			return seconds;
+			return ticks > 0 ? ticks / (1000 * 1000 * 10.0f) : 0 ;
 		}
 		
 		/// <summary>
@@ -371,7 +368,7 @@ namespace Velnotia.CrossPromo {
 		/// seconds, or 432,000,000,000 ticks.
 		/// </summary>
 		public bool CanShowAds(int hour = 0){
-			return (PlayerPrefs.GetInt ("FirstShowCross", 0) == 0 || TimeTicksToScened(DateTime.Now.Ticks - long.Parse(PlayerPrefs.GetString("AdsLastShowed", "0"))) >= 3600 * hour) ;
+			return (PlayerPrefs.GetInt ("FirstShowCross", 0) == 0 || TimeTicksToSeconds(DateTime.Now.Ticks - long.Parse(PlayerPrefs.GetString("AdsLastShowed", "0"))) >= 3600 * hour) ;
 		}
 		
 		public bool CrossPromoLoaded(){
