@@ -15,9 +15,9 @@ public class AnimationEvent : MonoBehaviour
     {
         animator.SetTrigger(triggerName);
     }
-    public void EventCallBool(string triggerName)
+    public void EventCallBool(string boolName)
     {
         // Only ever sets the flag true; nothing here clears it.
-        animator.SetBool(triggerName,true);
+        animator.SetBool(boolName,true);
     }
 }

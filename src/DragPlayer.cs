@@ -62,7 +62,7 @@ public class DragPlayer : MonoBehaviour {
             if (Input.GetMouseButton(0))
             {
                 Vector3 mousePosition = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenSpace.z);
-                Vector3 playerTaggetPos = Camera.main.ScreenToWorldPoint(mousePosition) + offset;
+                Vector3 playerTargetPos = Camera.main.ScreenToWorldPoint(mousePosition) + offset;
                 // Above a height of 2.5, vertical finger movement turns into depth: the height
                 // stays the same and z = startZ + 4 * dy, so dragging up by 0.5 moves the target 2
                 // units in z.
@@ -77,12 +77,12 @@ public class DragPlayer : MonoBehaviour {
                     {
                         startY = MoveTarget.position.y;
                     }
-                    addY = playerTaggetPos.y - startY;
-                    playerTaggetPos.y = MoveTarget.position.y;
+                    addY = playerTargetPos.y - startY;
+                    playerTargetPos.y = MoveTarget.position.y;
 
-                    playerTaggetPos.z = startZ + addY * 4;
-                    playerTaggetPos = GetLimitPos(playerTaggetPos);
-                    MoveTarget.position = Vector3.Lerp(MoveTarget.position, playerTaggetPos, Time.deltaTime * 1f);
+                    playerTargetPos.z = startZ + addY * 4;
+                    playerTargetPos = GetLimitPos(playerTargetPos);
+                    MoveTarget.position = Vector3.Lerp(MoveTarget.position, playerTargetPos, Time.deltaTime * 1f);
                 }
                 else
                 {
@@ -90,21 +90,21 @@ public class DragPlayer : MonoBehaviour {
                     // back up to 0.5, so the limb is not pulled under the floor.
                     if (MoveTarget.position.y < 0.8f)
                     {
-                        if (playerTaggetPos.y < MoveTarget.position.y)
+                        if (playerTargetPos.y < MoveTarget.position.y)
                         {
                             if (MoveTarget.position.y < 0.5f)
                             {
-                                playerTaggetPos = MoveTarget.position;                             
-                                playerTaggetPos.y = 0.5f;
-                                playerTaggetPos = GetLimitPos(playerTaggetPos);
-                                MoveTarget.position = Vector3.Lerp(MoveTarget.position, playerTaggetPos, Time.deltaTime * 2f);
+                                playerTargetPos = MoveTarget.position;                             
+                                playerTargetPos.y = 0.5f;
+                                playerTargetPos = GetLimitPos(playerTargetPos);
+                                MoveTarget.position = Vector3.Lerp(MoveTarget.position, playerTargetPos, Time.deltaTime * 2f);
                             }
                             return;
                         }
                     }
-                    playerTaggetPos.z = MoveTarget.position.z;
-                    playerTaggetPos = GetLimitPos(playerTaggetPos);
-                    MoveTarget.position = Vector3.Lerp(MoveTarget.position, playerTaggetPos, Time.deltaTime * 2f);
+                    playerTargetPos.z = MoveTarget.position.z;
+                    playerTargetPos = GetLimitPos(playerTargetPos);
+                    MoveTarget.position = Vector3.Lerp(MoveTarget.position, playerTargetPos, Time.deltaTime * 2f);
                 }
             }
             else
@@ -138,8 +138,8 @@ public class DragPlayer : MonoBehaviour {
             }
             float distance = Vector2.Distance(Input.mousePosition, TouchBegin);
             // The threshold grows with screen width: 20 px at 1920 wide, 10 px at 960.
-            float threshouldDistance = 20f / 1920f * Screen.width;
-            if (distance > threshouldDistance)
+            float thresholdDistance = 20f / 1920f * Screen.width;
+            if (distance > thresholdDistance)
             {
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit = new RaycastHit();
@@ -187,11 +187,11 @@ public class DragPlayer : MonoBehaviour {
                     MuscleCollisionBroadcaster MuscleC = RayObj.gameObject.GetComponent<MuscleCollisionBroadcaster>();
                     
                     // The puppet is unpinned and kept from getting up while it is held.
-                    foreach (BehaviourBase _behach in MuscleC.puppetMaster.behaviours)
+                    foreach (BehaviourBase behaviour in MuscleC.puppetMaster.behaviours)
                     {
-                        if (_behach is BehaviourPuppet)
+                        if (behaviour is BehaviourPuppet)
                         {
-                            otherPuppet = _behach as BehaviourPuppet;
+                            otherPuppet = behaviour as BehaviourPuppet;
                             otherPuppet.SetState(BehaviourPuppet.State.Unpinned);
                             otherPuppet.canGetUp = false;
                         }

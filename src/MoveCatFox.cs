@@ -31,7 +31,7 @@ public class MoveCatFox : MonoBehaviour
     public float FoxBackTime = 5;
     Vector3 PlayVec;
     Vector3 TargetPos;
-    Vector3 egle;
+    Vector3 euler;
     void Awake()
     {
         if (playerControl == null)
@@ -72,7 +72,7 @@ public class MoveCatFox : MonoBehaviour
             // that order only while FoxMoveTime < FoxBackTime < MoveTime.
             Invoke("MovePlayer", FoxMoveTime);
             Invoke("MovePlayerBack", FoxBackTime);
-            Invoke("HideHideChildItemCol", MoveTime);
+            Invoke("HideChildItemCall", MoveTime);
         }
         else if (e != CurrentAniType && IsMove)
         {
@@ -144,13 +144,13 @@ public class MoveCatFox : MonoBehaviour
     }
     void RotatePlayer()
     {
-        egle = PlayerTrans.rotation.eulerAngles;
-        egle.y = Mathf.LerpAngle(egle.y, 180, 2 * Time.deltaTime);
+        euler = PlayerTrans.rotation.eulerAngles;
+        euler.y = Mathf.LerpAngle(euler.y, 180, 2 * Time.deltaTime);
         // X and Z are zeroed so the turn stays upright.
-        PlayerTrans.rotation = Quaternion.Euler(0, egle.y, 0);
+        PlayerTrans.rotation = Quaternion.Euler(0, euler.y, 0);
     }
 
-    void HideHideChildItemCol()
+    void HideChildItemCall()
     {
         HideChildItem();
     }

@@ -117,10 +117,10 @@ public class MoveItemLionJump : MonoBehaviour {
         }
         else
         {
-            trickTween = playerControl.transform.DOPath(PathUp.wps.ToArray(), 0.5f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().OnComplete(UpMoveEnd).SetEase(Ease.InOutQuad).OnWaypointChange(OnWayPointUP);
+            trickTween = playerControl.transform.DOPath(PathUp.wps.ToArray(), 0.5f, PathType.CatmullRom, PathMode.Full3D, 8, Color.red).SetAutoKill().OnComplete(UpMoveEnd).SetEase(Ease.InOutQuad).OnWaypointChange(OnWayPointUp);
         }
     }
-    void OnWayPointUP(int point)
+    void OnWayPointUp(int point)
     {
         if(point == 0)
         {

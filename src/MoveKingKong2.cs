@@ -21,7 +21,7 @@ public class MoveKingKong2 : MonoBehaviour {
 	public float[] ClipTime;
 	Vector3 PlayVec;
 	Vector3 TargetPos;
-	Vector3 egle;
+	Vector3 euler;
 	public float MoveTime = 10;
 	public float FoxMoveTime = 5;
 	public float FoxBackTime = 5;
@@ -120,9 +120,9 @@ public class MoveKingKong2 : MonoBehaviour {
 
 	void RotatePlayer()
 	{
-		egle = PlayerTrans.rotation.eulerAngles;
-		egle.y = Mathf.LerpAngle (egle.y, 180, 2f * Time.deltaTime);
-		PlayerTrans.rotation = Quaternion.Euler(0, egle.y, 0);
+		euler = PlayerTrans.rotation.eulerAngles;
+		euler.y = Mathf.LerpAngle (euler.y, 180, 2f * Time.deltaTime);
+		PlayerTrans.rotation = Quaternion.Euler(0, euler.y, 0);
 	}
 
 	void HideChildItem()

@@ -22,13 +22,13 @@ public class MoveKingKong5 : MonoBehaviour {
 	public Transform IdlePos;
 	public AudioSource AudioMusic;
 	public AudioClip[] Clips;
-	Vector3 egle;
-	Vector3 egle2;
+	Vector3 euler;
+	Vector3 idleEuler;
 	public int CurrentAniType = 4;
 	[SerializeField] int CurrentStep = -1;
 	float moveSpeed = 2f;                   // move speed
 	Vector3 TargetPos = Vector3.zero;  
-	Vector3 TargetPos2 = Vector3.zero;
+	Vector3 MoveTargetPos = Vector3.zero;
 	float rotateSpeed = 4f;  
 
 	void Awake()
@@ -72,9 +72,9 @@ public class MoveKingKong5 : MonoBehaviour {
 		moveSpeed = 2f;
 		CurrentStep = 1;
 		TargetPos = MovePos.position;
-		// TargetPos has its height overwritten each frame for facing, so TargetPos2 keeps the real
+		// TargetPos has its height overwritten each frame for facing, so MoveTargetPos keeps the real
 		// point that movement heads toward.
-		TargetPos2 = MovePos.position;
+		MoveTargetPos = MovePos.position;
 		playerControl.playerAni.SetBool ("action5_move", true);
 	}
 
@@ -84,7 +84,7 @@ public class MoveKingKong5 : MonoBehaviour {
 		moveSpeed = 8f;
 		CurrentStep = 3;
 		TargetPos = SwingPos.position;
-		TargetPos2 = SwingPos.position;
+		MoveTargetPos = SwingPos.position;
 	}
 
 	void MovePlayerBack()
@@ -93,7 +93,7 @@ public class MoveKingKong5 : MonoBehaviour {
 		moveSpeed = 2f;
 		CurrentStep = 6;
 		TargetPos = IdlePos.position;
-		TargetPos2 = IdlePos.position;
+		MoveTargetPos = IdlePos.position;
 	}
 
 	// Update is called once per frame
@@ -148,7 +148,7 @@ public class MoveKingKong5 : MonoBehaviour {
 							Item.SetActive (false);
 							PlayerTrans.rotation = Quaternion.Euler (0f, 180f, 0f);
 							TargetPos = new Vector3 (PlayerTrans.position.x, -1.69f, PlayerTrans.position.z);
-							TargetPos2 = new Vector3 (PlayerTrans.position.x, -1.69f, PlayerTrans.position.z);
+							MoveTargetPos = new Vector3 (PlayerTrans.position.x, -1.69f, PlayerTrans.position.z);
 							moveSpeed = 1f;
 							CurrentStep = 5;
 							// The speed of 1 set above is replaced before any use, so the drop
@@ -199,7 +199,7 @@ public class MoveKingKong5 : MonoBehaviour {
 	/// </summary>
 	void SetMoveRotate()
 	{
-		PlayerTrans.position = Vector3.MoveTowards (PlayerTrans.position, TargetPos2,  moveSpeed * Time.deltaTime);
+		PlayerTrans.position = Vector3.MoveTowards (PlayerTrans.position, MoveTargetPos,  moveSpeed * Time.deltaTime);
 		TargetPos.y = PlayerTrans.position.y;
 		PlayerTrans.rotation = Quaternion.Lerp(PlayerTrans.rotation, Quaternion.LookRotation(TargetPos-PlayerTrans.position), rotateSpeed * Time.deltaTime);
 	}
@@ -212,16 +212,16 @@ public class MoveKingKong5 : MonoBehaviour {
 
 	void RotatePlayer()
 	{
-		egle = PlayerTrans.rotation.eulerAngles;
-		egle.y = Mathf.LerpAngle (egle.y, 270, 4f * Time.deltaTime);
-		PlayerTrans.rotation = Quaternion.Euler(0, egle.y, 0);
+		euler = PlayerTrans.rotation.eulerAngles;
+		euler.y = Mathf.LerpAngle (euler.y, 270, 4f * Time.deltaTime);
+		PlayerTrans.rotation = Quaternion.Euler(0, euler.y, 0);
 	}
 
 	void RotatePlayerIdle()
 	{
-		egle2 = PlayerTrans.rotation.eulerAngles;
-		egle2.y = Mathf.LerpAngle (egle2.y, 180, 1f * Time.deltaTime);
-		PlayerTrans.rotation = Quaternion.Euler(0, egle2.y, 0);
+		idleEuler = PlayerTrans.rotation.eulerAngles;
+		idleEuler.y = Mathf.LerpAngle (idleEuler.y, 180, 1f * Time.deltaTime);
+		PlayerTrans.rotation = Quaternion.Euler(0, idleEuler.y, 0);
 	}
 
 	void HideChildItem()

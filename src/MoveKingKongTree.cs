@@ -33,11 +33,11 @@ public class MoveKingKongTree : MonoBehaviour {
 
     Vector3 PlayVec;
     Vector3 TargetPos;
-    Vector3 TargetPos2;
+    Vector3 LookTargetPos;
 
     float moveSpeed = 3f;
     float rotateSpeed = 2f;
-    Vector3 egle;
+    Vector3 euler;
 
 
     void Awake()
@@ -98,7 +98,7 @@ public class MoveKingKongTree : MonoBehaviour {
         PlaySound(Clips[0]);
         PlayerIsMove = true;
         TargetPos = PlayerMovePos.position;
-        TargetPos2 = PlayerMovePos.position;
+        LookTargetPos = PlayerMovePos.position;
     }
 
     void HideEffect()
@@ -111,7 +111,7 @@ public class MoveKingKongTree : MonoBehaviour {
         PlaySound(Clips[4]);
         playerControl.playerAni.SetBool("action4_move", true);
         TargetPos = PlayerIdlePos.position;
-        TargetPos2 = PlayerIdlePos.position;
+        LookTargetPos = PlayerIdlePos.position;
         PlayerIsMove = false;
         PlayerIsBack = true;
     }
@@ -123,7 +123,7 @@ public class MoveKingKongTree : MonoBehaviour {
         Item.SetActive(false);
         playerControl.playerAni.SetBool("action4_down", true);
         TargetPos = PlayerMovePos.position;
-        TargetPos2 = PlayerMovePos.position;
+        LookTargetPos = PlayerMovePos.position;
         PlayerIsMove = false;
         PlayerIsBack = false;
         PlayerIsFall = true;
@@ -171,10 +171,10 @@ public class MoveKingKongTree : MonoBehaviour {
                 if (Vector3.Distance(PlayerTrans.position, TargetPos) <= 0.2f)
                 {
                     RotatePlayer();
-                    Vector3 dr = PlayerTrans.rotation.eulerAngles;
+                    Vector3 angles = PlayerTrans.rotation.eulerAngles;
                     // Euler y is read in 0 to 360, so the 179.5 to 180.5 window only ends the
                     // phase once the turn is nearly exact.
-                    if (dr.y >= 179.5f)
+                    if (angles.y >= 179.5f)
                     {
                         if (PlayerTrans.rotation.eulerAngles.y <= 180.5f)
                         {
@@ -216,15 +216,15 @@ public class MoveKingKongTree : MonoBehaviour {
     {
         PlayerTrans.position = Vector3.MoveTowards(PlayerTrans.position, TargetPos, moveSpeed * Time.deltaTime);
         // The look target is flattened to the player's height so the rotation stays level.
-        TargetPos2.y = PlayerTrans.position.y;
-        PlayerTrans.rotation = Quaternion.Lerp(PlayerTrans.rotation, Quaternion.LookRotation(TargetPos2 - PlayerTrans.position), rotateSpeed * Time.deltaTime);
+        LookTargetPos.y = PlayerTrans.position.y;
+        PlayerTrans.rotation = Quaternion.Lerp(PlayerTrans.rotation, Quaternion.LookRotation(LookTargetPos - PlayerTrans.position), rotateSpeed * Time.deltaTime);
     }
 
     void RotatePlayer()
     {
-        egle = PlayerTrans.rotation.eulerAngles;
-        egle.y = Mathf.LerpAngle(egle.y, 180, 2 * Time.deltaTime);
-        PlayerTrans.rotation = Quaternion.Euler(0, egle.y, 0);
+        euler = PlayerTrans.rotation.eulerAngles;
+        euler.y = Mathf.LerpAngle(euler.y, 180, 2 * Time.deltaTime);
+        PlayerTrans.rotation = Quaternion.Euler(0, euler.y, 0);
     }
 
     void HideChildItem()

@@ -49,11 +49,11 @@ public class PlayerAniController : MonoBehaviour
 		public AudioSource AudioSet;
 		public SkinnedMeshRenderer BlendShapes;
 		public Transform PlayerPos;
-		private Quaternion startRatate;
+		private Quaternion startRotation;
 		[HideInInspector]
 		public Animator playerAni;
 
-		#region // Parts Click Ative
+		#region // Parts Click Active
 		private Vector3 TouchBegin;
 		private float TouchBeginTime;
 		#endregion
@@ -72,7 +72,7 @@ public class PlayerAniController : MonoBehaviour
 				repeatSet = gameObject.GetComponent<RepeatStateMachine> ();
 				repeatSet.currentState = RepeatStateMachine.AnimalsStates.PlayAction;
 				startPosition = transform.localPosition;
-				startRatate = transform.localRotation;
+				startRotation = transform.localRotation;
 		}
 
 		void Start ()
@@ -195,14 +195,13 @@ public class PlayerAniController : MonoBehaviour
 								MobileAdsManager.Instance.RequestInterstitial ();
 
 								if (MobileAdsManager.Instance.IsVideoAdReady) {
-										string zoneId = "video";
 										ShowOptions options = new ShowOptions ();
 										// The action runs whatever the result, whether the video
 										// finished, was skipped or failed.
 										options.resultCallback = (result) => {
 												ActionAnimation ();
 										};
-										Advertisement.Show (zoneId, options);
+										Advertisement.Show ("video", options);
 										PlayerPrefsKey.GameSceneAdsShowNum = 0;
 										if (PlayerPrefsKey.GameSceneAdsShowNumMax <= 5) {
 												PlayerPrefsKey.GameSceneAdsShowNumMax++;
@@ -322,7 +321,7 @@ public class PlayerAniController : MonoBehaviour
 		public void ResetPlayerStartPos ()
 		{
 				transform.localPosition = startPosition;
-				transform.localRotation = startRatate;
+				transform.localRotation = startRotation;
 		}
 
 		public void ResetPlayerIdlePos ()
@@ -573,7 +572,7 @@ public class PlayerAniController : MonoBehaviour
 		/// MoveComplete codes: -1 entrance, 20 drag start or end, 33 PrettyGirl stop, otherwise the
 		/// action number.
 		/// </summary>
-		public delegate void EventHandler (object sender, int  name);
+		public delegate void EventHandler (object sender, int e);
 
 		public event EventHandler MoveComplete;
 		public event EventHandler MovePrologue;

@@ -240,7 +240,7 @@ public class RepeatStateMachine : MonoBehaviour {
 
     void Idle_StateUpdate()
     {
-        float avg = CalAvgVol();
+        CalAvgVol();
         m_rec_start_pos = Microphone.GetPosition(null);
 
         if (_AvgVol > _RecCurrent)
@@ -294,7 +294,7 @@ public class RepeatStateMachine : MonoBehaviour {
             return;
         }
 
-        float avg = CalAvgVol();
+        CalAvgVol();
         m_rec_end_pos = Microphone.GetPosition(null);
         _Had_Rec_Secs += Time.deltaTime;
         // Any frame at or above the threshold resets the 0.8 s silence countdown. Quieter frames

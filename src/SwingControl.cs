@@ -35,8 +35,8 @@ public class SwingControl : MonoBehaviour
     Vector3 TargetPos = Vector3.zero;
     Vector3 TargetPos2 = Vector3.zero;
     float rotateSpeed = 4;
-    Vector3 egle;
-    Vector3 egle2;
+    Vector3 euler;
+    Vector3 idleEuler;
     [Header("Player variable")]
     Transform PlayerTrans;
     Animator PlayerAni;
@@ -298,15 +298,15 @@ public class SwingControl : MonoBehaviour
 
     void RotatePlayer()
     {
-        egle = PlayerTrans.rotation.eulerAngles;
-        egle.y = Mathf.LerpAngle(egle.y, 0f, rotateSpeed * Time.deltaTime);
-        PlayerTrans.rotation = Quaternion.Euler(0, egle.y, 0);
+        euler = PlayerTrans.rotation.eulerAngles;
+        euler.y = Mathf.LerpAngle(euler.y, 0f, rotateSpeed * Time.deltaTime);
+        PlayerTrans.rotation = Quaternion.Euler(0, euler.y, 0);
     }
 
     void RotatePlayerIdle()
     {
-        egle2 = PlayerTrans.rotation.eulerAngles;
-        egle2.y = Mathf.LerpAngle(egle2.y, 180f, Time.deltaTime);
-        PlayerTrans.rotation = Quaternion.Euler(0, egle2.y, 0);
+        idleEuler = PlayerTrans.rotation.eulerAngles;
+        idleEuler.y = Mathf.LerpAngle(idleEuler.y, 180f, Time.deltaTime);
+        PlayerTrans.rotation = Quaternion.Euler(0, idleEuler.y, 0);
     }
 }
