@@ -53,7 +53,7 @@ public class AnimalsAI : MonoBehaviour
 
 	float BeforeTime;
 	float LastEnterIdleTime;
-	Vector3 PartrolPos;
+	Vector3 PatrolPos;
 	Vector3 TargetPos;
 	Vector3 EscapePos;
 	Vector3 EscapeTargetPos;
@@ -89,7 +89,7 @@ public class AnimalsAI : MonoBehaviour
 				break;
 
 			case EnemyState.Patrol:
-				PartrolState();
+				PatrolState();
 				break;
 
 			case EnemyState.Attack:
@@ -135,11 +135,11 @@ public class AnimalsAI : MonoBehaviour
 		}
 		else if (Time.time - BeforeTime >= PartrolInterval)
 		{
-			EnterPartrol();
+			EnterPatrol();
 		}
 	}
 
-	private void EnterPartrol()
+	private void EnterPatrol()
 	{
 		CurrentState = EnemyState.Patrol;
 
@@ -171,9 +171,9 @@ public class AnimalsAI : MonoBehaviour
 			// The ground point is snapped to a NavMesh point within 2 units; if none is found, the
 			// animal goes back to Idle, which stops the agent.
 			hit = NavMesh.SamplePosition(hitInfo.point, out nmHit, 2f, NavMesh.AllAreas);
-			PartrolPos = nmHit.position;
+			PatrolPos = nmHit.position;
 
-			Agent.SetDestination(PartrolPos);
+			Agent.SetDestination(PatrolPos);
 			Agent.isStopped = false;
 
 			if (randomType == 0) {
@@ -193,7 +193,7 @@ public class AnimalsAI : MonoBehaviour
 		}
 	}
 
-	private void PartrolState()
+	private void PatrolState()
 	{
 		if (IsAggressive && CanTrackOrAttack && GetDistance() <= TrackRange)
 		{
@@ -387,8 +387,7 @@ public class AnimalsAI : MonoBehaviour
 			return 1000f;
 		}
 
-		float distanceToLook = Vector3.Distance(Trans.position, PlayerTrans.position);
-		return distanceToLook;
+		return Vector3.Distance(Trans.position, PlayerTrans.position);
 	}
 
 	bool CanTrackOrAttack

@@ -2,20 +2,17 @@ using UnityEngine;
 
 	public class AutoHideParticleSystem : MonoBehaviour
 	{
-		private ParticleSystem Partic;
+		private ParticleSystem particles;
 
-		public AutoHideParticleSystem()
-		{
-		}
 		private void Start()
 		{
-			Partic = GetComponent<ParticleSystem>();
+			particles = GetComponent<ParticleSystem>();
 		}
 
 		public void Update()
 		{
 			// Without a ParticleSystem on this object, it never hides itself.
-			if (Partic && !Partic.IsAlive()){
+			if (particles && !particles.IsAlive()){
 				gameObject.SetActive(false);
 			}
 		}

@@ -70,9 +70,9 @@ public class PlayerAttack : MonoBehaviour
     {
         // Dispatch is by layer name; renaming a layer in the project settings makes its branch
         // stop matching.
-        string Laymask = LayerMask.LayerToName(col.gameObject.layer);
+        string layerName = LayerMask.LayerToName(col.gameObject.layer);
 
-        switch (Laymask)
+        switch (layerName)
         {
             case "Props":
                 {
@@ -106,12 +106,12 @@ public class PlayerAttack : MonoBehaviour
                     {
                         // The collider may sit on a child, so climb to the topmost parent on the
                         // same layer to find the Vehicle.
-                        GameObject go = GameObjectExtensions.FindTopParentInCurrentLayer(col.gameObject.gameObject, col.gameObject.layer);
+                        GameObject go = GameObjectExtensions.FindTopParentInCurrentLayer(col.gameObject, col.gameObject.layer);
                         if (go.GetComponent<Vehicle>() != null)
                         {
                             Vehicle vh = go.GetComponent<Vehicle>();
                             ProjectileData data = new ProjectileData();
-                            data.damage = (float)PlayerGrowing.Instance.Damage;
+                            data.damage = PlayerGrowing.Instance.Damage;
                             data.prefab = "Player";
                             data.CollsionType = CollisionState;
                             // Strength rises 5 per level: level 5 gives 25.
@@ -163,9 +163,9 @@ public class PlayerAttack : MonoBehaviour
 
     private void GiveDamage(RaycastHit hit, int CollisionState)
     {
-        var LaymaskName = LayerMask.LayerToName(hit.collider.gameObject.layer);
+        var layerName = LayerMask.LayerToName(hit.collider.gameObject.layer);
 
-        switch (LaymaskName)
+        switch (layerName)
         {
             // Humans are hurt only through these probes; body contact has no branch for them.
             case "Human":
@@ -206,7 +206,7 @@ public class PlayerAttack : MonoBehaviour
 
             case "Vehicles":
                 {
-                    GameObject go = GameObjectExtensions.FindTopParentInCurrentLayer(hit.collider.gameObject.gameObject, hit.collider.gameObject.layer);
+                    GameObject go = GameObjectExtensions.FindTopParentInCurrentLayer(hit.collider.gameObject, hit.collider.gameObject.layer);
                     if (go.GetComponent<Vehicle>() != null)
                     {
                         Vehicle vh = go.GetComponent<Vehicle>();

@@ -44,7 +44,7 @@ public class PlayerGrowing : MonoBehaviour
         new GroundData(3.5f, 1.6f, 0.4f),
         new GroundData(3.5f, 1.6f, 0.4f),
         new GroundData(4f, 1.6f, 0.5f)};
-    private Vector3[] CameraHight = { new Vector3(0f, 2.5f, -8f),
+    private Vector3[] CameraHeight = { new Vector3(0f, 2.5f, -8f),
         new Vector3(0f, 5f, -14f),
         new Vector3(0f, 7.5f, -24f),
         new Vector3(0f, 8f, -26f),
@@ -173,15 +173,15 @@ public class PlayerGrowing : MonoBehaviour
     private void SetGroundData()
     {
         GroundData data = LevelData[CurrentLevel - 1];
-        PlayerSet.GroundedData.maxGroundedDistance = data.maxGorundDistance;
-        PlayerSet.GroundedData.maxGroundedHeight = data.maxGorundHeight;
-        PlayerSet.GroundedData.maxGroundedRadius = data.maxGorundRadius;
+        PlayerSet.GroundedData.maxGroundedDistance = data.maxGroundDistance;
+        PlayerSet.GroundedData.maxGroundedHeight = data.maxGroundHeight;
+        PlayerSet.GroundedData.maxGroundedRadius = data.maxGroundRadius;
     }
 
     private void SetCameraData()
     {
         IsMoveCamera = true;
-        TargetFollowOffset = CameraHight[CurrentLevel - 1];
+        TargetFollowOffset = CameraHeight[CurrentLevel - 1];
         TargetTrackedObjectOffset = CameraAim[CurrentLevel - 1];
     }
 
@@ -213,17 +213,17 @@ public class PlayerGrowing : MonoBehaviour
 
 public class GroundData
 {
-    public float maxGorundRadius = 0.3f;
-    public float maxGorundHeight = 0.2f;
-    public float maxGorundDistance = 0.03f;
+    public float maxGroundRadius = 0.3f;
+    public float maxGroundHeight = 0.2f;
+    public float maxGroundDistance = 0.03f;
 
     /// <summary>
     /// LevelData entries follow this order, so their first number is the radius.
     /// </summary>
     public GroundData(float Radius, float Height, float Distance)
     {
-        maxGorundRadius = Radius;
-        maxGorundHeight = Height;
-        maxGorundDistance = Distance;
+        maxGroundRadius = Radius;
+        maxGroundHeight = Height;
+        maxGroundDistance = Distance;
     }
 }

@@ -96,9 +96,9 @@ public class PlayerMoveDestroy : MonoBehaviour
 	***********************/
     void FixedUpdate()
     {
-        InControl.TwoAxisInputControl p1 = InControl.InputManager.ActiveDevice.LeftStick;
-        float h = p1.X;
-        float v = p1.Y;
+        InControl.TwoAxisInputControl leftStick = InControl.InputManager.ActiveDevice.LeftStick;
+        float h = leftStick.X;
+        float v = leftStick.Y;
 		Move(h, v);
         // Move has already run by this point, so it needs the Animator and Rigidbody present
         // whatever these checks return.
@@ -303,9 +303,9 @@ public class PlayerMoveDestroy : MonoBehaviour
     {
         DetermineGroundedState();
         JudgeWall();
-        InControl.TwoAxisInputControl p1 = InControl.InputManager.ActiveDevice.LeftStick;
-        float h = p1.X;
-        float v = p1.Y;
+        InControl.TwoAxisInputControl leftStick = InControl.InputManager.ActiveDevice.LeftStick;
+        float h = leftStick.X;
+        float v = leftStick.Y;
         // On the same frame, a jump takes priority over Attack(1). Attack(2) is checked on its
         // own, so it can fire alongside either.
         if (InControl.InputManager.ActiveDevice.Action1.WasPressed)
@@ -614,32 +614,32 @@ public class PlayerMoveDestroy : MonoBehaviour
 
     void DetermineWallState()
     {
-        RaycastHit lookAhed;
+        RaycastHit lookAhead;
         Vector3 playerPos = transform.position;
         // A surface counts as a wall only if every probe hits, so it must cover a grid three
         // columns wide (centre, and horizontalDistance to each side) and five rows high (0 to 4 ×
         // verticalDisatnce). With the defaults that is 1 unit wide and 2 units high. Each probe
         // runs from 0.1 to rayDisatnce ahead, which is 0.4 units with the defaults. Only the
-        // centre column tests the angle. The && order matters: each angle test reads lookAhed from
+        // centre column tests the angle. The && order matters: each angle test reads lookAhead from
         // the linecast just before it. The expression 90 - |90 - angle| folds overhangs back. A
         // vertical face gives 90, a floor or a ceiling gives 0, and a face tilted 120° from up
         // gives 60. With minimumWallAngle 80 the face must be within 10° of vertical.
-        if (Physics.Linecast(playerPos + transform.forward * 0.1f, playerPos + transform.forward * WallData.rayDisatnce, out lookAhed, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhed.normal))) >= WallData.minimumWallAngle &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f + Vector3.up * WallData.verticalDisatnce, playerPos + transform.forward * WallData.rayDisatnce + Vector3.up * WallData.verticalDisatnce, out lookAhed, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhed.normal))) >= WallData.minimumWallAngle &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f + Vector3.up * WallData.verticalDisatnce * 2, playerPos + transform.forward * WallData.rayDisatnce + Vector3.up * WallData.verticalDisatnce * 2, out lookAhed, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhed.normal))) >= WallData.minimumWallAngle &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f + Vector3.up * WallData.verticalDisatnce * 2, playerPos + transform.forward * WallData.rayDisatnce + Vector3.up * WallData.verticalDisatnce * 2, out lookAhed, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhed.normal))) >= WallData.minimumWallAngle &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f + Vector3.up * WallData.verticalDisatnce * 3, playerPos + transform.forward * WallData.rayDisatnce + Vector3.up * WallData.verticalDisatnce * 3, out lookAhed, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhed.normal))) >= WallData.minimumWallAngle &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f + Vector3.up * WallData.verticalDisatnce * 4, playerPos + transform.forward * WallData.rayDisatnce + Vector3.up * WallData.verticalDisatnce * 4, out lookAhed, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhed.normal))) >= WallData.minimumWallAngle &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f - transform.right * WallData.horizontalDistance, playerPos + transform.forward * WallData.rayDisatnce - transform.right * WallData.horizontalDistance, out lookAhed, WallData.CollisionLayers) &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce, playerPos + transform.forward * WallData.rayDisatnce - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce, out lookAhed, WallData.CollisionLayers) &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 2, playerPos + transform.forward * WallData.rayDisatnce - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 2, out lookAhed, WallData.CollisionLayers) &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 3, playerPos + transform.forward * WallData.rayDisatnce - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 3, out lookAhed, WallData.CollisionLayers) &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 4, playerPos + transform.forward * WallData.rayDisatnce - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 4, out lookAhed, WallData.CollisionLayers) &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f + transform.right * WallData.horizontalDistance, playerPos + transform.forward * WallData.rayDisatnce + transform.right * WallData.horizontalDistance, out lookAhed, WallData.CollisionLayers) &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce, playerPos + transform.forward * WallData.rayDisatnce + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce, out lookAhed, WallData.CollisionLayers) &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 2, playerPos + transform.forward * WallData.rayDisatnce + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 2, out lookAhed, WallData.CollisionLayers) &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 3, playerPos + transform.forward * WallData.rayDisatnce + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 3, out lookAhed, WallData.CollisionLayers) &&
-            Physics.Linecast(playerPos + transform.forward * 0.1f + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 4, playerPos + transform.forward * WallData.rayDisatnce + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 4, out lookAhed, WallData.CollisionLayers))
+        if (Physics.Linecast(playerPos + transform.forward * 0.1f, playerPos + transform.forward * WallData.rayDisatnce, out lookAhead, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhead.normal))) >= WallData.minimumWallAngle &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f + Vector3.up * WallData.verticalDisatnce, playerPos + transform.forward * WallData.rayDisatnce + Vector3.up * WallData.verticalDisatnce, out lookAhead, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhead.normal))) >= WallData.minimumWallAngle &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f + Vector3.up * WallData.verticalDisatnce * 2, playerPos + transform.forward * WallData.rayDisatnce + Vector3.up * WallData.verticalDisatnce * 2, out lookAhead, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhead.normal))) >= WallData.minimumWallAngle &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f + Vector3.up * WallData.verticalDisatnce * 2, playerPos + transform.forward * WallData.rayDisatnce + Vector3.up * WallData.verticalDisatnce * 2, out lookAhead, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhead.normal))) >= WallData.minimumWallAngle &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f + Vector3.up * WallData.verticalDisatnce * 3, playerPos + transform.forward * WallData.rayDisatnce + Vector3.up * WallData.verticalDisatnce * 3, out lookAhead, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhead.normal))) >= WallData.minimumWallAngle &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f + Vector3.up * WallData.verticalDisatnce * 4, playerPos + transform.forward * WallData.rayDisatnce + Vector3.up * WallData.verticalDisatnce * 4, out lookAhead, WallData.CollisionLayers) && (90 - Mathf.Abs(90 - Vector3.Angle(Vector3.up, lookAhead.normal))) >= WallData.minimumWallAngle &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f - transform.right * WallData.horizontalDistance, playerPos + transform.forward * WallData.rayDisatnce - transform.right * WallData.horizontalDistance, out lookAhead, WallData.CollisionLayers) &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce, playerPos + transform.forward * WallData.rayDisatnce - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce, out lookAhead, WallData.CollisionLayers) &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 2, playerPos + transform.forward * WallData.rayDisatnce - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 2, out lookAhead, WallData.CollisionLayers) &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 3, playerPos + transform.forward * WallData.rayDisatnce - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 3, out lookAhead, WallData.CollisionLayers) &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 4, playerPos + transform.forward * WallData.rayDisatnce - transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 4, out lookAhead, WallData.CollisionLayers) &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f + transform.right * WallData.horizontalDistance, playerPos + transform.forward * WallData.rayDisatnce + transform.right * WallData.horizontalDistance, out lookAhead, WallData.CollisionLayers) &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce, playerPos + transform.forward * WallData.rayDisatnce + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce, out lookAhead, WallData.CollisionLayers) &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 2, playerPos + transform.forward * WallData.rayDisatnce + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 2, out lookAhead, WallData.CollisionLayers) &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 3, playerPos + transform.forward * WallData.rayDisatnce + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 3, out lookAhead, WallData.CollisionLayers) &&
+            Physics.Linecast(playerPos + transform.forward * 0.1f + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 4, playerPos + transform.forward * WallData.rayDisatnce + transform.right * WallData.horizontalDistance + Vector3.up * WallData.verticalDisatnce * 4, out lookAhead, WallData.CollisionLayers))
         {
             WallData.currentlyCollision = true;
         }
@@ -661,9 +661,9 @@ public class PlayerMoveDestroy : MonoBehaviour
         IsForwardCollision = false;
     }
     // 脚步声
-    public void OnStepCall(int tyep)
+    public void OnStepCall(int type)
     {
-        if(tyep == 1)
+        if(type == 1)
         {
             AudioSet.PlayOneShot(MoveClip);
         }

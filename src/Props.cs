@@ -18,13 +18,13 @@ public class FireHydrant : Props
     public override void Damage(ProjectileData aProjectileData)
     {
         //避免粒子连续碰触特性(看看IsFirst)
-        if (aProjectileData.CollsionType == 2 && Time.time - damageTime2 < 0.5f)
+        if (aProjectileData.CollsionType == 2 && Time.time - lastDamageTime < 0.5f)
         {
             return;
         }
         // Same 0.5 s gate as the base class, kept in its own field because the base timer is
         // private.
-        damageTime2 = Time.time;
+        lastDamageTime = Time.time;
 
         DestroySpace.AudioManager.Instance.PlaySound(CollisionSound, 1f, true);
 
@@ -36,19 +36,19 @@ public class FireHydrant : Props
         }
     }
 
-    float damageTime2 = 0;
+    float lastDamageTime = 0;
 
     void OnCollisionEnter(Collision collision)
     {
-        SpawnJugde();
+        SpawnJudge();
     }
 
     void OnCollisionExit(Collision collision)
     {
-        SpawnJugde();
+        SpawnJudge();
     }
 
-    void SpawnJugde()
+    void SpawnJudge()
     {
         if (IsSpawn)
         {
@@ -142,22 +142,22 @@ public class Props : MonoBehaviour
         else if (aProjectileData.AddForce && aProjectileData.prefab.CompareTo("Player") == 0)
         {
 
-            var rj = gameObject.GetComponent<Rigidbody>();
-            rj.drag = 0.9f;
-            rj.angularDrag = 0.6f;
-            rj.ImpactForceNormal(aProjectileData.direction, aProjectileData.strength);
+            var rb = gameObject.GetComponent<Rigidbody>();
+            rb.drag = 0.9f;
+            rb.angularDrag = 0.6f;
+            rb.ImpactForceNormal(aProjectileData.direction, aProjectileData.strength);
         }
     }
 
 
     void DetachSelf(ProjectileData aProjectileData)
     {
-        var rj = gameObject.GetComponent<Rigidbody>();
-        if (rj)
+        var rb = gameObject.GetComponent<Rigidbody>();
+        if (rb)
         {
-            rj.drag = DefaultDrag;
-            rj.angularDrag = 0.6f;
-            rj.ImpactForce(aProjectileData.direction, DefaultStrength);
+            rb.drag = DefaultDrag;
+            rb.angularDrag = 0.6f;
+            rb.ImpactForce(aProjectileData.direction, DefaultStrength);
             // Lifetime is a random value between 5 and 6 seconds.
             Destroy(gameObject, 5 + Random.Range(0, 1f));
         }

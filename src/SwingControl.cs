@@ -33,7 +33,7 @@ public class SwingControl : MonoBehaviour
     float moveSpeed = 2;
 
     Vector3 TargetPos = Vector3.zero;
-    Vector3 TargetPos2 = Vector3.zero;
+    Vector3 MoveTargetPos = Vector3.zero;
     float rotateSpeed = 4;
     Vector3 euler;
     Vector3 idleEuler;
@@ -121,7 +121,7 @@ public class SwingControl : MonoBehaviour
         CurrentStep = 1;
 
         TargetPos = MovePos.position;
-        TargetPos2 = MovePos.position;
+        MoveTargetPos = MovePos.position;
 
         PlayerAni.SetBool("Move", true);
         PlayerAni.SetFloat("MoveSpeed", 1);
@@ -133,7 +133,7 @@ public class SwingControl : MonoBehaviour
         CurrentStep = 3;
 
         TargetPos = SwingPos.position;
-        TargetPos2 = SwingPos.position;
+        MoveTargetPos = SwingPos.position;
     }
 
     void Update()
@@ -165,8 +165,8 @@ public class SwingControl : MonoBehaviour
                     }
                     break;
                 case 3:
-                    // Judged on TargetPos2, the seat's real height; TargetPos is flattened for the facing.
-                    if (Vector3.Distance(PlayerTrans.position, TargetPos2) <= 0.1f)
+                    // Judged on MoveTargetPos, the seat's real height; TargetPos is flattened for the facing.
+                    if (Vector3.Distance(PlayerTrans.position, MoveTargetPos) <= 0.1f)
                     {
                         HandControl.IsSetIK = true;
                         // Parenting makes the player follow the swing's animation.
@@ -281,9 +281,9 @@ public class SwingControl : MonoBehaviour
         // Eases exponentially. Each frame covers moveSpeed * deltaTime of the remaining gap, for
         // example 4 * 0.016 ≈ 6% at 60 fps. With a factor of 1 or more it lands on the target at
         // once.
-        PlayerTrans.position = Vector3.Lerp(PlayerTrans.position, TargetPos2, moveSpeed * Time.deltaTime);
+        PlayerTrans.position = Vector3.Lerp(PlayerTrans.position, MoveTargetPos, moveSpeed * Time.deltaTime);
 
-        // The look target is flattened to the player's height so only the yaw turns. TargetPos2
+        // The look target is flattened to the player's height so only the yaw turns. MoveTargetPos
         // keeps the real height for the position.
         TargetPos.y = PlayerTrans.position.y;
         PlayerTrans.rotation = Quaternion.Lerp(PlayerTrans.rotation,

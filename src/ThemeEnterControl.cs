@@ -108,14 +108,12 @@ public class ThemeEnterControl : MonoBehaviour {
 		if(RandomIndex == 1 && MobileAdsManager.Instance && MobileAdsManager.Instance.IsInterstitialReady) {
 		
 			
-			MobileAdsManager.Instance.InterstitialClosed += new MobileAdsManager.EventHandler(AdsCall);
+			MobileAdsManager.Instance.InterstitialClosed += AdsCall;
 
 			MobileAdsManager.Instance.ShowInterstitial();
 		}
 
 		else if(RandomIndex == 1 && Advertisement.IsReady("video")) {
-
-			string zoneId = "video";
 
 			var options = new ShowOptions();
 			
@@ -126,7 +124,7 @@ public class ThemeEnterControl : MonoBehaviour {
 				
 			};
 
-			Advertisement.Show(zoneId, options);
+			Advertisement.Show("video", options);
 
 		}
 
@@ -140,7 +138,7 @@ public class ThemeEnterControl : MonoBehaviour {
 
 		// A new delegate for the same method and target compares equal, so this removes the
 		// handler.
-		MobileAdsManager.Instance.InterstitialClosed -= new MobileAdsManager.EventHandler(AdsCall);
+		MobileAdsManager.Instance.InterstitialClosed -= AdsCall;
 
 		ExitCall();
 	}

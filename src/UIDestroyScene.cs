@@ -77,7 +77,6 @@ public class UIDestroyScene : MonoBehaviour
             }
             else if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady)
             {
-                string zoneId = "video";
                 ShowOptions options = new ShowOptions();
                 // Any result, including skipped or failed, counts as shown and brings up the UI.
                 options.resultCallback = result =>
@@ -86,7 +85,7 @@ public class UIDestroyScene : MonoBehaviour
 
                     ShowUI();
                 };
-                Advertisement.Show(zoneId, options);
+                Advertisement.Show("video", options);
             }
             else
             {

@@ -161,7 +161,7 @@ public class UIThemePark : MonoBehaviour {
 		}
 		else if(MobileAdsManager.Instance && MobileAdsManager.Instance.IsInterstitialReady) {
 			
-			MobileAdsManager.Instance.InterstitialClosed += new MobileAdsManager.EventHandler(AdsFinishedCall);
+			MobileAdsManager.Instance.InterstitialClosed += AdsFinishedCall;
 			
 			MobileAdsManager.Instance.ShowInterstitial();
 		}

@@ -32,8 +32,8 @@ public class CameraGear : MonoBehaviour
             if (viewportWidth.enabled)
             {
                 rect.width = viewportWidth.Evaluate(reaktor.Output);
-                // Keeps the viewport centred. A width of 0.6 gives x = 0.2. Line 1107 does the
-                // same for height.
+                // Keeps the viewport centred. A width of 0.6 gives x = 0.2. The height below is
+                // centred the same way.
                 rect.x = (1.0f - rect.width) / 2.0f;
             }
             if (viewportHeight.enabled)
