@@ -345,8 +345,7 @@ public class PandaControl : MonoBehaviour
             // into UI camera space.
             Vector3 vec = Camera.main.WorldToScreenPoint(Targets[GuideStep].position);
             vec.z = 0;
-            Vector3 v = UICamera.ScreenToWorldPoint(vec);
-            TouchGuide.transform.position = v;
+            TouchGuide.transform.position = UICamera.ScreenToWorldPoint(vec);
         }
 
     }
