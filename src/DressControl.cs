@@ -272,7 +272,7 @@ public class DressControl : MonoBehaviour {
 				MobileAdsManager.Instance.ShowInterstitial ();
 			}
 			else if (MobileAdsManager.Instance && MobileAdsManager.Instance.IsVideoAdReady) {
-				Advertisement.Show ("video", new ShowOptions { resultCallback = FallbackVideoHomeCall });
+				Advertisement.Show ("video", new ShowOptions { resultCallback = VideoHomeCall });
 			} else {
 				BackToHome ();
 			}
@@ -340,10 +340,6 @@ public class DressControl : MonoBehaviour {
 		PlayerPrefsKey.AddGameCoins(20);
 		//更新金币
 		CoinLabel.text=PlayerPrefsKey.GetGameCoins().ToString();
-	}
-	void FallbackVideoHomeCall(ShowResult result)
-	{
-		BackToHome ();
 	}
 	void VideoHomeCall(ShowResult result)
 	{
